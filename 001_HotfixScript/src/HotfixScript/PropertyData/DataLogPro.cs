@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+
+namespace HotfixScript.PropertyData
+{
+	public class DataLogPro : PropertyBasics
+	{
+		public int zhuanshengNum;
+		public int historyHighLevelId;
+		public DataLogPro()
+		{
+		}
+		public DataLogPro(byte[] bytes)
+		{
+			int index = 0;
+			ApplyBytes(bytes,ref index);
+		}
+		public DataLogPro(byte[] bytes,ref int index)
+		{
+			ApplyBytes(bytes,ref index);
+		}
+		public override void ApplyBytes(byte[] bytes,ref int index)
+		{
+			Dictionary<int,int[]> dictionaryByteIndex = new Dictionary<int, int[]>();
+			string[] dbis = BtConvent.ReadLengthString(bytes,ref index).Split(';');
+			for (int i=0;i<dbis.Length;i++)
+			{
+				if(string.IsNullOrEmpty(dbis[i]))
+				{
+					continue;
+				}
+				string[] dbi = dbis[i].Split(',');
+				int key,start,length;
+				int.TryParse(dbi[0],out key);
+				int.TryParse(dbi[1],out start);
+				int.TryParse(dbi[2],out length);
+				dictionaryByteIndex.Add(key,new int[]{start,length});
+			}
+			bytes = BtConvent.ArraySubStartToEnd(bytes,index,bytes.Length);
+			if(dictionaryByteIndex.ContainsKey((int)1))
+			{
+				zhuanshengNum = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)1][0]);
+			}
+			if(dictionaryByteIndex.ContainsKey((int)2))
+			{
+				historyHighLevelId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)2][0]);
+			}
+		}
+		public override byte[] GetBytes()
+		{
+			Dictionary<int, byte[]> proBytes = new Dictionary<int, byte[]>();
+			proBytes.Add(1,BitConverter.GetBytes(zhuanshengNum));
+			proBytes.Add(2,BitConverter.GetBytes(historyHighLevelId));
+			string bytesIndex = "";
+			Dictionary<int, byte[]>.Enumerator dictionaryInt32Byte = proBytes.GetEnumerator();
+			List<byte> allBytesList = new List<byte>();
+			while(dictionaryInt32Byte.MoveNext())
+			{
+				var pairData = dictionaryInt32Byte.Current;
+				int length = pairData.Value.Length;
+				bytesIndex = string.Concat(bytesIndex,pairData.Key.ToString(),",",allBytesList.Count.ToString(),",",length.ToString(),";");
+				allBytesList.AddRange(pairData.Value);
+			}
+			byte[] bytesIndexBytes = BtConvent.GetStringBytes(bytesIndex);
+			List<byte> retBytesList = new List<byte>();
+			retBytesList.AddRange(BitConverter.GetBytes(bytesIndexBytes.Length));
+			retBytesList.AddRange(bytesIndexBytes);
+			retBytesList.AddRange(allBytesList);
+			return retBytesList.ToArray();
+		}
+	}
+}

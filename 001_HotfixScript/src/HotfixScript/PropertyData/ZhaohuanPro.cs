@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+
+namespace HotfixScript.PropertyData
+{
+	public class ZhaohuanPro
+	{
+		public int id;
+		public int count;
+		public ulong upOptTime;
+		public ZhaohuanPro()
+		{
+		}
+		public ZhaohuanPro(byte[] bytes)
+		{
+			int index = 0;
+			ApplyBytes(bytes,ref index);
+		}
+		public ZhaohuanPro(byte[] bytes,ref int index)
+		{
+			ApplyBytes(bytes,ref index);
+		}
+		public void ApplyBytes(byte[] bytes,ref int index)
+		{
+			Dictionary<int,int[]> dictionaryByteIndex = new Dictionary<int, int[]>();
+			string[] dbis = BtConvent.ReadLengthString(bytes,ref index).Split(';');
+			for (int i=0;i<dbis.Length;i++)
+			{
+				if(string.IsNullOrEmpty(dbis[i]))
+				{
+					continue;
+				}
+				string[] dbi = dbis[i].Split(',');
+				int key,start,length;
+				int.TryParse(dbi[0],out key);
+				int.TryParse(dbi[1],out start);
+				int.TryParse(dbi[2],out length);
+				dictionaryByteIndex.Add(key,new int[]{start,length});
+			}
+			bytes = BtConvent.ArraySubStartToEnd(bytes,index,bytes.Length);
+			if(dictionaryByteIndex.ContainsKey((int)1))
+			{
+				id = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)1][0]);
+			}
+			if(dictionaryByteIndex.ContainsKey((int)2))
+			{
+				count = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)2][0]);
+			}
+			if(dictionaryByteIndex.ContainsKey((int)3))
+			{
+				upOptTime = BtConvent.ReadULong(bytes,ref dictionaryByteIndex[(int)3][0]);
+			}
+		}
+		public byte[] GetBytes()
+		{
+			Dictionary<int, byte[]> proBytes = new Dictionary<int, byte[]>();
+			proBytes.Add(1,BitConverter.GetBytes(id));
+			proBytes.Add(2,BitConverter.GetBytes(count));
+			proBytes.Add(3,BitConverter.GetBytes(upOptTime));
+			string bytesIndex = "";
+			Dictionary<int, byte[]>.Enumerator dictionaryInt32Byte = proBytes.GetEnumerator();
+			List<byte> allBytesList = new List<byte>();
+			while(dictionaryInt32Byte.MoveNext())
+			{
+				var pairData = dictionaryInt32Byte.Current;
+				int length = pairData.Value.Length;
+				bytesIndex = string.Concat(bytesIndex,pairData.Key.ToString(),",",allBytesList.Count.ToString(),",",length.ToString(),";");
+				allBytesList.AddRange(pairData.Value);
+			}
+			byte[] bytesIndexBytes = BtConvent.GetStringBytes(bytesIndex);
+			List<byte> retBytesList = new List<byte>();
+			retBytesList.AddRange(BitConverter.GetBytes(bytesIndexBytes.Length));
+			retBytesList.AddRange(bytesIndexBytes);
+			retBytesList.AddRange(allBytesList);
+			return retBytesList.ToArray();
+		}
+	}
+}

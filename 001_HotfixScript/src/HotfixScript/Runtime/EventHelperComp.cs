@@ -1,0 +1,31 @@
+namespace HotfixScript.Runtime
+{
+    class EventHelperComp : EntityObject
+    {
+        private GameRuntime gameRuntime;
+
+        protected override void OnInit()
+        {
+            gameRuntime = Entity as GameRuntime;
+            Entity.AddEntityObject<PlatformDataComp>();
+
+            EventSystem.Instance.AddEvent((int)EvtEnums.GameAssetReadyFinish,OnGameAssetReadyFinish);
+            EventSystem.Instance.AddEvent((int)EvtEnums.PlatformLoginSuccess, OnLoginSuccess);
+        }
+
+        protected override void OnDestroy()
+        {
+            
+        }
+
+        private void OnLoginSuccess()
+        {
+            gameRuntime.AddEntityObject<SaveDataComp>();
+        }
+
+        private void OnGameAssetReadyFinish()
+        {
+            gameRuntime.AddEntityObject<BattleRuntime>();
+        }
+    }
+}

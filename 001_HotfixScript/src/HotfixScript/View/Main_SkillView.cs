@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using UIFramework;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+
+namespace HotfixScript.View
+{
+    class Main_SkillView : UICompBase
+    {
+        ScrollViewLoop scrollViewLoop;
+        Dictionary<GameObject, ScrollLoopItemEx> scrollItemDic;
+
+        Dictionary<int, List<PropertyData.SkillPro>> skillConfigDic;
+        List<PropertyData.SkillPro> skillConfigs;
+        int skillType;
+
+        public Main_SkillView(AComponent aComponent) : base(aComponent)
+        {
+            RegsisMenuButton(3);
+
+            scrollItemDic = new Dictionary<GameObject, ScrollLoopItemEx>();
+            scrollViewLoop = new ScrollViewLoop(uiACom.GetComp<ScrollRectCus>("Scroll View"), uiACom.GetGameObject("Item"), CreateHandle, DataHandle);
+            EventSystem.Instance.AddEvent<int>(34, RefshScrollView);
+        }
+
+        protected override void OnDestroy()
+        {
+            EventSystem.Instance.RemoveEvent<int>(34, RefshScrollView);
+        }
+
+        protected override void OnShow()
+        {
+            EventSystem.Instance.CallEvent<int>(40, 2);
+
+            skillConfigDic = new Dictionary<int, List<PropertyData.SkillPro>>();
+            for (int i = 0; i < PropertyData.PlayerDatas.Instance.battleBag.skills.Length; i++)
+            {
+                PropertyData.SkillPro skill = PropertyData.PlayerDatas.Instance.battleBag.skills[i];
+                if (DataConfig.SkillConfigCategory.Instance.Contain(skill.configId))
+                {
+                    if (!skillConfigDic.ContainsKey(1))
+                    {
+                        skillConfigDic.Add(1, new List<PropertyData.SkillPro>());
+                    }
+                    skillConfigDic[1].Add(skill);
+                    
+                }
+            }
+            OnClickSubMenu1(null);
+        }
+
+
+
+
+        //创建物品
+        void CreateHandle(int dataIndex, GameObject go)
+        {
+            ScrollLoopItemEx scrollItem = new ScrollLoopItemEx(dataIndex, go);
+            scrollItem.SetButtonClickEvent("Button", ()=>
+            {
+                ItemClickUpLevel(go);
+            });
+            scrollItem.SetPointerExHandle<PointerClickHandler>("ImageBg", (eventData) =>
+            {
+                ItemClickEquipSkill(go);
+            });
+            scrollItemDic[go] = scrollItem;
+        }
+
+        void DataHandle(int dataIndex, GameObject go)
+        {
+            ScrollLoopItemEx scrollItem = scrollItemDic[go];
+            scrollItem.dataIndex = dataIndex;
+            PropertyData.SkillPro data = skillConfigs[dataIndex];
+            DataConfig.SkillConfig skillConfig = DataConfig.SkillConfigCategory.Instance.Get(data.configId);
+            scrollItem.GetComp<UITextMeshProCus>("TextName").text = skillConfig.name;
+            scrollItem.GetComp<UITextMeshProCus>("TextDesc").text = skillConfig.desc;
+
+            int itemCount = 0;
+            PropertyData.ItemPro playerSkillEXP = PropertyData.PlayerDatas.Instance.GetBattleBagItemByConfigId(2, DataConfig.SkillConfigCategory.Instance.Get(data.sourceConfigId).nextLvCost);
+            if (playerSkillEXP != null)
+            {
+                itemCount = playerSkillEXP.count;
+            }
+            scrollItem.GetComp<UITextMeshProCus>("Text_Cost").text = "拥有:"+ itemCount;
+            if (skillConfig.nextLevelId>0)
+            {
+                scrollItem.GetComp<UITextMeshProCus>("Text_ButtonDesc").text = "升级";
+            }
+            else
+            {
+                scrollItem.GetComp<UITextMeshProCus>("Text_ButtonDesc").text = "<color=green>已满级</color>";
+            }
+
+            scrollItem.GetComp<ImageCus>("Image_icon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", skillConfig.icon);
+            scrollItem.GetGameObject("TextEquip").SetActive(data.Id == PropertyData.PlayerDatas.Instance.playerPro.equipSkillId);
+        }
+
+
+        void ItemClickUpLevel(GameObject go)
+        {
+            ScrollLoopItemEx scrollItem = scrollItemDic[go];
+            PropertyData.PlayerDatas.Instance.SkillUpLevel(skillConfigs[scrollItem.dataIndex].sourceConfigId);
+        }
+
+
+        void ItemClickEquipSkill(GameObject go)
+        {
+            ScrollLoopItemEx scrollItem = scrollItemDic[go];
+            PropertyData.PlayerDatas.Instance.EquipSkill(skillConfigs[scrollItem.dataIndex].Id);
+            RefshScrollView();
+        }
+
+
+        protected override void OnClickSubMenu1(PointerEventData pointerClick)
+        {
+            base.OnClickSubMenu1(pointerClick);
+            ChangeSubMenu(1);
+        }
+
+        protected override void OnClickSubMenu2(PointerEventData pointerClick)
+        {
+            base.OnClickSubMenu2(pointerClick);
+            ChangeSubMenu(2);
+        }
+        protected override void OnClickSubMenu3(PointerEventData pointerClick)
+        {
+            base.OnClickSubMenu3(pointerClick);
+            ChangeSubMenu(3);
+        }
+
+        void ChangeSubMenu(int skillType)
+        {
+            this.skillType = skillType;
+            if (skillConfigDic.ContainsKey(skillType))
+            {
+                skillConfigs = skillConfigDic[skillType];
+            }
+            else
+            {
+                skillConfigs = new List<PropertyData.SkillPro>();
+            }
+
+            RefshScrollView();
+        }
+
+        void RefshScrollView(int config)
+        {
+            if (skillConfigs==null)
+            {
+                return;
+            }
+            SortSkill();
+            scrollViewLoop.SetCount(skillConfigs.Count);
+        }
+
+        void RefshScrollView()
+        {
+            if (skillConfigs == null)
+            {
+                return;
+            }
+            SortSkill();
+            scrollViewLoop.SetCount(skillConfigs.Count);
+        }
+
+        void SortSkill()
+        {
+            if (skillConfigs == null)
+            {
+                return;
+            }
+            skillConfigs.Sort(Sort);
+        }
+
+        int Sort(PropertyData.SkillPro a, PropertyData.SkillPro b)
+        {
+            int aEquip = 0;
+            int bEquip = 0;
+            if (a.Id == PropertyData.PlayerDatas.Instance.playerPro.equipSkillId)
+            {
+                aEquip += 1000;
+            }
+            if (b.Id == PropertyData.PlayerDatas.Instance.playerPro.equipSkillId)
+            {
+                bEquip += 1000;
+            }
+
+            return bEquip.CompareTo(aEquip);
+        }
+    }
+}

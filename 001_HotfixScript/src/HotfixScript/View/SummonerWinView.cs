@@ -1,0 +1,184 @@
+using DataConfig;
+using HotfixScript.PropertyData;
+using HotfixScript.Runtime;
+using System;
+using UIFramework;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace HotfixScript.View
+{
+    class SummonerWinView : UICompBase
+    {
+
+        private string[] rectDescNames;
+
+        public SummonerWinView(AComponent aComponent) : base(aComponent)
+        {
+            var str = GameConfigCategory.Instance.Get(5).pamas;
+            rectDescNames = str.Split(',');
+
+            uiACom.SetPointerExHandle<PointerClickHandler>("ImageMask", OnPointerClickHandler);       
+        }
+
+        public void SetSummoner(int configId)
+        {
+            var m = SummonedConfigCategory.Instance.Get(configId);
+
+            uiACom.GetComp<ImageCus>("Image_Star").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_BattleView", "0");
+
+            int animaAssetId = DataConfig.SummonedConfigCategory.Instance.Get(configId).animaAssetId;
+            if (ImageAnimaConfigCategory.Instance.Contain(animaAssetId))
+            {
+                uiACom.GetComp<ImageCus>("ImageIcon").enabled = true;
+                uiACom.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", ImageAnimaConfigCategory.Instance.Get(animaAssetId).headIcon);
+            }
+            else
+            {
+                uiACom.GetComp<ImageCus>("ImageIcon").enabled = false;
+            }
+
+            uiACom.GetComp<UITextMeshProCus>("TextName").text = m.name;
+            uiACom.GetComp<UITextMeshProCus>("TextRace").text = string.Empty;
+            uiACom.GetComp<UITextMeshProCus>("TextQuatity").text = ((QualityType)m.quality).ToString();
+            var t = uiACom.GetComp<UITextMeshProCus>("TextDesc");
+
+            var t1 = uiACom.GetComp<UITextMeshProCus>("TextDesc2");
+            if(t1 != null)
+            {
+                t1.text = string.Empty;
+            }
+
+            NumberSuperValue v = new NumberSuperValue(m.attackRatio);
+            t.text = GetNearOrFarDesc(m.nearOrfarType) + GetAttackDesc(m.attackType) +  "   攻击伤害: " + v.ToString() + "%";
+            t.text += "\n攻击个数：" + m.attackCount.ToString();
+            t.text += "\n攻击速度：" + m.attackSpeed.ToString("f1") + "/s";
+
+            if(string.IsNullOrEmpty(m.fettersDesc))
+            {
+                t.text += "\n羁绊信息：无";
+            }
+            else
+            {
+                t.text += "\n羁绊信息：" + m.fettersDesc;
+            }
+        }
+
+        public void SetSummoner(SummonedPro summonedPro)
+        {
+            if(summonedPro == null)
+            {
+                uiACom.GetComp<UITextMeshProCus>("TextName").text = string.Empty;
+                uiACom.GetComp<UITextMeshProCus>("TextRace").text = string.Empty;
+                uiACom.GetComp<UITextMeshProCus>("TextQuatity").text = string.Empty;
+                uiACom.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", "Icon_Head_player");
+                uiACom.GetComp<UITextMeshProCus>("TextDesc").text = string.Empty;
+
+                var t = uiACom.GetComp<UITextMeshProCus>("TextDesc2");
+
+                if(t != null)
+                {
+                    if(FormatConfigCategory.Instance.Contain(PlayerDatas.Instance.PlayerFormationId))
+                    {
+                        var formatName = FormatConfigCategory.Instance.Get(PlayerDatas.Instance.PlayerFormationId).name;
+                        t.text = formatName + " 攻击力：" + PlayerDatas.Instance.GetFormationAttackNumber(PlayerDatas.Instance.PlayerFormationId)
+                            .ToString();
+
+                        t.text += "\n总攻击力：" + BattleRuntime.Instance.mainRole.currTatolAttack.ToString();
+                    }
+                    else
+                    {
+                        t.text = string.Empty;
+                    }
+                }
+
+                return;
+            }
+
+            var m = SummonedConfigCategory.Instance.Get(summonedPro.configId);
+
+            NumberSuperValue v = new NumberSuperValue(m.attackRatio) * (1 + summonedPro.starLevel);
+
+            uiACom.GetComp<ImageCus>("Image_Star").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_BattleView", summonedPro.starLevel.ToString());
+
+            int animaAssetId = DataConfig.SummonedConfigCategory.Instance.Get(summonedPro.configId).animaAssetId;
+            if (ImageAnimaConfigCategory.Instance.Contain(animaAssetId))
+            {
+                uiACom.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", ImageAnimaConfigCategory.Instance.Get(animaAssetId).headIcon);
+            }
+
+            uiACom.GetComp<UITextMeshProCus>("TextName").text = m.name;
+            uiACom.GetComp<UITextMeshProCus>("TextRace").text = string.Empty;
+            uiACom.GetComp<UITextMeshProCus>("TextQuatity").text = ((QualityType)summonedPro.quality).ToString();
+            var t = uiACom.GetComp<UITextMeshProCus>("TextDesc");
+
+            var t1 = uiACom.GetComp<UITextMeshProCus>("TextDesc2");
+            if(t1 != null)
+            {
+                FormationDataPro formationData = PlayerDatas.Instance.GetFormationDataBySummonerId(summonedPro.Id);
+                if(formationData != null)
+                {
+                    SummonerCombat summonerCombat = BattleRuntime.Instance.GetSummonerCombat(formationData.configId);
+                    if(FormatConfigCategory.Instance.Contain(formationData.configId))
+                    {
+                        var formatName = FormatConfigCategory.Instance.Get(formationData.configId).name;
+                        t1.text = formatName + " 攻击力：" + PlayerDatas.Instance.GetFormationAttackNumber(formationData.configId)
+                            .ToString();
+
+                        t1.text += "\n总攻击力：" + summonerCombat.attackValue.ToString();
+                    }
+
+                    t.text = GetNearOrFarDesc(m.nearOrfarType) + GetAttackDesc(m.attackType) +  "   攻击伤害: " + v.ToString() + "%";
+                    t.text += "\n攻击个数：" + m.attackCount.ToString();
+                    t.text += "\n攻击速度：" + summonerCombat.attackSpeed.ToString("f2") + "/s";
+
+                    if(string.IsNullOrEmpty(m.fettersDesc))
+                    {
+                        t.text += "\n羁绊信息：无";
+                    }
+                    else
+                    {
+                        t.text += "\n羁绊信息：" + m.fettersDesc;
+                    }
+
+                    return;
+                }
+                else
+                {
+                    t1.text = string.Empty;
+                }
+            }
+
+            t.text = GetNearOrFarDesc(m.nearOrfarType) + GetAttackDesc(m.attackType) + "   攻击伤害: " + v.ToString() + "%";
+            t.text += "\n攻击个数：" + m.attackCount.ToString();
+            t.text += "\n攻击速度：" + m.attackSpeed.ToString("f1") + "/s";
+
+            if(string.IsNullOrEmpty(m.fettersDesc))
+            {
+                t.text += "\n羁绊信息：无";
+            }
+            else
+            {
+                t.text += "\n羁绊信息：" + m.fettersDesc;
+            }
+        }
+
+        private string GetNearOrFarDesc(int nearOrfarType)
+        {
+            if (nearOrfarType == 1)
+                return "近战";
+            return "远程";
+        }
+
+        private string GetAttackDesc(int attackType)
+        {
+            if (attackType == 1)
+                return "物理";
+            return "魔法";
+        }
+        private void OnPointerClickHandler(PointerEventData pointerEventData)
+        {
+            Close();
+        }
+    }
+}

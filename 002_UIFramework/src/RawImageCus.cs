@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace UIFramework
+{
+	[ReplaceComponent(typeof(RawImage))]
+	public class RawImageCus : RawImage
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace UIFramework
+{
+	[ReplaceComponent(typeof(Text))]
+	public class TextCus : Text
+	{
+	}
+}

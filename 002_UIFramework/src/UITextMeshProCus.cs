@@ -1,0 +1,10 @@
+using UnityEngine;
+using TMPro;
+namespace UIFramework
+{
+	[ReplaceComponent(typeof(TextMeshProUGUI))]
+	public class UITextMeshProCus : TextMeshProUGUI
+	{
+
+	}
+}
