@@ -37,7 +37,7 @@ public class CubePositionSetting : MonoBehaviour
             {
                 var pos = trans.position;
                 pos.x = pos.x + cubeColRaw.left + (j) * cubeColRaw.colGap;
-                pos.y = pos.y + cubeColRaw.velGap;
+                pos.y = pos.y + i * cubeColRaw.velGap;
                 if (cubeColRaw.gos == null)
                 {
                     cubeColRaw.gos = new GameObject[cubeColRaw.count];

@@ -64,7 +64,7 @@ public class GameObjectPool : ObjectPool<string, GameObject>
                     Debug.LogError(k);
                 }
             }
-            object1 = m_assetRequestDic[k].asset;
+            object1 = m_assetRequestDic[k]?.asset;
         }
         GameObject gameObject = null;
         if (object1 == null)

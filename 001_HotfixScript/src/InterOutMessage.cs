@@ -35,7 +35,7 @@ public class InterOutMessage
                 var userid = objects[1].ToString();
                 // Because the call is null-conditional, load and show requests do nothing while
                 // Instance is null.
-                PangleAdapterHepler.Instance?.LoadRewardAd(codeid, userid);
+                PangleAdapterHepler.Instance?.LoadRewardAd(userid, codeid);
                 break;
             case 202://展示广告
                 PangleAdapterHepler.Instance?.ShowRewardAd();

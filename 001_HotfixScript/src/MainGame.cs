@@ -47,7 +47,7 @@ public class MainGame : MonoBehaviour
             }
             else
             {
-                strmsg = "有新版本更新了！！\n<link><u>" + msg + "</u></link>";
+                strmsg = "有新版本更新了！！\n<link=\"" + msg + "\"><u>" + msg + "</u></link>";
             }
 
             uIABundleUpdate.PopupComfigCancel(strmsg, (siu) =>

@@ -774,9 +774,9 @@ namespace UIFramework
         {
             if (isDestroy)
             {
+                UIManager.Instance.DestroyModelAssetObj(obj, parentRT == null);
                 parentRT = null;
                 rawImageCus = null;
-                UIManager.Instance.DestroyModelAssetObj(obj, parentRT == null);
                 return;
             }
 

@@ -36,7 +36,7 @@ namespace HotfixScript
 
         public float Random(float a,float b)
         {
-            return Mathf.Lerp(a, b, HUnityFrame.RandomHelper.RandFloat01());
+            return Runtime.Mathf.Lerp(a, b, HUnityFrame.RandomHelper.RandFloat01());
         }
 
         private void UpdateGameRuntime()

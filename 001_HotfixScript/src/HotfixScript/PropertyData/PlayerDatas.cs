@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using DataConfig;
 using HUnityFrame;
-using Network;
 
 namespace HotfixScript.PropertyData
 {
@@ -360,9 +359,9 @@ namespace HotfixScript.PropertyData
             }
             else
             {
-                var day = DateTime.Parse(this.duihuanAdPro.dateTime).Day;
+                var day = DateTime.Parse(this.duihuanAdPro.dateTime).Date;
 
-                if (day != PlatformDataComp.Instance.serverTime.Day)
+                if (day != PlatformDataComp.Instance.serverTime.Date)
                 {
                     this.duihuanAdPro.duihuanNum1 = 0;
                     this.duihuanAdPro.duihuanNum2 = 0;
@@ -2477,7 +2476,7 @@ namespace HotfixScript.PropertyData
                             {
                                 this.CostSoul(currNumber);
                                 temp.level++;
-                                temp.currCost = (currNumber * config.costUpRatio).ToNumberString();
+                                temp.currCost = (new NumberSuperValue(temp.currCost) * config.costUpRatio).ToNumberString();
                                 temp.totalCost = (new NumberSuperValue(temp.totalCost) + currNumber).ToNumberString();
                                 if (temp.effectData1 != null && temp.effectData1.wordDatas != null)
                                 {

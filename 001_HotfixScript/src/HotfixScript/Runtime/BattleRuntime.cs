@@ -38,7 +38,7 @@ namespace HotfixScript.Runtime
             }
             set
             {
-                _bossClampSubNum = value;
+                _bossClampSubNum = value - (int)GetPropertyUnitValue(PropertyUnitType.player, 303).ToFloat();
             }
         }
         /// <summary>

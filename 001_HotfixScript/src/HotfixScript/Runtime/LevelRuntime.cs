@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using DataConfig;
-using PropertyData;
 using HUnityFrame;
 namespace HotfixScript.Runtime
 {

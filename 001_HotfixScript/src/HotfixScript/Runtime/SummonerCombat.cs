@@ -166,6 +166,10 @@ namespace HotfixScript.Runtime
 
         public void CalcProperty()
         {
+            if (summonedConfig == null)
+            {
+                return;
+            }
             attackInterval = 1 / Mathf.Abs(attackSpeed);
             if(attackInterval < 0.1f)
             {
@@ -176,10 +180,6 @@ namespace HotfixScript.Runtime
 
             NumberSuperValue addRatio = new NumberSuperValue(0);
 
-            if (summonedConfig == null)
-            {
-                return;
-            }
             if (summonedConfig.nearOrfarType == NearOrfarAttackType.Near)
             {
                 addRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyCalcEnum.NearATRatio);

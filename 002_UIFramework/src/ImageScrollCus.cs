@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace UIFramework
+{
+	[ReplaceComponent(typeof(Image))]
+	public class ImageScrollCus : Image
+	{
+	}
+}

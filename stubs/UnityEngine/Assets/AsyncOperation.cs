@@ -1,0 +1,18 @@
+// Stand-in for Unity's AsyncOperation (see README).
+namespace UnityEngine
+{
+	public class AsyncOperation
+	{
+		internal volatile bool done;
+
+		public virtual bool isDone
+		{
+			get { return done; }
+		}
+
+		public virtual float progress
+		{
+			get { return done ? 1f : 0f; }
+		}
+	}
+}

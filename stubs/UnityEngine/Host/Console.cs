@@ -1,0 +1,256 @@
+// Stand-in for the Unity screen and touch input (see README): a text console with the commands
+// show [path], click <path>, type <path> <text>, wait <seconds>, quit.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using TMPro;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+	public static partial class EngineHost
+	{
+		private static readonly object printLock = new object();
+		private static TextWriter output = Console.Out;
+		private static StringBuilder capture;
+
+		//Debug 和控制台的输出都走这里
+		internal static void Print(string line)
+		{
+			lock (printLock)
+			{
+				if (capture != null)
+					capture.Append(line).Append('\n');
+				else
+				{
+					output.WriteLine(line);
+					output.Flush();
+				}
+			}
+		}
+
+		public static void RunConsole(TextReader input, TextWriter writer)
+		{
+			output = writer;
+			string line;
+			while (!quit)
+			{
+				line = input.ReadLine();
+				if (line == null)
+				{
+					line = "quit";
+				}
+				if (line.Trim().Length == 0)
+					continue;
+				writer.WriteLine("> " + line.Trim());
+				writer.Write(Execute(line));
+				writer.Flush();
+			}
+		}
+
+		//执行一条命令，返回其输出（含期间的 Debug 日志）
+		public static string Execute(string commandLine)
+		{
+			var sb = new StringBuilder();
+			StringBuilder old;
+			lock (printLock)
+			{
+				old = capture;
+				capture = sb;
+			}
+			try
+			{
+				Run(commandLine.Trim());
+			}
+			catch (Exception e)
+			{
+				Print("error: " + e);
+			}
+			finally
+			{
+				lock (printLock)
+					capture = old;
+			}
+			return sb.ToString();
+		}
+
+		private static void Run(string line)
+		{
+			int sp = line.IndexOf(' ');
+			string cmd = sp < 0 ? line : line.Substring(0, sp);
+			string arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+			GameObject go;
+			switch (cmd)
+			{
+				case "show":
+					go = null;
+					if (arg.Length > 0 && (go = Resolve(arg, true)) == null)
+						return;
+					foreach (var g in go == null ? AllActive() : Subtree(go))
+						Print(Describe(g));
+					break;
+				case "click":
+					if ((go = Resolve(arg, true)) == null)
+						return;
+					Click(go);
+					RunFrames(1);
+					break;
+				case "type":
+					TypeText(arg);
+					break;
+				case "wait":
+					float seconds;
+					if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+						Print("error: wait <seconds>");
+					else
+						Wait(seconds);
+					break;
+				case "quit":
+					Application.Quit();
+					break;
+				default:
+					Print("error: unknown command: " + cmd + " (show [path], click <path>, type <path> <text>, wait <seconds>, quit)");
+					break;
+			}
+		}
+
+		private static IEnumerable<GameObject> Subtree(GameObject go)
+		{
+			var list = new List<GameObject>();
+			AddActive(go, list);
+			return list;
+		}
+
+		//完整路径，或路径的唯一结尾
+		private static GameObject Resolve(string path, bool report)
+		{
+			path = path.Trim().Trim('"').TrimStart('/');
+			var matches = new List<GameObject>();
+			foreach (var go in AllActive())
+			{
+				string p = PathOf(go);
+				if (p == path)
+					return go;
+				if (p.EndsWith("/" + path))
+					matches.Add(go);
+			}
+			if (matches.Count == 1)
+				return matches[0];
+			if (report)
+				Print(matches.Count == 0 ? "error: no active object at path: " + path : "error: ambiguous path: " + path + " (" + matches.Count + " objects)");
+			return null;
+		}
+
+		private static string Describe(GameObject go)
+		{
+			var sb = new StringBuilder(PathOf(go));
+			var input = go.GetComponent<TMP_InputField>();
+			var tmp = go.GetComponent<TMP_Text>();
+			var text = go.GetComponent<Text>();
+			var toggle = go.GetComponent<Toggle>();
+			var slider = go.GetComponent<Slider>();
+			var button = go.GetComponent<Button>();
+			if (tmp != null)
+				sb.Append(" text=\"").Append(Escape(tmp.text)).Append('"');
+			if (text != null)
+				sb.Append(" text=\"").Append(Escape(text.text)).Append('"');
+			if (input != null)
+				sb.Append(" input=\"").Append(Escape(input.text)).Append('"');
+			if (toggle != null)
+				sb.Append(" toggle=").Append(toggle.isOn ? "on" : "off");
+			if (slider != null)
+				sb.Append(" slider=").Append(slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+			if (button != null)
+				sb.Append(button.interactable ? " [button]" : " [button disabled]");
+			else if (toggle == null && (go.GetComponent<IPointerClickHandler>() != null || go.GetComponent<IPointerDownHandler>() != null))
+				sb.Append(" [clickable]");
+			return sb.ToString();
+		}
+
+		private static string Escape(string s)
+		{
+			return (s ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "").Replace("\n", "\\n");
+		}
+
+		//按下、抬起、点击，与 Unity 一样沿父节点冒泡到第一个有处理者的物体
+		private static void Click(GameObject go)
+		{
+			var data = new PointerEventData(EventSystem.current);
+			data.position = Input.mousePosition;
+			data.pointerEnter = go;
+			Input.clickFrame = Time.frameCount + 1;
+			GameObject down = ExecuteHierarchy<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+			data.pointerPress = down ?? FindHandler<IPointerClickHandler>(go);
+			GameObject up = ExecuteHierarchy<IPointerUpHandler>(go, h => h.OnPointerUp(data));
+			GameObject click = ExecuteHierarchy<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+			if (down == null && up == null && click == null)
+				Print("error: nothing to click at: " + PathOf(go));
+		}
+
+		private static GameObject FindHandler<T>(GameObject go) where T : class
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+				foreach (var c in t.gameObject.components)
+					if (c is T && (!(c is Behaviour b) || b.isActiveAndEnabled))
+						return t.gameObject;
+			return null;
+		}
+
+		private static GameObject ExecuteHierarchy<T>(GameObject go, Action<T> action) where T : class
+		{
+			GameObject target = FindHandler<T>(go);
+			if (target == null)
+				return null;
+			foreach (var c in target.components.ToArray())
+				if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled))
+				{
+					try
+					{
+						action(h);
+					}
+					catch (Exception e)
+					{
+						Debug.LogException(e);
+					}
+				}
+			return target;
+		}
+
+		//type <path> <text>：路径含空格时取能找到输入框的最短前缀，或用引号括起路径
+		private static void TypeText(string arg)
+		{
+			TMP_InputField field = null;
+			string text = "";
+			if (arg.StartsWith("\""))
+			{
+				int end = arg.IndexOf('"', 1);
+				GameObject go = end < 0 ? null : Resolve(arg.Substring(1, end - 1), false);
+				field = go == null ? null : go.GetComponent<TMP_InputField>();
+				text = end < 0 ? "" : arg.Substring(end + 1).TrimStart();
+			}
+			else
+			{
+				for (int i = arg.IndexOf(' '); field == null; i = arg.IndexOf(' ', i + 1))
+				{
+					string path = i < 0 ? arg : arg.Substring(0, i);
+					GameObject go = Resolve(path, false);
+					field = go == null ? null : go.GetComponent<TMP_InputField>();
+					text = i < 0 ? "" : arg.Substring(i + 1);
+					if (i < 0)
+						break;
+				}
+			}
+			if (field == null)
+			{
+				Print("error: no active input field at: " + arg);
+				return;
+			}
+			field.text = text;
+			field.onEndEdit.Invoke(text);
+			RunFrames(1);
+		}
+	}
+}
