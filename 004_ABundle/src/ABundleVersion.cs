@@ -15,7 +15,7 @@ namespace ABundle
         /// <summary>
         /// 应用版本，和更新服务器的版本比较
         /// </summary>
-        public static string version = "1.0";
+        public static string version = "1.0.0";
         /// <summary>
         /// 资源版本
         /// </summary>

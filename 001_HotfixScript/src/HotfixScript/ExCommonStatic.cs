@@ -113,7 +113,7 @@ internal static class ExCommonStatic
         return name + "</color>";
     }
     
-    public static string GetEquipQualityColorName(string name, int quality)
+    public static string GetEquipQualityColorName(this string name, int quality = 1)
     {
         switch (quality)
         {
@@ -139,7 +139,7 @@ internal static class ExCommonStatic
         return name + "</color>";
     }
 
-    public static string GetEquipQualityDesc(int quality)
+    public static string GetEquipQualityDesc(this int quality)
     {
         if (quality == 1)
         {
@@ -171,7 +171,7 @@ internal static class ExCommonStatic
 
     public static DictionaryClass<int, int> equipSellQualityMoneyDic = null;
 
-    public static int GetEquipSellQualityMoney(int quality)
+    public static int GetEquipSellQualityMoney(this int quality)
     {
         // Built once on the first call from the equipSellQualityMoney row and never rebuilt, so
         // later changes to that row are not seen.

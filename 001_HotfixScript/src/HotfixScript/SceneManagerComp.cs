@@ -12,7 +12,7 @@ namespace HotfixScript
         {
             Instance = this;
             this.enabled = false;
-            EventSystem.Instance.AddEvent(EventType.FadeToBlack, new Event(OnFadeToBlack));
+            EventSystem.Instance.AddEvent(EventIdDefine.OnFadeToBlack, new Event(OnFadeToBlack));
         }
 
         private void OnFadeToBlack()
@@ -24,7 +24,7 @@ namespace HotfixScript
         protected override void OnDestroy()
         {
             Instance = null;
-            EventSystem.Instance.RemoveEvent(EventType.FadeToBlack, new Event(OnFadeToBlack));
+            EventSystem.Instance.RemoveEvent(EventIdDefine.OnFadeToBlack, new Event(OnFadeToBlack));
         }
 
         private string currScene = "";
@@ -45,7 +45,7 @@ namespace HotfixScript
                 GameObject cameraObj = GameObject.Find("Main Camera");
                 if(cameraObj!=null)
                     camera = cameraObj.GetComponent<Camera>();
-                EventSystem.Instance.CallEvent(EventType.ChangeSceneFinish);
+                EventSystem.Instance.CallEvent(EventIdDefine.FadeToClear);
             }
         }
 
@@ -58,7 +58,7 @@ namespace HotfixScript
         {
             this.callBackEvent = callBack;
             this.currScene = sceneName;
-            EventSystem.Instance.CallEvent(EventType.FadeInMask);
+            EventSystem.Instance.CallEvent(EventIdDefine.FadeToBlack);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 pos)

@@ -16,7 +16,7 @@ namespace HotfixScript
         }
         private void OnApplicationQuit()
         {
-            EventSystem.Instance.CallEvent(EventType.QuitGame);
+            EventSystem.Instance.CallEvent(EventIdDefine.GameQuit);
         }
     }
 

@@ -21,11 +21,6 @@ namespace UnityEngine
 			return AssetStore.Load(Path.Combine(folder, name), type);
 		}
 
-		public T LoadAsset<T>(string name) where T : Object
-		{
-			return LoadAsset(name, typeof(T)) as T;
-		}
-
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 		}

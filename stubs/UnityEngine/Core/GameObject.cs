@@ -5,7 +5,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+	public enum PrimitiveType { Cube = 3 }
 
 	public sealed class GameObject : Object
 	{
@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		internal bool isAsset;   //资源（预制体）对象，不在场景中
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object")
 		{
@@ -85,7 +84,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			foreach (var c in components)
 				if (type.IsInstanceOfType(c))
@@ -119,7 +118,7 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
-		public Component AddComponent(Type type)
+		internal Component AddComponent(Type type)
 		{
 			if (typeof(Transform).IsAssignableFrom(type))
 				return transform;
@@ -144,29 +143,21 @@ namespace UnityEngine
 			return go;
 		}
 
-		//反射调用各脚本上的同名方法
+		//反射调用各脚本上的同名无参方法（含私有的）
 		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null);
-		}
-
-		public void SendMessage(string methodName, object value)
 		{
 			bool found = false;
 			foreach (var c in components.ToArray())
 			{
 				if (!(c is MonoBehaviour))
 					continue;
-				for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 				{
-					MethodInfo m = null;
-					foreach (var mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (mi.Name == methodName && mi.GetParameters().Length <= 1 && (value == null || mi.GetParameters().Length == 1))
-							m = m ?? mi;
+					MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
 					if (m == null)
 						continue;
 					found = true;
-					EngineHost.Call(c, m, m.GetParameters().Length == 0 ? null : new object[] { value });
+					EngineHost.Call(c, m, null);
 					break;
 				}
 			}

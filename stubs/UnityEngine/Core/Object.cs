@@ -63,25 +63,18 @@ namespace UnityEngine
 			return Cloner.Clone(original, null);
 		}
 
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Cloner.Clone(original, parent);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Cloner.Clone(original, null);
 		}
 
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Cloner.Clone(original, parent);
-		}
-
 		//帧末销毁
 		public static void Destroy(Object obj)
 		{
-			if (obj)
+			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
+			if (go != null && go.isAsset)
+				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
+			else if (obj)
 				EngineHost.destroyQueue.Add(obj);
 		}
 

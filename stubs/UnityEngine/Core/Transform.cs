@@ -1,11 +1,10 @@
 // Stand-in for Unity's Transform (see README): the object tree; positions add up along parents (no rotation maths).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized] internal Transform parentTrans;
 		[NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -94,16 +93,6 @@ namespace UnityEngine
 			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
 		}
 
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
 		public Vector3 localPosition
 		{
 			get { return m_LocalPosition; }
@@ -135,11 +124,6 @@ namespace UnityEngine
 
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return children.ToArray().GetEnumerator();
 		}
 	}
 }

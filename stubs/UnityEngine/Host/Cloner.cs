@@ -36,7 +36,6 @@ namespace UnityEngine
 			var dst = new GameObject(src.name, false);
 			dst.activeSelfValue = src.activeSelfValue;
 			dst.tag = src.tag;
-			dst.layer = src.layer;
 			map[src] = dst;
 			map[src.transform] = dst.transform;
 			foreach (var c in src.components)

@@ -14,7 +14,7 @@ namespace UnityEngine
 	public static partial class EngineHost
 	{
 		private static readonly object printLock = new object();
-		private static TextWriter output = Console.Out;
+		private static TextWriter output;
 		private static StringBuilder capture;
 
 		//Debug 和控制台的输出都走这里
@@ -26,8 +26,9 @@ namespace UnityEngine
 					capture.Append(line).Append('\n');
 				else
 				{
-					output.WriteLine(line);
-					output.Flush();
+					TextWriter w = output ?? Console.Out;
+					w.WriteLine(line);
+					w.Flush();
 				}
 			}
 		}
@@ -41,7 +42,9 @@ namespace UnityEngine
 				line = input.ReadLine();
 				if (line == null)
 				{
-					line = "quit";
+					//输入结束即退出
+					Application.Quit();
+					break;
 				}
 				if (line.Trim().Length == 0)
 					continue;

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-	public enum HorizontalAlignmentOptions { Left = 1, Center = 2, Right = 4, Justified = 8, Flush = 16, Geometry = 32 }
+	public enum HorizontalAlignmentOptions { Left = 1, Center = 2 }
 
 	public class TMP_Text : MaskableGraphic
 	{
@@ -41,7 +41,7 @@ namespace TMPro
 	public class TMP_TextInfo
 	{
 		public TMP_LinkInfo[] linkInfo;
-		public int linkCount;
+		internal int linkCount;
 	}
 
 	public struct TMP_LinkInfo

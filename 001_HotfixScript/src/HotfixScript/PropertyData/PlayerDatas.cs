@@ -31,7 +31,7 @@ namespace HotfixScript.PropertyData
             set
             {
                 battlePro.levelId = value;
-                EventSystem.Instance.CallEvent(EventEnumType.CheckPlayEnterShowTips);
+                EventSystem.Instance.CallEvent(EventIdDefine.RedPointUpdate);
             }
         }
 
@@ -680,7 +680,7 @@ namespace HotfixScript.PropertyData
         {
             this.playerPro.money += money;
 
-            EventSystem.Instance.CallEvent(EventEnumType.RefshMoney);
+            EventSystem.Instance.CallEvent(EventIdDefine.SoulGoldUpdate);
         }
 
         /// <summary>
@@ -691,7 +691,7 @@ namespace HotfixScript.PropertyData
         {
             this.SoulMoney += value;
 
-            EventSystem.Instance.CallEvent(EventEnumType.RefshMoney);
+            EventSystem.Instance.CallEvent(EventIdDefine.SoulGoldUpdate);
         }
 
         /// <summary>
@@ -703,7 +703,7 @@ namespace HotfixScript.PropertyData
             if (this.SoulMoney >= value)
             {
                 this.SoulMoney -= value;
-                EventSystem.Instance.CallEvent(EventEnumType.RefshMoney);
+                EventSystem.Instance.CallEvent(EventIdDefine.SoulGoldUpdate);
             }
         }
 
@@ -812,7 +812,7 @@ namespace HotfixScript.PropertyData
 
                         var star3base = star4base + (new NumberSuperValue(threeNum * item.Value.threeStarSummoned));
 
-                        return star3base + star3base * HotfixScript.Runtime.BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyEnumType.soulMoney) * 0.01f;
+                        return star3base + star3base * HotfixScript.Runtime.BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.reLifeNumSoulGetAddRatio) * 0.01f;
                     }
                 }
             }
@@ -977,7 +977,7 @@ namespace HotfixScript.PropertyData
                         {
                             if (isTisp)
                             {
-                                EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "关卡数不足");
+                                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "关卡数不足");
                             }
                             return;
                         }
@@ -986,7 +986,7 @@ namespace HotfixScript.PropertyData
                         {
                             if (isTisp)
                             {
-                                EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "金币不足");
+                                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "金币不足");
                             }
                             return;
                         }
@@ -1004,8 +1004,8 @@ namespace HotfixScript.PropertyData
                     }
 
 
-                    EventSystem.Instance.CallEvent(EventEnumType.BattleFormationUnLock, configId);
-                    EventSystem.Instance.CallEvent(EventEnumType.CheckPlayEnterShowTips);
+                    EventSystem.Instance.CallEvent(EventIdDefine.FormatUnLock, configId);
+                    EventSystem.Instance.CallEvent(EventIdDefine.RedPointUpdate);
                 }
             }
         }
@@ -1020,7 +1020,7 @@ namespace HotfixScript.PropertyData
             if (data == null)
             {
                 UnLockFormation(configId, true, isTisp);
-                EventSystem.Instance.CallEvent(EventEnumType.RefshGold);
+                EventSystem.Instance.CallEvent(EventIdDefine.GoldUpdate);
                 return;
             }
 
@@ -1028,7 +1028,7 @@ namespace HotfixScript.PropertyData
 
             if (formt == null)
             {
-                EventSystem.Instance.CallEvent(EventEnumType.RefshGold);
+                EventSystem.Instance.CallEvent(EventIdDefine.GoldUpdate);
                 return;
             }
 
@@ -1043,7 +1043,7 @@ namespace HotfixScript.PropertyData
                 {
                     if (isTisp)
                     {
-                        EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "金币不足");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "金币不足");
                     }
                     return;
                 }
@@ -1073,7 +1073,7 @@ namespace HotfixScript.PropertyData
                 {
                     if (isTisp)
                     {
-                        EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "金币不足");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "金币不足");
                     }
                     return;
                 }
@@ -1082,8 +1082,8 @@ namespace HotfixScript.PropertyData
             data.upLevelCostNumber = costGold.ToNumberString();
             data.attackNumber = preAttackValue.ToNumberString();
 
-            EventSystem.Instance.CallEvent(EventEnumType.BattleFormationLevelChanged, configId);
-            EventSystem.Instance.CallEvent(EventEnumType.RefshGold);
+            EventSystem.Instance.CallEvent(EventIdDefine.FormatUpLevel, configId);
+            EventSystem.Instance.CallEvent(EventIdDefine.GoldUpdate);
         }
 
         /// <summary>
@@ -1116,7 +1116,7 @@ namespace HotfixScript.PropertyData
                         {
                             if (preFormationData == null)
                             {
-                                EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "召唤师位置不能替换");
+                                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "召唤师位置不能替换");
                                 return;
                             }
                             this.PlayerFormationId = preFormationData.configId;
@@ -1144,7 +1144,7 @@ namespace HotfixScript.PropertyData
                     }
                 }
             }
-            EventSystem.Instance.CallEvent(EventEnumType.ChangedSommonerForamtion);
+            EventSystem.Instance.CallEvent(EventIdDefine.RefSummonerBarracks);
         }
 
         /// <summary>
@@ -1290,7 +1290,7 @@ namespace HotfixScript.PropertyData
         /// <param name="configId"></param>
         /// <param name="level"></param>
         /// <param name="starLevel"></param>
-        public SummonedPro AddSummonerd(int configId, int level, int starLevel)
+        public SummonedPro AddSummonerd(int configId, int level, int starLevel = 0)
         {
             if (SummonedConfigCategory.Instance.Contain(configId))
             {
@@ -1368,7 +1368,7 @@ namespace HotfixScript.PropertyData
                 {
                     if(isTips)
                     {
-                        EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "已经是最高星级");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "已经是最高星级");
                     }
                     return false;
                 }
@@ -1395,8 +1395,8 @@ namespace HotfixScript.PropertyData
                                     }
                                     if (isTips)
                                     {
-                                        EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "晋升成功");
-                                        EventSystem.Instance.CallEvent(EventEnumType.CheckBarrageState);
+                                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "晋升成功");
+                                        EventSystem.Instance.CallEvent(EventIdDefine.RefSummonerBarracks);
                                     }
                                     return true;
                                 }
@@ -1405,7 +1405,7 @@ namespace HotfixScript.PropertyData
                     }
                     if (isTips)
                     {
-                        EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "需要另外一个同星级才能晋升");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "需要另外一个同星级才能晋升");
                     }
                 }
             }
@@ -1469,11 +1469,11 @@ namespace HotfixScript.PropertyData
                 LoomComp.Instance.QueueOnMainThread(() =>
                 {
                     isDelayKeyUpStar = false;
-                    EventSystem.Instance.CallEvent(EventEnumType.CheckBarrageState);
-                    EventSystem.Instance.CallEvent(EventEnumType.RefreshSmallSummonerList);
+                    EventSystem.Instance.CallEvent(EventIdDefine.RefSummonerBarracks);
+                    EventSystem.Instance.CallEvent(EventIdDefine.OneKeyUpStarEvent);
                     for (int i = 0; i < changeData.Count; i++)
                     {
-                        EventSystem.Instance.CallEvent(EventEnumType.SetSummonerToFormation, changeData[i][0], changeData[i][1], true);
+                        EventSystem.Instance.CallEvent(EventIdDefine.SetUnitCambatFormation, changeData[i][0], changeData[i][1], true);
                     }
                 });
             });
@@ -1495,6 +1495,16 @@ namespace HotfixScript.PropertyData
         /// <param name="id"></param>
         private void AddAlreadyZhaohuanCount(int id)
         {
+        }
+
+        public void LaunchSummoner(SummonerType summonerType, int count)
+        {
+            LaunchSummoner((int)summonerType, count);
+        }
+
+        public void LaunchSummoner(RaceType raceType, int count)
+        {
+            LaunchSummoner((int)raceType, count);
         }
 
         /// <summary>
@@ -1522,8 +1532,8 @@ namespace HotfixScript.PropertyData
                     }
                 }
 
-                EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "召唤成功");
-                EventSystem.Instance.CallEvent(EventEnumType.OnekeyZhaohuanSummoner, 0);
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "召唤成功");
+                EventSystem.Instance.CallEvent(EventIdDefine.SummonerAddChange, 0);
             }
         }
 
@@ -1566,13 +1576,13 @@ namespace HotfixScript.PropertyData
                 {
                     if(isTips)
                     {
-                        EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "三选一卡组获得已达上限");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "三选一卡组获得已达上限");
                     }
                 }
                 return false;
             }
             this.battlePro.threeDrops = BtConvent.AddToArray(this.battlePro.threeDrops, id);
-            EventSystem.Instance.CallEvent(EventEnumType.RefshThreeDrops);
+            EventSystem.Instance.CallEvent(EventIdDefine.ThreeCardChange);
             return true;
         }
 
@@ -1608,14 +1618,14 @@ namespace HotfixScript.PropertyData
                 }
             }
 
-            EventSystem.Instance.CallEvent(EventEnumType.RefshThreeDrops);
+            EventSystem.Instance.CallEvent(EventIdDefine.ThreeCardChange);
         }
 
         /// <summary>
         /// 获得一个装备
         /// </summary>
         /// <param name="configId"></param>
-        public void AddEquip(int configId, int starLevel)
+        public void AddEquip(int configId, int starLevel = 0)
         {
             if (battleBag.equips != null && battleBag.equips.Length >= battleBag.equipMaxNum)
             {
@@ -1664,8 +1674,8 @@ namespace HotfixScript.PropertyData
             RandomEquipWordProperty(configId, temp);
 
             this.battleBag.equips = BtConvent.AddToArray(this.battleBag.equips, temp);
-            EventSystem.Instance.CallEvent(EventEnumType.AddNewBattleBag, configId);
-            EventSystem.Instance.CallEvent(EventEnumType.RefshEquipItems);
+            EventSystem.Instance.CallEvent(EventIdDefine.GetNewEquip, configId);
+            EventSystem.Instance.CallEvent(EventIdDefine.EquipAddEvent);
         }
 
         /// <summary>
@@ -1788,7 +1798,7 @@ namespace HotfixScript.PropertyData
             }
             HotfixScript.Runtime.BattleRuntime.Instance.RefshEquip();
 
-            EventSystem.Instance.CallEvent(EventEnumType.RefshUseEquips);
+            EventSystem.Instance.CallEvent(EventIdDefine.EquipUseChange);
         }
 
         /// <summary>
@@ -1845,7 +1855,7 @@ namespace HotfixScript.PropertyData
                 var money = ExCommonStatic.GetEquipSellQualityMoney(DataConfig.EquipConfigCategory.Instance.Get(data.configId).quality);
                 AddMoney(money);
                 RemoveEquip(Id);
-                EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "出售成功");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "出售成功");
             }
         }
 
@@ -1897,7 +1907,7 @@ namespace HotfixScript.PropertyData
             {
                 Runtime.BattleRuntime.Instance.RefshEquip();
             }
-            EventSystem.Instance.CallEvent(EventEnumType.RefshEquipItems);
+            EventSystem.Instance.CallEvent(EventIdDefine.EquipAddEvent);
         }
 
         /// <summary>
@@ -1951,8 +1961,8 @@ namespace HotfixScript.PropertyData
                 {
                     isDelayKeyEquipUpStar = false;
                     Runtime.BattleRuntime.Instance.RefshEquip();
-                    EventSystem.Instance.CallEvent(EventEnumType.RefshUseEquips);
-                    EventSystem.Instance.CallEvent(EventEnumType.RefshEquipItems);
+                    EventSystem.Instance.CallEvent(EventIdDefine.EquipUseChange);
+                    EventSystem.Instance.CallEvent(EventIdDefine.EquipAddEvent);
                 });
             });
         }
@@ -1971,7 +1981,7 @@ namespace HotfixScript.PropertyData
                 {
                     if (isTips)
                     {
-                        EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "已经是最高星级");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "已经是最高星级");
                     }
                     return false;
                 }
@@ -2000,8 +2010,8 @@ namespace HotfixScript.PropertyData
                                     }
                                     if (isTips)
                                     {
-                                        EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "晋升成功");
-                                        EventSystem.Instance.CallEvent(EventEnumType.RefshUseEquips);
+                                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "晋升成功");
+                                        EventSystem.Instance.CallEvent(EventIdDefine.EquipUseChange);
                                     }
                                     return true;
                                 }
@@ -2010,7 +2020,7 @@ namespace HotfixScript.PropertyData
                     }
                     if (isTips)
                     {
-                        EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "需要另外一个同星级才能晋升");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "需要另外一个同星级才能晋升");
                     }
                 }
             }
@@ -2024,7 +2034,7 @@ namespace HotfixScript.PropertyData
         {
             this.playerPro.equipSkillId = Id;
 
-            EventSystem.Instance.CallEvent(EventEnumType.RefshUseEquipSkill);
+            EventSystem.Instance.CallEvent(EventIdDefine.SkillUseEvent);
         }
 
         /// <summary>
@@ -2100,7 +2110,7 @@ namespace HotfixScript.PropertyData
                     data.sourceConfigId = configId;
                     this.battleBag.skills = BtConvent.AddToArray(this.battleBag.skills, data);
 
-                    EventSystem.Instance.CallEvent(EventEnumType.RefshSkillPro, configId);
+                    EventSystem.Instance.CallEvent(EventIdDefine.SkillUpLevelEvent, configId);
                 }
             }
         }
@@ -2116,7 +2126,7 @@ namespace HotfixScript.PropertyData
 
             if (item == null || item.count == 0)
             {
-                EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "缺少技能书");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "缺少技能书");
                 return;
             }
             var data = GetSkillProBySourceConfig(sourceConfigId);
@@ -2134,7 +2144,7 @@ namespace HotfixScript.PropertyData
                 {
                     data.configId = config.nextLevelId;
                     this.RemoveBattleBagItem(item.Id, 1);
-                    EventSystem.Instance.CallEvent(EventEnumType.RefshSkillPro, data.configId);
+                    EventSystem.Instance.CallEvent(EventIdDefine.SkillUpLevelEvent, data.configId);
                 }
             }
         }
@@ -2150,7 +2160,7 @@ namespace HotfixScript.PropertyData
             data.Id = getNewObjectId();
             data.configId = configId;
             this.buffBag.buffPros = BtConvent.AddToArray(this.buffBag.buffPros, data);
-            EventSystem.Instance.CallEvent(EventEnumType.AddedBuff);
+            EventSystem.Instance.CallEvent(EventIdDefine.BuffChangeEvent);
             return data;
         }
 
@@ -2204,7 +2214,7 @@ namespace HotfixScript.PropertyData
                 return false;
             }
             this.buffBag.buffPros = temp;
-            EventSystem.Instance.CallEvent(EventEnumType.AddedBuff);
+            EventSystem.Instance.CallEvent(EventIdDefine.BuffChangeEvent);
             return true;
         }
 
@@ -2242,6 +2252,27 @@ namespace HotfixScript.PropertyData
 
                             }
                         }
+                    }
+                }
+            }
+            return count;
+        }
+
+        /// <summary>
+        /// 拥有的某种族(羁绊组)召唤师个数
+        /// </summary>
+        public int GetSummonedNumByRaceType(RaceType raceType)
+        {
+            int count = 0;
+            for (int i = 0; i < this.battlePro.summoneds.Length; i++)
+            {
+                var summon = this.battlePro.summoneds[i];
+                if (SummonedConfigCategory.Instance.Contain(summon.configId))
+                {
+                    var config = SummonedConfigCategory.Instance.Get(summon.configId);
+                    if (config.groupIds != null && Array.IndexOf(config.groupIds, (int)raceType) >= 0)
+                    {
+                        count++;
                     }
                 }
             }
@@ -2410,13 +2441,13 @@ namespace HotfixScript.PropertyData
                 }
                 else
                 {
-                    EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "没有可发掘的宝藏了");
+                    EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "没有可发掘的宝藏了");
                 }
 
             }
             else
             {
-                EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "魂石不足");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "魂石不足");
             }
         }
 
@@ -2471,7 +2502,7 @@ namespace HotfixScript.PropertyData
                             var config = DataConfig.TreasureConfigCategory.Instance.Get(configId);
 
                             NumberSuperValue currNumber = new NumberSuperValue(temp.currCost);
-                            currNumber = currNumber - (currNumber * Runtime.BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyEnumType.upTresureCostRatio))*0.01f;
+                            currNumber = currNumber - (currNumber * Runtime.BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.baowuUpLevelCostRatio))*0.01f;
                             if (SoulMoney >= currNumber)
                             {
                                 this.CostSoul(currNumber);
@@ -2503,7 +2534,7 @@ namespace HotfixScript.PropertyData
                             }
                             else
                             {
-                                EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "魂石不足");
+                                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "魂石不足");
                                 return false;
                             }
 
@@ -2512,7 +2543,7 @@ namespace HotfixScript.PropertyData
                         }
                         else
                         {
-                            EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "失败，配置表未找到Id：" + configId.ToString());
+                            EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "失败，配置表未找到Id：" + configId.ToString());
                             return false;
                         }
                     }
@@ -2609,7 +2640,7 @@ namespace HotfixScript.PropertyData
             if (oldItem != null)
             {
                 oldItem.count += count;
-                EventSystem.Instance.CallEvent(EventEnumType.RefshProItems);
+                EventSystem.Instance.CallEvent(EventIdDefine.BattleBagChange);
                 return;
             }
             var newItem = new ItemPro();
@@ -2618,7 +2649,7 @@ namespace HotfixScript.PropertyData
             newItem.configId = configId;
             newItem.count = count;
             this.battleBag.items = BtConvent.AddToArray(this.battleBag.items, newItem);
-            EventSystem.Instance.CallEvent(EventEnumType.RefshProItems);
+            EventSystem.Instance.CallEvent(EventIdDefine.BattleBagChange);
         }
 
         /// <summary>
@@ -2677,7 +2708,7 @@ namespace HotfixScript.PropertyData
             if (item.count > count)
             {
                 item.count -= count;
-                EventSystem.Instance.CallEvent(EventEnumType.RefshProItems);
+                EventSystem.Instance.CallEvent(EventIdDefine.BattleBagChange);
                 return;
             }
 
@@ -2702,7 +2733,7 @@ namespace HotfixScript.PropertyData
                 return;
             }
             this.battleBag.items = temp;
-            EventSystem.Instance.CallEvent(EventEnumType.RefshProItems);
+            EventSystem.Instance.CallEvent(EventIdDefine.BattleBagChange);
         }
 
         /// <summary>
@@ -2714,7 +2745,7 @@ namespace HotfixScript.PropertyData
             int.TryParse(DataConfig.GameConfigCategory.Instance.Get(8).pamas, out paiqianMax);
             if (paiqianBag.paiqians != null && paiqianBag.paiqians.Length >= paiqianMax)
             {
-                EventSystem.Instance.CallEvent(EventEnumType.ShowSystemTips, "已达到最大派遣数量");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "已达到最大派遣数量");
                 return;
             }
             var summoned = GetSummoned(summonedId);

@@ -9,8 +9,8 @@ namespace HotfixScript.Runtime
             gameRuntime = Entity as GameRuntime;
             Entity.AddEntityObject<PlatformDataComp>();
 
-            EventSystem.Instance.AddEvent((int)EvtEnums.GameAssetReadyFinish,OnGameAssetReadyFinish);
-            EventSystem.Instance.AddEvent((int)EvtEnums.PlatformLoginSuccess, OnLoginSuccess);
+            EventSystem.Instance.AddEvent((int)EventIdDefine.GameAssetReadyFinish,OnGameAssetReadyFinish);
+            EventSystem.Instance.AddEvent((int)EventIdDefine.LoginSuccess, OnLoginSuccess);
         }
 
         protected override void OnDestroy()

@@ -24,7 +24,7 @@ namespace HotfixScript.Runtime
             set
             {
                 HotfixScript.PropertyData.PlayerDatas.Instance.CurrLevelId = value;
-                EventSystem.Instance.CallEvent(ConstEvent.Refresh_Level);
+                EventSystem.Instance.CallEvent(EventIdDefine.BattleLevelChange);
             }
         }
         /// <summary>
@@ -39,7 +39,7 @@ namespace HotfixScript.Runtime
             set
             {
                 HotfixScript.PropertyData.PlayerDatas.Instance.Gold = value;
-                EventSystem.Instance.CallEvent(ConstEvent.Refresh_Gold);
+                EventSystem.Instance.CallEvent(EventIdDefine.GoldUpdate);
             }
         }
         /// <summary>
@@ -234,10 +234,10 @@ namespace HotfixScript.Runtime
                     HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.bossClampIndex = 0;
                     HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelLifeTime = 0;
                     float rp = BattleRuntime.Instance.Random(0, 100);
-                    NumberSuperValue rv = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.bossDoubleLevelRateAddRatio);
+                    NumberSuperValue rv = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.jumpCurrLevelRatio);
                     if (rp < rv.ToFloat())
                     {
-                        rv = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.bossLevelUpCount);
+                        rv = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.jumpLevelNum);
                         int levelCount = (int)rv.ToFloat();
 
                         for (int i = 0; i < levelCount+1; i++)
@@ -286,7 +286,7 @@ namespace HotfixScript.Runtime
             {
                 ulong boosTime = (ulong)levelLifeTime * 1000ul;
                 float boosTimeValue = boosTime;
-                NumberSuperValue rv = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player,ConstPlayer.bossForLimitTimeRatio);
+                NumberSuperValue rv = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player,PropertyDefine.battleBossTimeAddRatio);
                 boosTime = (ulong)(boosTimeValue * (1+rv.ToFloat()*0.01f));
                 HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelLifeTime = HotfixScript.PropertyData.PlayerDatas.Instance.gameMilliTime + boosTime;
                 maxHp = maxBossHp.Clone();
@@ -311,11 +311,11 @@ namespace HotfixScript.Runtime
             monsterCombatList.Clear();
             if (HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.isBossLevel)
             {
-                maxHp -= maxHp * BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.bossLowHpDownRatioAddRatio) * 0.01f;
+                maxHp -= maxHp * BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.levelBossHPCostRatio) * 0.01f;
             }
             else
             {
-                maxHp -= maxHp * BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.levelMonsterHpCountDownRatioAddRatio) * 0.01f;
+                maxHp -= maxHp * BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.levelMonsterHPCostRatio) * 0.01f;
             }
             //静态属性 每次杀出所有怪物，并重整血量
             if (isUpdateCurrHP)
@@ -343,8 +343,8 @@ namespace HotfixScript.Runtime
                 monsterCombat.InitConfig(monsterId, monsterAddPos.x, monsterAddPos.y, monsterHp);
                 monsterCombatList.Add(monsterCombat);
             }
-            EventSystem.Instance.CallEvent(ConstEvent.Refsh_Monster_Hp);
-            EventSystem.Instance.CallEvent(ConstEvent.Refresh_Level);
+            EventSystem.Instance.CallEvent(EventIdDefine.LevelHpChange);
+            EventSystem.Instance.CallEvent(EventIdDefine.BattleLevelChange);
         }
         public List<MonsterCombat> GetRandomMonsterByCount(int count)
         {
@@ -430,7 +430,7 @@ namespace HotfixScript.Runtime
                 target.currHp -= attack;
                 currHp -= attack;
             }
-            EventSystem.Instance.CallEvent(ConstEvent.Refsh_Monster_Hp);
+            EventSystem.Instance.CallEvent(EventIdDefine.LevelHpChange);
         }
 
         /// <summary>
@@ -446,9 +446,9 @@ namespace HotfixScript.Runtime
         void CalcLevelOverResult()
         {
             NumberSuperValue gold = addLevelGold;
-            NumberSuperValue bossDropRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.bossLevelDropValueRatio);
-            bossDropRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.levelDropValueRatio);
-            bossDropRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.gameCountDropValueRatio);
+            NumberSuperValue bossDropRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.historyHighLevelIdGoldAddRatio);
+            bossDropRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.dropGoldAddRatio);
+            bossDropRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.reLifeNumGoldAddRatio);
             gold += gold * bossDropRatio * 0.01f;
             Gold += gold;
 
@@ -499,7 +499,7 @@ namespace HotfixScript.Runtime
             {
                 return;
             }
-            if (dropType == ConstDropType.Consum)
+            if (dropType == DropType.Consumables)
             {
                 if (ThreeSelectOneConfigCategory.Instance.Contain(dropValue))
                 {
@@ -517,7 +517,7 @@ namespace HotfixScript.Runtime
                 {
                     dropValue = consumablesDropConfigs[BattleRuntime.Instance.Random(0, consumablesDropConfigs.Count)].Id;
                 }
-                HotfixScript.PropertyData.PlayerDatas.Instance.AddToBattleBag(DropDataType.Consumables, dropValue, 1);
+                HotfixScript.PropertyData.PlayerDatas.Instance.AddToBattleBag(ItemType.Consumables, dropValue, 1);
                 if (ConsumablesConfigCategory.Instance.Contain(dropValue))
                 {
                     ConsumablesConfig consumablesConfig = ConsumablesConfigCategory.Instance.Get(dropValue);
@@ -528,7 +528,7 @@ namespace HotfixScript.Runtime
                     EventSystem.Instance.CallEvent<string>(8, "获得消耗品*1");
                 }
             }
-            else if (dropType == ConstDropType.Equip)
+            else if (dropType == DropType.Equip)
             {
                 if (ThreeSelectOneConfigCategory.Instance.Contain(dropValue))
                 {
@@ -594,13 +594,13 @@ namespace HotfixScript.Runtime
         public void CreateView(float x, float y)
         {
             position = new Vector2(x, y);
-            EventSystem.Instance.CallEvent(ConstEvent.CreateAnimaGameObject, objectId, monsterConfig.animaAssetId, new Vector3(x, y, y), monsterConfig.scale,-1);
+            EventSystem.Instance.CallEvent(EventIdDefine.CreateUnitView, objectId, monsterConfig.animaAssetId, new Vector3(x, y, y), monsterConfig.scale,-1);
         }
 
         protected override void OnDestroy()
         {
             isDie = true;
-            EventSystem.Instance.CallEvent(ConstEvent.RemoveAnimaGameObject, objectId);
+            EventSystem.Instance.CallEvent(EventIdDefine.RemoveUnitView, objectId);
         }
     }
     /// <summary>
@@ -641,7 +641,7 @@ namespace HotfixScript.Runtime
         {
             get
             {
-                return (playerConfig.attackSpeed) * (1f + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.attackSpeed).ToFloat() * 0.01f);
+                return (playerConfig.attackSpeed) * (1f + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.attackSpeed).ToFloat() * 0.01f);
             }
         }
         /// <summary>
@@ -673,19 +673,19 @@ namespace HotfixScript.Runtime
             base.OnInit();
 
             weaponEntity = AddEntityObject<WeaponEntity>();
-            EventSystem.Instance.AddEvent(ConstEvent.Refsh_Player_Property, CalcProperty);
-            EventSystem.Instance.AddEvent(ConstEvent.Refsh_SkillAssortment_File, CalcProperty);
-            EventSystem.Instance.AddEvent<int>(ConstEvent.Refsh_Player_Skill_Level, OnFormatUpLevel);
-            EventSystem.Instance.AddEvent(ConstEvent.FormationAttack, Attack);
+            EventSystem.Instance.AddEvent(EventIdDefine.PropertyChange, CalcProperty);
+            EventSystem.Instance.AddEvent(EventIdDefine.SkillUseEvent, CalcProperty);
+            EventSystem.Instance.AddEvent<int>(EventIdDefine.FormatUpLevel, OnFormatUpLevel);
+            EventSystem.Instance.AddEvent(EventIdDefine.ClickAttack, Attack);
         }
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            EventSystem.Instance.RemoveEvent(ConstEvent.Refsh_Player_Property, CalcProperty);
-            EventSystem.Instance.RemoveEvent(ConstEvent.Refsh_SkillAssortment_File, CalcProperty);
-            EventSystem.Instance.RemoveEvent<int>(ConstEvent.Refsh_Player_Skill_Level, OnFormatUpLevel);
-            EventSystem.Instance.RemoveEvent(ConstEvent.FormationAttack, Attack);
-            EventSystem.Instance.CallEvent(ConstEvent.RemoveAnimaGameObject, objectId);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.PropertyChange, CalcProperty);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.SkillUseEvent, CalcProperty);
+            EventSystem.Instance.RemoveEvent<int>(EventIdDefine.FormatUpLevel, OnFormatUpLevel);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.ClickAttack, Attack);
+            EventSystem.Instance.CallEvent(EventIdDefine.RemoveUnitView, objectId);
         }
         public void InitConfig(int formationId)
         {
@@ -714,8 +714,8 @@ namespace HotfixScript.Runtime
             }
             attackValue = HotfixScript.PropertyData.PlayerDatas.Instance.GetFormationAttackNumber(currFormationId);
 
-            hitRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.hitRatio);
-            hitHurtRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.hitHurtRatio);
+            hitRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.hitRatio);
+            hitHurtRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.hitValueRatio);
             NumberSuperValue ss = new NumberSuperValue(100f);
             if (hitRatio > ss)
             {
@@ -771,21 +771,21 @@ namespace HotfixScript.Runtime
             NumberSuperValue attackRatioAdd = new NumberSuperValue();
             if (skillConfig.nearOrfarType == 1)
             {
-                attackRatioAdd += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.nearHurtRatio);
+                attackRatioAdd += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.nearAddRatio);
             }
             else if (skillConfig.nearOrfarType == 2)
             {
-                attackRatioAdd += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.farHurtRatio);
+                attackRatioAdd += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.farAddRatio);
             }
             if (skillConfig.attackType == 1)
             {
-                attackRatioAdd += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.phyHurtRatio);
+                attackRatioAdd += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.physicsAddRatio);
             }
             else if (skillConfig.attackType == 2)
             {
-                attackRatioAdd += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.magicHurtRatio);
+                attackRatioAdd += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.magicAddRatio);
             }
-            attackRatioAdd += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, ConstPlayer.generalHurtRatio);
+            attackRatioAdd += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.attackAddRatio);
             attackNumber += attackNumber * attackRatioAdd * 0.01f;
             this.currTatolAttack = attackNumber * new NumberSuperValue(skillConfig.attackRatio) * 0.01f;
             for (int i = 0; i < monsters.Count; i++)
@@ -832,15 +832,15 @@ namespace HotfixScript.Runtime
                 }
                 hurtEntity.Init(1, bulletId, skillConfig.hurtTime, currEntityAttack, position,monsters[i],isHit?0:skillConfig.attackType, isHit);
             }
-            EventSystem.Instance.CallEvent(ConstEvent.AnimaReset, objectId, skillConfig.animaName);
-            EventSystem.Instance.CallEvent(ConstEvent.AnimaReset, weaponEntity.objectId, skillConfig.animaName);
+            EventSystem.Instance.CallEvent(EventIdDefine.PlayUnitAnima, objectId, skillConfig.animaName);
+            EventSystem.Instance.CallEvent(EventIdDefine.PlayUnitAnima, weaponEntity.objectId, skillConfig.animaName);
         }
         /// <summary>
         /// 更新角色锚点
         /// </summary>
         public void CreateView(float x, float y)
         {
-            EventSystem.Instance.CallEvent(ConstEvent.CreateAnimaGameObject, objectId, playerConfig.animaAssetId, new Vector3(x, y, 0), 1.5f,1);
+            EventSystem.Instance.CallEvent(EventIdDefine.CreateUnitView, objectId, playerConfig.animaAssetId, new Vector3(x, y, 0), 1.5f,1);
             weaponEntity.UpdatePostion(x, y);
         }
 

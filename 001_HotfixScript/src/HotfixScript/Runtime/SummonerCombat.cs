@@ -47,7 +47,7 @@ namespace HotfixScript.Runtime
         {
             get
             {
-                return summonedConfig.attackSpeed * (1 + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyCalcEnum.AttackSpeedRatio).ToFloat() * 0.01f);
+                return summonedConfig.attackSpeed * (1 + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.attackSpeed).ToFloat() * 0.01f);
             }
         }
 
@@ -55,21 +55,21 @@ namespace HotfixScript.Runtime
         {
             base.OnInit();
 
-            EventSystem.Instance.AddEvent<int>((int)EvtEnums.SummonerUpLevelFinish, OnSummonerUpLevel);
-            EventSystem.Instance.AddEvent<int>((int)EvtEnums.FormatUpLevelFinish, OnFormatUpLevel);
-            EventSystem.Instance.AddEvent((int)EvtEnums.UsedMedicine, CalcProperty);
-            EventSystem.Instance.AddEvent((int)EvtEnums.PickPotion, CalcProperty);
+            EventSystem.Instance.AddEvent<int>((int)EventIdDefine.SummonerUpLevel, OnSummonerUpLevel);
+            EventSystem.Instance.AddEvent<int>((int)EventIdDefine.FormatUpLevel, OnFormatUpLevel);
+            EventSystem.Instance.AddEvent((int)EventIdDefine.BuffChangeEvent, CalcProperty);
+            EventSystem.Instance.AddEvent((int)EventIdDefine.PropertyChange, CalcProperty);
 
         }
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent<int>((int)EvtEnums.SummonerUpLevelFinish, OnSummonerUpLevel);
-            EventSystem.Instance.RemoveEvent<int>((int)EvtEnums.FormatUpLevelFinish, OnFormatUpLevel);
-            EventSystem.Instance.RemoveEvent((int)EvtEnums.UsedMedicine, CalcProperty);
-            EventSystem.Instance.RemoveEvent((int)EvtEnums.PickPotion, CalcProperty);
+            EventSystem.Instance.RemoveEvent<int>((int)EventIdDefine.SummonerUpLevel, OnSummonerUpLevel);
+            EventSystem.Instance.RemoveEvent<int>((int)EventIdDefine.FormatUpLevel, OnFormatUpLevel);
+            EventSystem.Instance.RemoveEvent((int)EventIdDefine.BuffChangeEvent, CalcProperty);
+            EventSystem.Instance.RemoveEvent((int)EventIdDefine.PropertyChange, CalcProperty);
 
-            EventSystem.Instance.CallEvent((int)EvtEnums.RemoveObject, objectId);
+            EventSystem.Instance.CallEvent((int)EventIdDefine.RemoveUnitView, objectId);
 
         }
 
@@ -160,7 +160,7 @@ namespace HotfixScript.Runtime
                 AddEntityObject(hurtEntity);
                 hurtEntity.Init(summonedPro.Id, summonedConfig.bulletEffectId, summonedConfig.hurtTime, realHurtValue, this.position, combats[i], isHit ? HurtType.None : summonedConfig.attackType, isHit);
             }
-            EventSystem.Instance.CallEvent((int)EvtEnums.ChangeSpineAni, objectId, "anima_2");
+            EventSystem.Instance.CallEvent((int)EventIdDefine.PlayUnitAnima, objectId, "anima_2");
 
         }
 
@@ -182,29 +182,29 @@ namespace HotfixScript.Runtime
 
             if (summonedConfig.nearOrfarType == NearOrfarAttackType.Near)
             {
-                addRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyCalcEnum.NearATRatio);
+                addRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.nearAddRatio);
             }
             else if (summonedConfig.nearOrfarType == NearOrfarAttackType.Far)
             {
-                addRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyCalcEnum.FarATRatio);
+                addRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.farAddRatio);
             }
 
             if (summonedConfig.attackType == SummonerAttackType.Physical)
             {
-                addRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyCalcEnum.PhycicalAtRatio);
+                addRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.physicsAddRatio);
             }
             else if (summonedConfig.attackType == SummonerAttackType.Magic)
             {
-                addRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyCalcEnum.MagicAtRatio);
+                addRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.magicAddRatio);
             }
 
-            addRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyCalcEnum.AllATRatio);
+            addRatio += BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.attackAddRatio);
             attackValue += attackValue * addRatio * 0.01f;
             attackValue = attackValue * new NumberSuperValue(summonedConfig.attackRatio) * (1 + this.summonedPro.starLevel) * 0.01f;
 
             
-            hitRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyCalcEnum.HitRatio);
-            hitHurtRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyCalcEnum.HitHurtRatio);
+            hitRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.hitRatio);
+            hitHurtRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.hitValueRatio);
             NumberSuperValue maxHitHurtRatio = new NumberSuperValue(100);
             if (hitRatio > maxHitHurtRatio)
             {
@@ -218,7 +218,7 @@ namespace HotfixScript.Runtime
 
         public void CreateView(float x, float y)
         {
-            EventSystem.Instance.CallEvent((int)EvtEnums.CreateSpine, objectId, summonedConfig.animaAssetId, new Vector3(x, y, 0),1.5f,1);
+            EventSystem.Instance.CallEvent((int)EventIdDefine.CreateUnitView, objectId, summonedConfig.animaAssetId, new Vector3(x, y, 0),1.5f,1);
         }
     }
 }

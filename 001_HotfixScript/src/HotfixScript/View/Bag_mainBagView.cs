@@ -6,6 +6,7 @@ namespace HotfixScript.View
     using UIFramework;
     using UnityEngine;
     using UnityEngine.EventSystems;
+    using EventSystem = HotfixScript.EventSystem;
     using UnityEngine.UI;
 
     class Bag_mainBagView : UICompBase
@@ -42,12 +43,12 @@ namespace HotfixScript.View
                 OnButtonSell();
             });
 
-            EventSystem.Instance.AddEvent((int)GameEvent.BagRefsh, new Event(RestAllEquip));
+            EventSystem.Instance.AddEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllEquip));
         }
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent((int)GameEvent.BagRefsh, new Event(RestAllEquip));
+            EventSystem.Instance.RemoveEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllEquip));
         }
 
         protected override void OnShow()

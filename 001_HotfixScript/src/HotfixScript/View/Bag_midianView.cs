@@ -6,7 +6,9 @@ namespace HotfixScript.View
     using UIFramework;
     using UnityEngine;
     using UnityEngine.EventSystems;
+    using EventSystem = HotfixScript.EventSystem;
     using UnityEngine.UI;
+    using Vector2 = UnityEngine.Vector2;
 
     class Bag_midianView : UICompBase
     {
@@ -55,7 +57,7 @@ namespace HotfixScript.View
                 OnButtonFetters();
             });
 
-            EventSystem.Instance.AddEvent((int)GameEvent.BagRefsh, new Event(RestAllEquip));
+            EventSystem.Instance.AddEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllEquip));
         }
 
 
@@ -104,7 +106,7 @@ namespace HotfixScript.View
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent((int)GameEvent.BagRefsh, new Event(RestAllEquip));
+            EventSystem.Instance.RemoveEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllEquip));
         }
 
         protected override void OnShow()

@@ -17,14 +17,14 @@ namespace HotfixScript.View
             findtreasure = uiACom.GetComp<AComponent>("findtreasure");
             findtreasure.InitComponent();
             findtreasure.SetButtonClickEvent("Button", OnFindTreasure);
-            EventSystem.Instance.AddEvent(EventIDCus.RefshSoulValue, RefshSoulValue);
+            EventSystem.Instance.AddEvent(EventIdDefine.SoulGoldUpdate, RefshSoulValue);
 
             animator = uiACom.GetComp<Animator>("Image");
             animator.speed = 5;
         }
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent(EventIDCus.RefshSoulValue, RefshSoulValue);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.SoulGoldUpdate, RefshSoulValue);
         }
         protected override void OnShow() {         
             RefshSoulValue();
@@ -35,7 +35,7 @@ namespace HotfixScript.View
             }
             animator.Play("JuanzhouToRight", 0, 0);
         }
-        protected override void OnClose() {
+        public override void Close() {
             if(animator.gameObject.activeInHierarchy)
             {
                 animator.Play("JuanzhouToRight1", 0, 0);

@@ -1,13 +1,12 @@
 using System;
 using UnityEngine;
+using Vector3 = UnityEngine.Vector3;
 using UIFramework;
 using DataConfig;
 using HotfixScript.PropertyData;
 using System.Collections.Generic;
 using HotfixScript.Runtime;
 using HUnityFrame;
-using HotfixScript.BattleDialog;
-using Network;
 using LitJson;
 
 namespace HotfixScript.View
@@ -74,7 +73,7 @@ namespace HotfixScript.View
             //计算该宝箱的可否点击，若点击，加载看广告;若没有到时间，弹出提醒不可点击
             if (chestAwardPro.cds[index] > 0 && chestAwardPro.cds[index] > PlayerDatas.Instance.playerPro.totalSeco)
             {
-                EventSystem.Instance.CallEvent(EventEnum.CharactorViewTips, "这不可以急的哦，耐心等待吧!");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "这不可以急的哦，耐心等待吧!");
                 return;
             }
 
@@ -99,7 +98,7 @@ namespace HotfixScript.View
             index = 1;
             if (chestAwardPro.cds[index] > 0 && chestAwardPro.cds[index] > PlayerDatas.Instance.playerPro.totalSeco)
             {
-                EventSystem.Instance.CallEvent(EventEnum.CharactorViewTips, "这不可以急的哦，耐心等待吧!");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "这不可以急的哦，耐心等待吧!");
                 return;
             }
 
@@ -124,7 +123,7 @@ namespace HotfixScript.View
             index = 2;
             if (chestAwardPro.cds[index] > 0 && chestAwardPro.cds[index] > PlayerDatas.Instance.playerPro.totalSeco)
             {
-                EventSystem.Instance.CallEvent(EventEnum.CharactorViewTips, "这不可以急的哦，耐心等待吧!");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "这不可以急的哦，耐心等待吧!");
                 return;
             }
 
@@ -149,7 +148,7 @@ namespace HotfixScript.View
             index = 3;
             if (chestAwardPro.cds[index] > 0 && chestAwardPro.cds[index] > PlayerDatas.Instance.playerPro.totalSeco)
             {
-                EventSystem.Instance.CallEvent(EventEnum.CharactorViewTips, "这不可以急的哦，耐心等待吧!");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "这不可以急的哦，耐心等待吧!");
                 return;
             }
 
@@ -171,7 +170,7 @@ namespace HotfixScript.View
             index = 4;
             if (chestAwardPro.cds[index] > 0 && chestAwardPro.cds[index] > PlayerDatas.Instance.playerPro.totalSeco)
             {
-                EventSystem.Instance.CallEvent(EventEnum.CharactorViewTips, "这不可以急的哦，耐心等待吧!");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "这不可以急的哦，耐心等待吧!");
                 return;
             }
 
@@ -192,7 +191,7 @@ namespace HotfixScript.View
             index = 5;
             if (chestAwardPro.cds[index] > 0 && chestAwardPro.cds[index] > PlayerDatas.Instance.playerPro.totalSeco)
             {
-                EventSystem.Instance.CallEvent(EventEnum.CharactorViewTips, "这不可以急的哦，耐心等待吧!");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "这不可以急的哦，耐心等待吧!");
                 return;
             }
 
@@ -216,7 +215,7 @@ namespace HotfixScript.View
 
             if (chestAwardPro.cds[index] > 0 && chestAwardPro.cds[index] > PlayerDatas.Instance.playerPro.totalSeco)
             {
-                EventSystem.Instance.CallEvent(EventEnum.CharactorViewTips, "这不可以急的哦，耐心等待吧!");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "这不可以急的哦，耐心等待吧!");
                 return;
             }
 
@@ -238,7 +237,7 @@ namespace HotfixScript.View
 
             if (chestAwardPro.cds[index] > 0 && chestAwardPro.cds[index] > PlayerDatas.Instance.playerPro.totalSeco)
             {
-                EventSystem.Instance.CallEvent(EventEnum.CharactorViewTips, "这不可以急的哦，耐心等待吧!");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "这不可以急的哦，耐心等待吧!");
                 return;
             }
 
@@ -259,7 +258,7 @@ namespace HotfixScript.View
             index = 8;
             if (chestAwardPro.cds[index] > 0 && chestAwardPro.cds[index] > PlayerDatas.Instance.playerPro.totalSeco)
             {
-                EventSystem.Instance.CallEvent(EventEnum.CharactorViewTips, "这不可以急的哦，耐心等待吧!");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "这不可以急的哦，耐心等待吧!");
                 return;
             }
 
@@ -279,7 +278,7 @@ namespace HotfixScript.View
 
             if (chestAwardPro.cds[index] > 0 && chestAwardPro.cds[index] > PlayerDatas.Instance.playerPro.totalSeco)
             {
-                EventSystem.Instance.CallEvent(EventEnum.CharactorViewTips, "这不可以急的哦，耐心等待吧!");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "这不可以急的哦，耐心等待吧!");
                 return;
             }
 
@@ -297,7 +296,7 @@ namespace HotfixScript.View
             index = 10;
             if (chestAwardPro.cds[index] > 0 && chestAwardPro.cds[index] > PlayerDatas.Instance.playerPro.totalSeco)
             {
-                EventSystem.Instance.CallEvent(EventEnum.CharactorViewTips, "这不可以急的哦，耐心等待吧!");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "这不可以急的哦，耐心等待吧!");
                 return;
             }
 
@@ -318,7 +317,7 @@ namespace HotfixScript.View
             index = 11;
             if (chestAwardPro.cds[index] > 0 && chestAwardPro.cds[index] > PlayerDatas.Instance.playerPro.totalSeco)
             {
-                EventSystem.Instance.CallEvent(EventEnum.CharactorViewTips, "这不可以急的哦，耐心等待吧!");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "这不可以急的哦，耐心等待吧!");
                 return;
             }
 
@@ -377,7 +376,7 @@ namespace HotfixScript.View
             {
                 PlayerDatas.Instance.AddMoney(chestConfig.awardMoney);
                 PlayerDatas.Instance.Gold += BattleRuntime.Instance.levelRuntime.addLevelGold.CalcMaxValueRatio(chestConfig.goldRatio * 0.01f);
-                EventSystem.Instance.CallEvent(EventEnum.RefreshPlayerGold);
+                EventSystem.Instance.CallEvent(EventIdDefine.GoldUpdate);
 
                 for (int i = 0; i < chestConfig.equipNum; i++)
                 {
@@ -393,10 +392,10 @@ namespace HotfixScript.View
                     PlayerDatas.Instance.AddSummonerd(summonedConfig.Id, 1);
                 }
 
-                EventSystem.Instance.CallEvent(EventEnum.CharactorViewClickLeft, 0);
+                EventSystem.Instance.CallEvent(EventIdDefine.SummonerAddChange, 0);
 
             }
-            EventSystem.Instance.CallEvent(EventEnum.CharactorViewTips, "宝箱获取成功");
+            EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "宝箱获取成功");
 
         }
 

@@ -14,42 +14,42 @@ namespace HotfixScript.View
             foramtionDic = new Dictionary<int, UnitView>();
             unitViewDic = new Dictionary<uint, UnitView>();
             this.enabled = true;
-            EventSystem.Instance.AddEvent<uint,int, Runtime.Vector3,float,int>(EventType.CreateUnitView, CreateUnitView);
-            EventSystem.Instance.AddEvent<uint>(EventType.RemoveUnitView, RemoveUnitView);
-            EventSystem.Instance.AddEvent<uint,string>(EventType.PlayerUnitAnima, PlayerUnitAnima);
-            EventSystem.Instance.AddEvent<int, float, Runtime.Vector2, Runtime.Vector2>(EventType.CreateBullet, CreateBullet);
-            EventSystem.Instance.AddEvent<int>(EventType.FormatUnLock, FormatUnLock);
-            EventSystem.Instance.AddEvent(EventType.ThreeCardChange, ThreeCardChange);            
-            EventSystem.Instance.AddEvent<uint, int>(EventType.UnitChangeFormation, UnitChangeFormation);
-            EventSystem.Instance.AddEvent<uint, bool>(EventType.SetUnitActive, SetUnitActive);
-            EventSystem.Instance.AddEvent(EventType.OpenFormationEdit, OpenFormationEdit);
-            EventSystem.Instance.AddEvent(EventType.CloseFormationEdit, CloseFormationEdit);
+            EventSystem.Instance.AddEvent<uint,int, Runtime.Vector3,float,int>(EventIdDefine.CreateUnitView, CreateUnitView);
+            EventSystem.Instance.AddEvent<uint>(EventIdDefine.RemoveUnitView, RemoveUnitView);
+            EventSystem.Instance.AddEvent<uint,string>(EventIdDefine.PlayUnitAnima, PlayerUnitAnima);
+            EventSystem.Instance.AddEvent<int, float, Runtime.Vector2, Runtime.Vector2>(EventIdDefine.CreateBullet, CreateBullet);
+            EventSystem.Instance.AddEvent<int>(EventIdDefine.FormatUnLock, FormatUnLock);
+            EventSystem.Instance.AddEvent(EventIdDefine.ThreeCardChange, ThreeCardChange);            
+            EventSystem.Instance.AddEvent<uint, int>(EventIdDefine.UnitChangeFormation, UnitChangeFormation);
+            EventSystem.Instance.AddEvent<uint, bool>(EventIdDefine.SetUnitActive, SetUnitActive);
+            EventSystem.Instance.AddEvent(EventIdDefine.OpenFormationEdit, OpenFormationEdit);
+            EventSystem.Instance.AddEvent(EventIdDefine.CloseFormationEdit, CloseFormationEdit);
 
-            EventSystem.Instance.AddEvent(EventType.CreateAllFormation, CreateAllFormation);
+            EventSystem.Instance.AddEvent(EventIdDefine.GameAssetReadyFinish, CreateAllFormation);
 
-            EventSystem.Instance.AddEvent(EventType.DragUnitChangeFormationEnd, DragUnitChangeFormationEnd);
+            EventSystem.Instance.AddEvent(EventIdDefine.DragUnitChangeFormationEnd, DragUnitChangeFormationEnd);
          
-            EventSystem.Instance.AddEvent<uint, Runtime.Vector3>(EventType.UpdateUnitPostion, UpdateUnitPostion);
-            UIManager.OpenView(EViewName.BattleView);
+            EventSystem.Instance.AddEvent<uint, Runtime.Vector3>(EventIdDefine.UpdateUnitPostion, UpdateUnitPostion);
+            UIManager.OpenView(UIConfigDefine.UIBattleView);
             effectCurrNum = 0;
         }
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent<uint, int, Runtime.Vector3, float, int>(EventType.CreateUnitView, CreateUnitView);
-            EventSystem.Instance.RemoveEvent<uint>(EventType.RemoveUnitView, RemoveUnitView);
-            EventSystem.Instance.RemoveEvent<uint, string>(EventType.PlayerUnitAnima, PlayerUnitAnima);
-            EventSystem.Instance.RemoveEvent<int, float, Runtime.Vector2, Runtime.Vector2>(EventType.CreateBullet, CreateBullet);
-            EventSystem.Instance.RemoveEvent<int>(EventType.FormatUnLock, FormatUnLock);
-            EventSystem.Instance.RemoveEvent(EventType.ThreeCardChange, ThreeCardChange);
-            EventSystem.Instance.RemoveEvent<uint, int>(EventType.UnitChangeFormation, UnitChangeFormation);
-            EventSystem.Instance.RemoveEvent<uint, bool>(EventType.SetUnitActive, SetUnitActive);
-            EventSystem.Instance.RemoveEvent(EventType.OpenFormationEdit, OpenFormationEdit);
-            EventSystem.Instance.RemoveEvent(EventType.CloseFormationEdit, CloseFormationEdit);
-            EventSystem.Instance.RemoveEvent(EventType.CreateAllFormation, CreateAllFormation);
-            EventSystem.Instance.RemoveEvent(EventType.DragUnitChangeFormationEnd, DragUnitChangeFormationEnd);
+            EventSystem.Instance.RemoveEvent<uint, int, Runtime.Vector3, float, int>(EventIdDefine.CreateUnitView, CreateUnitView);
+            EventSystem.Instance.RemoveEvent<uint>(EventIdDefine.RemoveUnitView, RemoveUnitView);
+            EventSystem.Instance.RemoveEvent<uint, string>(EventIdDefine.PlayUnitAnima, PlayerUnitAnima);
+            EventSystem.Instance.RemoveEvent<int, float, Runtime.Vector2, Runtime.Vector2>(EventIdDefine.CreateBullet, CreateBullet);
+            EventSystem.Instance.RemoveEvent<int>(EventIdDefine.FormatUnLock, FormatUnLock);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.ThreeCardChange, ThreeCardChange);
+            EventSystem.Instance.RemoveEvent<uint, int>(EventIdDefine.UnitChangeFormation, UnitChangeFormation);
+            EventSystem.Instance.RemoveEvent<uint, bool>(EventIdDefine.SetUnitActive, SetUnitActive);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.OpenFormationEdit, OpenFormationEdit);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.CloseFormationEdit, CloseFormationEdit);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.GameAssetReadyFinish, CreateAllFormation);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.DragUnitChangeFormationEnd, DragUnitChangeFormationEnd);
 
-            EventSystem.Instance.RemoveEvent<uint, Runtime.Vector3>(EventType.UpdateUnitPostion, UpdateUnitPostion);
+            EventSystem.Instance.RemoveEvent<uint, Runtime.Vector3>(EventIdDefine.UpdateUnitPostion, UpdateUnitPostion);
             base.OnDestroy();
             foreach (var item in unitViewDic)
             {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UIFramework;
-using PlayerBehavior;
 using DataConfig;
 using HotfixScript.PropertyData;
 
@@ -17,18 +16,18 @@ namespace HotfixScript.View
         {
             scrollItemDic = new Dictionary<GameObject, ScrollLoopItemEx>();
             scrollViewLoop = new ScrollViewLoop(uiACom.GetComp<ScrollRectCus>("Scroll View"), uiACom.GetGameObject("Item"), CreateHandle, DataHandle);
-            EventSystem.Instance.AddEvent(EventType.OnShowBuffView, OnShow);
+            EventSystem.Instance.AddEvent(EventIdDefine.BuffChangeEvent, OnShow);
         }
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent(EventType.OnShowBuffView, OnShow);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.BuffChangeEvent, OnShow);
         }
         protected override void OnShow()
         {
             if(PlayerDatas.Instance.buffBag.buffPros.Length != 0)
             {
-                EventSystem.Instance.CallEvent(EventType.OnShowHelpDesc,0);
+                EventSystem.Instance.CallEvent(EventIdDefine.ShowBattleHelpDesc,0);
             }
             scrollViewLoop.SetCount(PlayerDatas.Instance.buffBag.buffPros.Length);
         }

@@ -54,8 +54,8 @@ namespace HotfixScript.View
             int duihuanGold = PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum1;
             int duihuanZhuanshi= PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum2;
 
-            uiACom.GetComp<UITextMeshProCus>("TextDaily1").text = $"（今日可用{duihuanGold}/{goldDailyTotalNum}）";
-            uiACom.GetComp<UITextMeshProCus>("TextDaily2").text = $"（今日可用{duihuanZhuanshi}/{zhuanshiDailyTotalNum}）";
+            uiACom.GetComp<UITextMeshProCus>("TextDaily1").text = $"（今日可用{goldDailyTotalNum - duihuanGold}/{goldDailyTotalNum}）";
+            uiACom.GetComp<UITextMeshProCus>("TextDaily2").text = $"（今日可用{zhuanshiDailyTotalNum - duihuanZhuanshi}/{zhuanshiDailyTotalNum}）";
 
             uiACom.GetGameObject("ImageAd1").SetActive(duihuanGold >= goldDailyFreeNum);
             uiACom.GetGameObject("ImageAd2").SetActive(duihuanZhuanshi >= zhuanshiDailyFreeNum);
@@ -67,7 +67,7 @@ namespace HotfixScript.View
             int dhNum = PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum1;
             if (dhNum >= goldDailyTotalNum)
             {
-                EventSystem.Instance.CallEvent(GameEventType.Game_ShowMsg_String, "今日次数已用完");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "今日次数已用完");
             }
             else if (dhNum < goldDailyFreeNum)
             {
@@ -84,7 +84,7 @@ namespace HotfixScript.View
             int dhNum = PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum2;
             if (dhNum >= zhuanshiDailyTotalNum)
             {
-                EventSystem.Instance.CallEvent(GameEventType.Game_ShowMsg_String, "今日次数已用完");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "今日次数已用完");
             }
             else if (dhNum < zhuanshiDailyFreeNum)
             {
@@ -105,7 +105,7 @@ namespace HotfixScript.View
             PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum1++;
             PropertyData.PlayerDatas.Instance.Gold += Runtime.BattleRuntime.Instance.levelRuntime.addLevelGold.CalcMaxValueRatio(goldRatio * 0.01f);
        
-            EventSystem.Instance.CallEvent(GameEventType.Game_UpdateGoldComp);
+            EventSystem.Instance.CallEvent(EventIdDefine.GoldUpdate);
             OnShow();
         }
 

@@ -33,8 +33,8 @@ namespace HotfixScript.View
                 PlayerDatas.Instance.OnKeySellEquip(equipPros[i]);
             }
 
-            EventSystem.Instance.CallEvent((int)GameEventHandleDefine.Event_ShowTips, "<color=green>" + "获得钻石：" + num + "</color>");
-            EventSystem.Instance.CallEvent((int)GameEventHandleDefine.Event_RefreshBattle);
+            EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "<color=green>" + "获得钻石：" + num + "</color>");
+            EventSystem.Instance.CallEvent((int)EventIdDefine.EquipAddEvent);
 
             Close();
         }

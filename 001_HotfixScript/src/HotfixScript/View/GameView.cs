@@ -8,10 +8,8 @@ using DataConfig;
 using HttpRequest;
 using UIFramework;
 using ABundle;
-using HotfixScript.Battle;
 using HotfixScript.PropertyData;
 using HUnityFrame;
-using Network;
 using System.Reflection;
 using HotfixScript.Runtime;
 

@@ -75,7 +75,7 @@ namespace HotfixScript.View
                 GuideComp.Instance.currConfig = guideConfigSerial;
                 GuideComp.Instance.AddGuideId(int.Parse(guideConfigSerial.id));
                 EventSystem.Instance.RemoveEvent(guideConfigSerial.eventId, OnEvent);
-                UIManager.OpenView(EViewName.GuideView);
+                UIManager.OpenView(UIConfigDefine.UIGuideView);
             }
 
             private GuideConfigSerial guideConfigSerial;

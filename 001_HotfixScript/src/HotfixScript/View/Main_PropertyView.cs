@@ -37,21 +37,21 @@ namespace HotfixScript.View
                 uiACom.GetGameObject("Button100").GetComponent<ImageCus>(),
                 uiACom.GetGameObject("ButtonMax").GetComponent<ImageCus>()
             };
-            EventSystem.Instance.AddEvent((int)EventTypeCallBack.Event_RefshPropertyAll, RefshProAll);
-            EventSystem.Instance.AddEvent((int)EventTypeCallBack.Event_RefshProButtonState, RefshProAll);
+            EventSystem.Instance.AddEvent((int)EventIdDefine.PropertyChange, RefshProAll);
+            EventSystem.Instance.AddEvent((int)EventIdDefine.GoldUpdate, RefshProAll);
             OnClickUpCount1();
         }
 
         protected override void OnShow()
         {
-            EventSystem.Instance.CallEvent((int)EventTypeCallBack.Event_RestEquipBtn, 1);
+            EventSystem.Instance.CallEvent((int)EventIdDefine.ShowBattleHelpDesc, 1);
             RefshBattlePro();
         }
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent((int)EventTypeCallBack.Event_RefshPropertyAll, RefshProAll);
-            EventSystem.Instance.RemoveEvent((int)EventTypeCallBack.Event_RefshProButtonState, RefshProAll);
+            EventSystem.Instance.RemoveEvent((int)EventIdDefine.PropertyChange, RefshProAll);
+            EventSystem.Instance.RemoveEvent((int)EventIdDefine.GoldUpdate, RefshProAll);
         }
 
         private void RefshProAll()
@@ -71,25 +71,25 @@ namespace HotfixScript.View
             uiACom.GetComp<UITextMeshProCus>("TextAttack").text =
                 "点击伤害：" + BattleRuntime.Instance.mainRole.attackValue.ToString();
             uiACom.GetComp<UITextMeshProCus>("TextSecoAttack").text =
-                "点击加成：" + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyType.SelfClickBuff)
+                "点击加成：" + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyDefine.attackAddRatio)
                                 .ToString() + "%";
             uiACom.GetComp<UITextMeshProCus>("TextPhyRatio").text =
                 "物理加成：" + BattleRuntime.Instance
-                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyType.PhyBuffValue).ToString() + "%";
+                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyDefine.physicsAddRatio).ToString() + "%";
             uiACom.GetComp<UITextMeshProCus>("TextMagicRatio").text =
                 "魔法加成：" + BattleRuntime.Instance
-                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyType.MagicBuffValue).ToString() + "%";
+                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyDefine.magicAddRatio).ToString() + "%";
             uiACom.GetComp<UITextMeshProCus>("TextHitValue").text =
                 "暴击伤害：" + (BattleRuntime.Instance.mainRole.hitHurtRatio * 100).ToString() + "%";
             uiACom.GetComp<UITextMeshProCus>("TextHitRatio").text =
                 "暴击概率：" + BattleRuntime.Instance
-                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyType.HitRatioValue).ToString() + "%";
+                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyDefine.hitRatio).ToString() + "%";
             uiACom.GetComp<UITextMeshProCus>("TextNearRatio").text =
                 "近战加成：" + BattleRuntime.Instance
-                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyType.NearBuffValue).ToString() + "%";
+                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyDefine.nearAddRatio).ToString() + "%";
             uiACom.GetComp<UITextMeshProCus>("TextFarRatio").text =
                 "远程加成：" + BattleRuntime.Instance
-                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyType.FarBuffValue).ToString() + "%";
+                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyDefine.farAddRatio).ToString() + "%";
         }
 
         protected override void OnClickSubMenu1(PointerEventData pointerClick)

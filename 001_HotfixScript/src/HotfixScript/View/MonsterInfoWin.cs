@@ -1,4 +1,3 @@
-using PlayerBehavior;
 using HotfixScript.PropertyData;
 using UnityEngine;
 using UnityEngine.UI;

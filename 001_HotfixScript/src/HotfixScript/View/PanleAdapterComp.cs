@@ -1,6 +1,7 @@
 using System;
 using ABundle;
 using HotfixScript.Runtime;
+using HotfixScript.PropertyData;
 using HUnityFrame;
 using UnityEngine;
 using UnityEngine.Events;

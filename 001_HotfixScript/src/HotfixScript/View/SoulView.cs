@@ -31,9 +31,9 @@ namespace HotfixScript.View
             soulShopSummonerWin= new SoulShopSummonerWin(uiACom.GetComp<AComponent>("SummonerWin"));
             soulShopSummonerWin.Close();
 
-            int.TryParse(ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, (int)GameConfigEnum.forceRefshZhuanshi), out forceRefshZhuanshi);
+            int.TryParse(ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, (int)GameConfigType.soulShopForceRefshMoney), out forceRefshZhuanshi);
             duiHuanView = new DuiHuanView(uiACom.GetComp<AComponent>("DuiHuanView"));
-            EventSystem.Instance.AddEvent((int)GameEventType.RefshMoney, new Event(RefshMoney));
+            EventSystem.Instance.AddEvent((int)EventIdDefine.SoulGoldUpdate, new Event(RefshMoney));
         }
         protected override void OnDestroy()
         {
@@ -42,7 +42,7 @@ namespace HotfixScript.View
                 timerEvent.isClose = true;
             }
             timerEvent = null;
-            EventSystem.Instance.RemoveEvent((int)GameEventType.RefshMoney, new Event(RefshMoney));
+            EventSystem.Instance.RemoveEvent((int)EventIdDefine.SoulGoldUpdate, new Event(RefshMoney));
         }
         protected override void OnShow()
         {
@@ -106,18 +106,18 @@ namespace HotfixScript.View
         }
         private void OnButton()
         {
-            var go1 = UIManager.OpenView<TishiWin1View>(UITileType.PopUp);
+            var go1 = UIManager.OpenView(UIConfigDefine.UIComfigCanelView);
             go1.CallEvent(string.Format("立即刷新需要消耗{0}钻石，确定吗？", forceRefshZhuanshi),0);
-            EventSystem.Instance.AddEvent<bool>((int)GameEventType.感悟确认, ForceRefsh);
+            EventSystem.Instance.AddEvent<bool>((int)EventIdDefine.ComfigCanelClickEvent, ForceRefsh);
         }
         private void ForceRefsh(bool isOk)
         {
-            EventSystem.Instance.RemoveEvent<bool>((int)GameEventType.感悟确认, ForceRefsh);
+            EventSystem.Instance.RemoveEvent<bool>((int)EventIdDefine.ComfigCanelClickEvent, ForceRefsh);
             if (isOk)
             {
                 if (PlayerDatas.Instance.playerPro.money < forceRefshZhuanshi)
                 {
-                    EventSystem.Instance.CallEvent((int)GameEventType.弹出提示文字, "钻石不足");
+                    EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "钻石不足");
                     return;
                 }
                 PlayerDatas.Instance.AddMoney(-forceRefshZhuanshi);
@@ -137,11 +137,12 @@ namespace HotfixScript.View
         private void ItemBack()
         {
             soulShopSummonerWin.Close();
+            if (PlayerDatas.Instance.soulShopAdPro.soulItems[currSelectIndex].isBuy) return;
             var shopAdSoulConfig = ShopAdSoulConfigCategory.Instance.Get(PlayerDatas.Instance.soulShopAdPro.soulItems[currSelectIndex].configId);
 
             if (PlayerDatas.Instance.playerPro.money < shopAdSoulConfig.money)
             {
-                EventSystem.Instance.CallEvent((int)GameEventType.弹出提示文字, "钻石不足");
+                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "钻石不足");
                 return;
 
             }
@@ -150,7 +151,7 @@ namespace HotfixScript.View
             SoulShopAdItem soulShopAdItem = PlayerDatas.Instance.soulShopAdPro.soulItems[currSelectIndex];
             soulShopAdItem.isBuy = true;
             PlayerDatas.Instance.AddSummonerd(soulShopAdItem.summonerId, 1, soulShopAdItem.starLevel);
-            EventSystem.Instance.CallEvent((int)GameEventType.弹出提示文字, "购买成功");
+            EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "购买成功");
             RefshData();
         }
     }

@@ -74,21 +74,21 @@ namespace HotfixScript.View
                 uiACom.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", "Icon_Head_player");
                 uiACom.GetComp<UITextMeshProCus>("TextDesc").text = string.Empty;
 
-                var t = uiACom.GetComp<UITextMeshProCus>("TextDesc2");
+                var t2 = uiACom.GetComp<UITextMeshProCus>("TextDesc2");
 
-                if(t != null)
+                if(t2 != null)
                 {
                     if(FormatConfigCategory.Instance.Contain(PlayerDatas.Instance.PlayerFormationId))
                     {
                         var formatName = FormatConfigCategory.Instance.Get(PlayerDatas.Instance.PlayerFormationId).name;
-                        t.text = formatName + " 攻击力：" + PlayerDatas.Instance.GetFormationAttackNumber(PlayerDatas.Instance.PlayerFormationId)
+                        t2.text = formatName + " 攻击力：" + PlayerDatas.Instance.GetFormationAttackNumber(PlayerDatas.Instance.PlayerFormationId)
                             .ToString();
 
-                        t.text += "\n总攻击力：" + BattleRuntime.Instance.mainRole.currTatolAttack.ToString();
+                        t2.text += "\n总攻击力：" + BattleRuntime.Instance.mainRole.currTatolAttack.ToString();
                     }
                     else
                     {
-                        t.text = string.Empty;
+                        t2.text = string.Empty;
                     }
                 }
 

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;
+using Vector3 = UnityEngine.Vector3;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -74,14 +75,14 @@ using UnityEngine.UI;
             scrollItemDic = new Dictionary<GameObject, ScrollLoopItemEx>();
             scrollViewLoop = new ScrollViewLoop(uiACom.GetComp<ScrollRectCus>("Scroll View"),
                 uiACom.GetGameObject("Item"), CreateHandle, DataHandle);
-            EventSystem.Instance.AddEvent(EventName.SummonerUpgradeChange, RefshScrollView);
-            EventSystem.Instance.AddEvent(EventName.SummonerRecruit, RefshScrollView);
-            EventSystem.Instance.AddEvent(EventName.FormationDragEnd, DragUnitChangeFormationEnd);
-            EventSystem.Instance.AddEvent(EventName.FormationOpenEditType, OnOpenEdit);
-            EventSystem.Instance.AddEvent(EventName.FormationCloseEditType, OnCloseEdit);
-            EventSystem.Instance.AddEvent<int>(EventName.SummonerUpgradeChange, SummonerUpdateChange);
-            EventSystem.Instance.AddEvent(EventName.OnBattleScale, DragUnitChangeFormationEnd);
-            EventSystem.Instance.AddEvent(EventName.SummonerOneKeyUpStarFinish, OnOneKeyUpStarFinish);
+            EventSystem.Instance.AddEvent(EventIdDefine.SummonerAddChange, RefshScrollView);
+            EventSystem.Instance.AddEvent(EventIdDefine.SummonerAddChange, RefshScrollView);
+            EventSystem.Instance.AddEvent(EventIdDefine.DragUnitChangeFormationEnd, DragUnitChangeFormationEnd);
+            EventSystem.Instance.AddEvent(EventIdDefine.OpenFormationEdit, OnOpenEdit);
+            EventSystem.Instance.AddEvent(EventIdDefine.CloseFormationEdit, OnCloseEdit);
+            EventSystem.Instance.AddEvent<int>(EventIdDefine.SummonerAddChange, SummonerUpdateChange);
+            EventSystem.Instance.AddEvent(EventIdDefine.RefSummonerBarracks, DragUnitChangeFormationEnd);
+            EventSystem.Instance.AddEvent(EventIdDefine.OneKeyUpStarEvent, OnOneKeyUpStarFinish);
 
 
 
@@ -101,7 +102,7 @@ using UnityEngine.UI;
 
         protected override void OnShow()
         {
-            EventSystem.Instance.CallEvent(EventName.GuideOnViewActive, 7);
+            EventSystem.Instance.CallEvent(EventIdDefine.GuideEnterHome, 7);
             ResetAllSummonerDic();
 
             if (currFetterGroup > 0)
@@ -123,15 +124,15 @@ using UnityEngine.UI;
         }
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent(EventName.SummonerUpgradeChange, RefshScrollView);
-            EventSystem.Instance.RemoveEvent(EventName.SummonerRecruit, RefshScrollView);
-            EventSystem.Instance.RemoveEvent(EventName.FormationDragEnd, DragUnitChangeFormationEnd);
-            EventSystem.Instance.RemoveEvent(EventName.FormationOpenEditType, OnOpenEdit);
-            EventSystem.Instance.RemoveEvent(EventName.FormationCloseEditType, OnCloseEdit);
-            EventSystem.Instance.RemoveEvent<int>(EventName.SummonerUpgradeChange, SummonerUpdateChange);
-            EventSystem.Instance.RemoveEvent(EventName.OnBattleScale, DragUnitChangeFormationEnd);
-            EventSystem.Instance.CallEvent(EventName.FormationCloseEditType);
-            EventSystem.Instance.RemoveEvent(EventName.SummonerOneKeyUpStarFinish, OnOneKeyUpStarFinish);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.SummonerAddChange, RefshScrollView);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.SummonerAddChange, RefshScrollView);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.DragUnitChangeFormationEnd, DragUnitChangeFormationEnd);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.OpenFormationEdit, OnOpenEdit);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.CloseFormationEdit, OnCloseEdit);
+            EventSystem.Instance.RemoveEvent<int>(EventIdDefine.SummonerAddChange, SummonerUpdateChange);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.RefSummonerBarracks, DragUnitChangeFormationEnd);
+            EventSystem.Instance.CallEvent(EventIdDefine.CloseFormationEdit);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.OneKeyUpStarEvent, OnOneKeyUpStarFinish);
             //回复显示形态
             if (isFormateState)
             {
@@ -152,12 +153,12 @@ using UnityEngine.UI;
             if (isFormateState)
             {
                 uiACom.GetComp<UITextMeshProCus>("TextFormation").text = "取消显示";
-                UIManager.CallEvent(MixedEventKey.FormationShowOrHideStatusChange,1);
+                UIManager.CallEvent(UIConfigDefine.UIBattleView,1);
             }
             else
             {
                 uiACom.GetComp<UITextMeshProCus>("TextFormation").text = "显示序号";
-                UIManager.CallEvent(MixedEventKey.FormationShowOrHideStatusChange, 0);
+                UIManager.CallEvent(UIConfigDefine.UIBattleView, 0);
             }
         }
 
@@ -186,11 +187,11 @@ using UnityEngine.UI;
                 {
                     if (!BattleRuntime.Instance.isFormationEditState || PlayerDatas.Instance.GetFormationDataBySummonerId(temp.Id) == null)
                     {
-                        if (!summonedsDic.ContainsKey(QualityType.N))
+                        if (!summonedsDic.ContainsKey((QualityType)SummonedConfigCategory.Instance.Get(temp.configId).quality))
                         {
-                            summonedsDic.Add(QualityType.N, new List<SummonedPro>());
+                            summonedsDic.Add((QualityType)SummonedConfigCategory.Instance.Get(temp.configId).quality, new List<SummonedPro>());
                         }
-                        summonedsDic[QualityType.N].Add(temp);
+                        summonedsDic[(QualityType)SummonedConfigCategory.Instance.Get(temp.configId).quality].Add(temp);
                     }
                 }
             }
@@ -290,26 +291,26 @@ using UnityEngine.UI;
             int summonerId = summoneds[scrollItem.dataIndex].Id;
             if (PlayerDatas.Instance.GetFormationDataBySummonerId(summonerId) != null)
             {
-                EventSystem.Instance.CallEvent(EventName.FormationMoveToTarget, summonerId, 0, true);
-                EventSystem.Instance.CallEvent(EventName.FormationDragEnd);
+                EventSystem.Instance.CallEvent(EventIdDefine.SetUnitCambatFormation, summonerId, 0, true);
+                EventSystem.Instance.CallEvent(EventIdDefine.DragUnitChangeFormationEnd);
                 return;
             }
             if (PlayerDatas.Instance.IsAtPaiqianTask(summonerId))
             {
                 //正在派遣
-                EventSystem.Instance.CallEvent(EventName.OnTextTips, "正在派遣中");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "正在派遣中");
                 return;
             }
             int addFormId = PlayerDatas.Instance.GetNullPosFormationId();
             if (addFormId > 0)
             {
-                EventSystem.Instance.CallEvent(EventName.FormationMoveToTarget, summonerId, addFormId, true);
+                EventSystem.Instance.CallEvent(EventIdDefine.SetUnitCambatFormation, summonerId, addFormId, true);
             }
             else
             {
-                EventSystem.Instance.CallEvent(EventName.OnTextTips, "已无空位");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "已无空位");
             }
-            EventSystem.Instance.CallEvent(EventName.FormationDragEnd);
+            EventSystem.Instance.CallEvent(EventIdDefine.DragUnitChangeFormationEnd);
         }
 
         void ItemPressClick(PointerEventData pointerEventData)
@@ -341,8 +342,8 @@ using UnityEngine.UI;
         void OnItemImageDrap(PointerEventData pointerEventData)
         {
             uiACom.GetGameObject("drapTips").SetActive(false);
-            EventSystem.Instance.CallEvent(EventName.FormationOpenEditType);
-            EventSystem.Instance.CallEvent(EventName.FormationOpenMoveSummoner, currPressId);
+            EventSystem.Instance.CallEvent(EventIdDefine.OpenFormationEdit);
+            EventSystem.Instance.CallEvent(EventIdDefine.DragUnitChangeFormation, currPressId);
         }
         public void Update()
         {
@@ -354,7 +355,7 @@ using UnityEngine.UI;
                 isItemPress = false;
                 if (BattleRuntime.Instance.isFormationEditState) //变为非编辑状态
                 {
-                    EventSystem.Instance.CallEvent(EventName.FormationCloseEditType);
+                    EventSystem.Instance.CallEvent(EventIdDefine.CloseFormationEdit);
                 }
             }
         }

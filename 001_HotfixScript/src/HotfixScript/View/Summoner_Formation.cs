@@ -25,8 +25,8 @@ using UnityEngine.EventSystems;
 
             RegsisMenuButton(4);
             OnClickSubMenu4(null);
-            EventSystem.Instance.AddEvent(EventName.BattleLevelChange, OnBattleLevelChange);
-            EventSystem.Instance.AddEvent(EventName.OnBattleScale, OnBattleLevelChange);
+            EventSystem.Instance.AddEvent(EventIdDefine.BattleLevelChange, OnBattleLevelChange);
+            EventSystem.Instance.AddEvent(EventIdDefine.RefSummonerBarracks, OnBattleLevelChange);
         }
 
         void CreateHandle(int dataIndex, GameObject go)
@@ -122,15 +122,15 @@ using UnityEngine.EventSystems;
 
         protected override void OnShow()
         {
-            EventSystem.Instance.CallEvent(EventName.GuideOnViewActive, 6);
+            EventSystem.Instance.CallEvent(EventIdDefine.GuideEnterHome, 6);
             RefshScrollList();
         }
         void OnBattleLevelChange()
         {
             if (uiACom == null)
             {
-                EventSystem.Instance.RemoveEvent(EventName.BattleLevelChange, OnBattleLevelChange);
-                EventSystem.Instance.RemoveEvent(EventName.OnBattleScale, OnBattleLevelChange);
+                EventSystem.Instance.RemoveEvent(EventIdDefine.BattleLevelChange, OnBattleLevelChange);
+                EventSystem.Instance.RemoveEvent(EventIdDefine.RefSummonerBarracks, OnBattleLevelChange);
                 return;
             }
             RefshScrollList();
@@ -141,8 +141,8 @@ using UnityEngine.EventSystems;
         }
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent(EventName.BattleLevelChange, OnBattleLevelChange);
-            EventSystem.Instance.RemoveEvent(EventName.OnBattleScale, OnBattleLevelChange);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.BattleLevelChange, OnBattleLevelChange);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.RefSummonerBarracks, OnBattleLevelChange);
         }
 
         #region 菜单切换按钮

@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Vector3 = UnityEngine.Vector3;
+using Mathf = UnityEngine.Mathf;
 namespace HotfixScript.View
 {
     class Summoner_Property : UICompBase
@@ -62,21 +64,21 @@ namespace HotfixScript.View
                     summonedsDic[item.Value.groupIds[i]].Add(item.Value.Id);
                 }
             }
-            EventSystem.Instance.AddEvent(EventIdType.SUMMONER_PROPERTY_UPDATE, RefshBattleProperty);
-            EventSystem.Instance.AddEvent(EventIdType.BATTLE_FETTERS_UPDATE, RefshFettersDesc);
+            EventSystem.Instance.AddEvent(EventIdDefine.PropertyChange, RefshBattleProperty);
+            EventSystem.Instance.AddEvent(EventIdDefine.SetUnitCambatFormation, RefshFettersDesc);
         }
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent(EventIdType.SUMMONER_PROPERTY_UPDATE, RefshBattleProperty);
-            EventSystem.Instance.RemoveEvent(EventIdType.BATTLE_FETTERS_UPDATE, RefshFettersDesc);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.PropertyChange, RefshBattleProperty);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.SetUnitCambatFormation, RefshFettersDesc);
         }
         /// <summary>
         /// 开启面板方法需要自己实现 默认处理控制自身隐藏显现;
         /// </summary>
         protected override void OnShow()
         {
-            EventSystem.Instance.CallEvent<int>(EventIdType.GUILD_MENU, 5);
+            EventSystem.Instance.CallEvent<int>(EventIdDefine.ShowBattleHelpDesc, 5);
             OnClickSubMenu1(null);
             if (isFrist)
             {
@@ -391,15 +393,15 @@ namespace HotfixScript.View
         }
         void RefshBattleProperty()
         {
-            view_battlePro.GetComp<UITextMeshProCus>("Text_1").text = "近战加成：" + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyUnitTypeSummoner.SUMMONER_DAMAGE_MELEE_RATIO).ToString() + "%";
-            view_battlePro.GetComp<UITextMeshProCus>("Text_2").text = "远程加成：" + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyUnitTypeSummoner.SUMMONER_DAMAGE_REMOTE_RATIO).ToString() + "%";
-            view_battlePro.GetComp<UITextMeshProCus>("Text_3").text = "物理加成：" + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyUnitTypeSummoner.SUMMONER_DAMAGE_PHYSIC_RATIO).ToString() + "%";
-            view_battlePro.GetComp<UITextMeshProCus>("Text_4").text = "魔法加成：" + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyUnitTypeSummoner.SUMMONER_DAMAGE_MAGIC_RATIO).ToString() + "%";
+            view_battlePro.GetComp<UITextMeshProCus>("Text_1").text = "近战加成：" + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.nearAddRatio).ToString() + "%";
+            view_battlePro.GetComp<UITextMeshProCus>("Text_2").text = "远程加成：" + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.farAddRatio).ToString() + "%";
+            view_battlePro.GetComp<UITextMeshProCus>("Text_3").text = "物理加成：" + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.physicsAddRatio).ToString() + "%";
+            view_battlePro.GetComp<UITextMeshProCus>("Text_4").text = "魔法加成：" + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.magicAddRatio).ToString() + "%";
 
             view_battlePro.GetComp<UITextMeshProCus>("Text_5").text = "暴击加成：" + BattleRuntime.Instance.GetSummonedAllHitRatio().ToString() + "%";
             view_battlePro.GetComp<UITextMeshProCus>("Text_6").text = "爆伤加成：" + BattleRuntime.Instance.GetSummonedAllHitValueRatio().ToString() + "%";
             view_battlePro.GetComp<UITextMeshProCus>("Text_7").text = "攻速加成：" + BattleRuntime.Instance.GetSummonedAllAttackSpeedRatio().ToString() + "%";
-            view_battlePro.GetComp<UITextMeshProCus>("Text_8").text = "攻击加成：" + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyUnitTypeSummoner.SUMMONER_DAMAGE_SCALE).ToString() + "%";
+            view_battlePro.GetComp<UITextMeshProCus>("Text_8").text = "攻击加成：" + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.attackAddRatio).ToString() + "%";
 
         }
 

@@ -22,7 +22,7 @@ namespace HotfixScript.View
 
         protected override void OnShow()
         {
-            EventSystem.Instance.CallEvent((EventIdType)40, 8);
+            EventSystem.Instance.CallEvent(EventIdDefine.ShowBattleHelpDesc, 8);
 
             OnClickJipin();
         }

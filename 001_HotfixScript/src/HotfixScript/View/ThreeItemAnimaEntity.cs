@@ -1,7 +1,7 @@
 using UnityEngine;
+using Vector3 = UnityEngine.Vector3;
 using DataConfig;
 using HotfixScript.Runtime;
-using PlayerBehavior;
 using ABundle;
 using UIFramework;
 
@@ -26,7 +26,7 @@ namespace HotfixScript.View
             animator.transform.localScale = Vector3.one * (195);
             animator.gameObject.SetActive(true);
 
-            if (UIManager.GetView(ViewType.UIBattleFormationBeastView) != null)//在兵营界面
+            if (UIManager.GetView(UIConfigDefine.UISummonerView) != null)//在兵营界面
             {
                 currTargetPos = mainBerrackPos;
             }

@@ -7,6 +7,8 @@ using UIFramework;
 using DataConfig;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
+using Vector3 = UnityEngine.Vector3;
+using Mathf = UnityEngine.Mathf;
 
 namespace HotfixScript.View
 {
@@ -67,20 +69,20 @@ namespace HotfixScript.View
             summonerWinView.Close();
             monsterInfoWin = new MonsterInfoWin(uiACom.GetComp<AComponent>("MonsterWin"));
             monsterInfoWin.Close();
-            menuViewIds = new int[] { ViewType.UIBattleSummonerView,ViewType.UIBattleFormationBeastView, ViewType.UIBattleShopView, ViewType.UIBattleItemView, ViewType.UIBattleMenuView };
+            menuViewIds = new int[] { UIConfigDefine.UIMainPlayerView,UIConfigDefine.UISummonerView, UIConfigDefine.UIShopView, UIConfigDefine.UIWarehouseView, UIConfigDefine.UISystemView };
 
-            EventSystem.Instance.AddEvent(EventType.SetLevelHp, OnLevelHpChange);
-            EventSystem.Instance.AddEvent(EventType.SetMoney, OnMoneyChange);
-            EventSystem.Instance.AddEvent(EventType.SetBattleLevel, OnBattleLevelChange);
-            EventSystem.Instance.AddEvent(EventType.SetThreeDropNum, OnThreeCardChange);
-            EventSystem.Instance.AddEvent(EventType.SetLevelUp, OnPlayerUpLevel);
-            EventSystem.Instance.AddEvent<int>(EventType.SkillAdd, SkillCreate);
-            EventSystem.Instance.AddEvent<int>(EventType.SkillCDSet, OnSkillCDSetEvent);
-            EventSystem.Instance.AddEvent<int>(EventType.OnShowHelpDesc, OnShowBattleHelpDesc);
-            EventSystem.Instance.AddEvent(EventType.OnRedPointUpdate, OnRedPointUpdate);
-            EventSystem.Instance.AddEvent<int>(EventType.BattleSelectFormationBeastInfo, BattleSelectFormationBeastInfo);
-            EventSystem.Instance.AddEvent<NumberSuperValue,int>(EventType.BattleSelectMonsterInfo, BattleSelectMonsterInfo);
-            EventSystem.Instance.AddEvent<uint,int, bool>(EventType.FormationAddRemove, RefshTextFormation);
+            EventSystem.Instance.AddEvent(EventIdDefine.LevelHpChange, OnLevelHpChange);
+            EventSystem.Instance.AddEvent(EventIdDefine.GoldUpdate, OnMoneyChange);
+            EventSystem.Instance.AddEvent(EventIdDefine.BattleLevelChange, OnBattleLevelChange);
+            EventSystem.Instance.AddEvent(EventIdDefine.ThreeCardChange, OnThreeCardChange);
+            EventSystem.Instance.AddEvent(EventIdDefine.PlayerUpLevel, OnPlayerUpLevel);
+            EventSystem.Instance.AddEvent<int>(EventIdDefine.SkillUpLevelEvent, SkillCreate);
+            EventSystem.Instance.AddEvent<int>(EventIdDefine.SkillCDSetEvent, OnSkillCDSetEvent);
+            EventSystem.Instance.AddEvent<int>(EventIdDefine.ShowBattleHelpDesc, OnShowBattleHelpDesc);
+            EventSystem.Instance.AddEvent(EventIdDefine.RedPointUpdate, OnRedPointUpdate);
+            EventSystem.Instance.AddEvent<int>(EventIdDefine.BattleSelectFormationBeastInfo, BattleSelectFormationBeastInfo);
+            EventSystem.Instance.AddEvent<NumberSuperValue,int>(EventIdDefine.BattleSelectMonsterInfo, BattleSelectMonsterInfo);
+            EventSystem.Instance.AddEvent<uint,int, bool>(EventIdDefine.RefshTextFormation, RefshTextFormation);
             formationTextIdGoDic = new Dictionary<uint, GameObject>();
 
             skillCDUnits = new List<SkillCDUnit>();
@@ -91,24 +93,24 @@ namespace HotfixScript.View
 
             enabled = true;
 
-            UIManager.OpenView(ViewType.UIBattleTimeView);
-            UIManager.OpenView(ViewType.UIBattleLevelBarView);
+            UIManager.OpenView(UIConfigDefine.UILineBaoxiangView);
+            UIManager.OpenView(UIConfigDefine.UIPopupHurtView);
             OnButtonBuff();
         }
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent(EventType.SetLevelHp, OnLevelHpChange);
-            EventSystem.Instance.RemoveEvent(EventType.SetMoney, OnMoneyChange);
-            EventSystem.Instance.RemoveEvent(EventType.SetBattleLevel, OnBattleLevelChange);
-            EventSystem.Instance.RemoveEvent(EventType.SetThreeDropNum, OnThreeCardChange);
-            EventSystem.Instance.RemoveEvent(EventType.SetLevelUp, OnPlayerUpLevel);
-            EventSystem.Instance.RemoveEvent<int>(EventType.SkillAdd, SkillCreate);
-            EventSystem.Instance.RemoveEvent<int>(EventType.SkillCDSet, OnSkillCDSetEvent);
-            EventSystem.Instance.RemoveEvent<int>(EventType.OnShowHelpDesc, OnShowBattleHelpDesc);
-            EventSystem.Instance.RemoveEvent(EventType.OnRedPointUpdate, OnRedPointUpdate);
-            EventSystem.Instance.RemoveEvent<int>(EventType.BattleSelectFormationBeastInfo, BattleSelectFormationBeastInfo);
-            EventSystem.Instance.RemoveEvent<NumberSuperValue, int>(EventType.BattleSelectMonsterInfo, BattleSelectMonsterInfo);
-            EventSystem.Instance.RemoveEvent<uint, int, bool>(EventType.FormationAddRemove, RefshTextFormation);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.LevelHpChange, OnLevelHpChange);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.GoldUpdate, OnMoneyChange);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.BattleLevelChange, OnBattleLevelChange);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.ThreeCardChange, OnThreeCardChange);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.PlayerUpLevel, OnPlayerUpLevel);
+            EventSystem.Instance.RemoveEvent<int>(EventIdDefine.SkillUpLevelEvent, SkillCreate);
+            EventSystem.Instance.RemoveEvent<int>(EventIdDefine.SkillCDSetEvent, OnSkillCDSetEvent);
+            EventSystem.Instance.RemoveEvent<int>(EventIdDefine.ShowBattleHelpDesc, OnShowBattleHelpDesc);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.RedPointUpdate, OnRedPointUpdate);
+            EventSystem.Instance.RemoveEvent<int>(EventIdDefine.BattleSelectFormationBeastInfo, BattleSelectFormationBeastInfo);
+            EventSystem.Instance.RemoveEvent<NumberSuperValue, int>(EventIdDefine.BattleSelectMonsterInfo, BattleSelectMonsterInfo);
+            EventSystem.Instance.RemoveEvent<uint, int, bool>(EventIdDefine.RefshTextFormation, RefshTextFormation);
             battle_BuffView.Destroy();
         }
         protected override void OnUpdate()
@@ -155,7 +157,7 @@ namespace HotfixScript.View
             v.z = 0;
             v = SceneManagerComp.Instance.ScreenToWorldPoint(v);
             ExCommonStatic.zero = v;
-            EventSystem.Instance.CallEvent(EventType.OnFlushFormationView);
+            EventSystem.Instance.CallEvent(EventIdDefine.GameAssetReadyFinish);
             OnClickMenu1();
             OnLevelHpChange();
             OnMoneyChange();
@@ -297,7 +299,7 @@ namespace HotfixScript.View
 
         private void OnAttack(PointerEventData eventData)
         {
-            EventSystem.Instance.CallEvent(EventType.OnPlayerAttack);
+            EventSystem.Instance.CallEvent(EventIdDefine.ClickAttack);
         }
         private void OnClickMenu1()
         {
@@ -324,7 +326,7 @@ namespace HotfixScript.View
         {
             if (PlayerDatas.Instance.ThreeDrops != null && PlayerDatas.Instance.ThreeDrops.Length != 0)
             {
-                UIManager.OpenView(ViewType.UIThreeSelectView);
+                UIManager.OpenView(UIConfigDefine.UIThreeSelectView);
             }
         }
 
@@ -333,18 +335,18 @@ namespace HotfixScript.View
             if (BattleRuntime.Instance.isFormationEditState)
             {
                 uiACom.GetGameObject("Text_formation").SetActive(false);
-                EventSystem.Instance.CallEvent(EventType.SetFormationEditActive);
+                EventSystem.Instance.CallEvent(EventIdDefine.CloseFormationEdit);
             }
             else
             {
                 uiACom.GetGameObject("Text_formation").SetActive(true);
-                EventSystem.Instance.CallEvent(EventType.SetFormationEditLock);
+                EventSystem.Instance.CallEvent(EventIdDefine.OpenFormationEdit);
             }
         }
 
         private void OnButton_hurtLog()
         {
-            UIManager.OpenView(ViewType.UIBattleHurtView);
+            UIManager.OpenView(UIConfigDefine.UIHurtLogView);
         }
         /// <summary>
         /// 选中中间菜单(除了商店)
@@ -354,7 +356,7 @@ namespace HotfixScript.View
         {
             if (index == menuViewIds.Length - 1)
             {
-                UIManager.OpenView(ViewType.UIBattleMenuView);
+                UIManager.OpenView(UIConfigDefine.UISystemView);
             }
             else
             {
@@ -408,13 +410,13 @@ namespace HotfixScript.View
         private void ItemClick(GameObject go)
         {
             ScrollLoopItemEx sLItem = scrollItemDic[go];
-            EventSystem.Instance.CallEvent(EventType.SkillAutoAttack, PlayerDatas.Instance.battleBag.skills[sLItem.dataIndex].configId);
+            EventSystem.Instance.CallEvent(EventIdDefine.SkillUseEvent, PlayerDatas.Instance.battleBag.skills[sLItem.dataIndex].configId);
         }
         public override void CallEvent(string key, object obj)
         {
             if ("SetFormationEditActive" == key)//进入部署模式
             {
-                EventSystem.Instance.CallEvent(EventType.SetFormationEditActive);
+                EventSystem.Instance.CallEvent(EventIdDefine.CloseFormationEdit);
             }
         }
         public override void CallEvent(int key)

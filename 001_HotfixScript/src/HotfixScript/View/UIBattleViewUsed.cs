@@ -1,15 +1,12 @@
-using FAProtobuf;
 using HotfixScript.Runtime;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
-using Network;
 using LitJson;
 using ABundle;
 using TMPro;
 using HotfixScript.PropertyData;
 using HttpRequest;
-using Assets.Script.Model;
 using UnityEngine.EventSystems;
 
 namespace HotfixScript.View

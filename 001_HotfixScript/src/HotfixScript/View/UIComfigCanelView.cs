@@ -29,12 +29,12 @@ namespace HotfixScript.View
         private void OnButtonOK()
         {
             Close();
-            EventSystem.Instance.CallEvent(EventMsgDefine.ComfigFuncCanel,true);
+            EventSystem.Instance.CallEvent(EventIdDefine.ComfigCanelClickEvent,true);
         }
         private void OnButtonCanel()
         {
             Close();
-            EventSystem.Instance.CallEvent(EventMsgDefine.ComfigFuncCanel,false);
+            EventSystem.Instance.CallEvent(EventIdDefine.ComfigCanelClickEvent,false);
         }
     }
 }

@@ -13,10 +13,10 @@ namespace HotfixScript.View
         {
             imageCus = uiACom.GetComp<RawImageCus>("RawImage");
 
-            EventSystem.Instance.AddEvent(EventMsgDefine.FadeInOutBlack, ToBlack);
-            EventSystem.Instance.AddEvent(EventMsgDefine.FadeInOutClear, ToClear);
+            EventSystem.Instance.AddEvent(EventIdDefine.FadeToBlack, ToBlack);
+            EventSystem.Instance.AddEvent(EventIdDefine.FadeToClear, ToClear);
             enabled = false;
-            EventSystem.Instance.CallEvent(EventMsgDefine.FadeInOutLoadCompelte);
+            EventSystem.Instance.CallEvent(EventIdDefine.FadeViewInitFinish);
             imageCus.color = Color.black;
             ToClear();
         }
@@ -26,7 +26,7 @@ namespace HotfixScript.View
             uiACom.gameObject.SetActive(true);
             imageCus.color = Color.black;
             imageCus.raycastTarget = true;
-            EventSystem.Instance.CallEvent(EventMsgDefine.FadeOutBlackComplete);
+            EventSystem.Instance.CallEvent(EventIdDefine.OnFadeToBlack);
         }
         void ToClear()
         {
@@ -37,8 +37,8 @@ namespace HotfixScript.View
         protected override void OnDestroy()
         {
             
-            EventSystem.Instance.RemoveEvent(EventMsgDefine.FadeInOutBlack, ToBlack);
-            EventSystem.Instance.RemoveEvent(EventMsgDefine.FadeInOutClear , ToClear);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.FadeToBlack, ToBlack);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.FadeToClear , ToClear);
         }
 
         protected override void OnUpdate()
@@ -51,7 +51,7 @@ namespace HotfixScript.View
             if(imageCus.color.a < 0.01f)
             {
                 enabled = false;
-                EventSystem.Instance.CallEvent(EventMsgDefine.FadeInOutClearComplete);
+                EventSystem.Instance.CallEvent(EventIdDefine.OnFadeToClear);
                 uiACom.gameObject.SetActive(false);
             }
             

@@ -8,6 +8,7 @@ using HotfixScript.PropertyData;
 using HotfixScript.Runtime;
 using TMPro;
 using ABundle;
+using Vector3 = UnityEngine.Vector3;
 
 namespace HotfixScript.View
 {
@@ -135,13 +136,13 @@ namespace HotfixScript.View
             SelectBaoxiangWin.gameObject.SetActive(false);
             if (UnityEngine.Random.Range(0, 100) < failRatio)
             {
-                EventSystem.Instance.CallEvent(EventMsgDefine.MessageBox, "失败了，手一滑它就跑了");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "失败了，手一滑它就跑了");
             }
             else
             {
                 PlayerDatas.Instance.Gold += currLevelGold.CalcMaxValueRatio(currLevelGoldRatio * 0.01f);
-                EventSystem.Instance.CallEvent(EventMsgDefine.OnGoldChange);
-                EventSystem.Instance.CallEvent(EventMsgDefine.MessageBox, "<color=green>抓取成功</color>");
+                EventSystem.Instance.CallEvent(EventIdDefine.GoldUpdate);
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "<color=green>抓取成功</color>");
             }
             timerEvent = GameView.Instance.AddTimerEvent(60 * minInterval, RefshBaoxiang);
             enabled = false;
@@ -158,7 +159,7 @@ namespace HotfixScript.View
             enabled = false;
             SelectBaoxiangWin.gameObject.SetActive(false);
             PlayerDatas.Instance.Gold += currLevelGold.CalcMaxValueRatio(currLevelGoldRatio * 0.03f);
-            EventSystem.Instance.CallEvent(EventMsgDefine.OnGoldChange);
+            EventSystem.Instance.CallEvent(EventIdDefine.GoldUpdate);
             timerEvent = GameView.Instance.AddTimerEvent(60 * minInterval, RefshBaoxiang);
         }
 

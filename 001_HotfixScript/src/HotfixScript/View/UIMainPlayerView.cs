@@ -1,6 +1,5 @@
 using DataConfig;
 using HotfixScript.PropertyData;
-using MCommon;
 using TMPro;
 using UIFramework;
 using UnityEngine;

@@ -7,6 +7,8 @@ using UnityEngine.UI;
 using ABundle;
 using TMPro;
 using UnityEngine.EventSystems;
+using Vector3 = UnityEngine.Vector3;
+using Vector2 = UnityEngine.Vector2;
 
 namespace HotfixScript.View
 {
@@ -20,7 +22,7 @@ namespace HotfixScript.View
             textPopupList = new List<string>();
             textPopupPool = new TextPopupPool();
             textPopupPool.Init(uiACom.GetGameObject("PopupItem"), uiACom.trans);
-            EventSystem.Instance.AddEvent<NumberSuperValue,float,float,int,bool>(EventMsgDefine.OnPopupTextHurt, OnPopupTextHurt);
+            EventSystem.Instance.AddEvent<NumberSuperValue,float,float,int,bool>(EventIdDefine.PopupTextHurt, OnPopupTextHurt);
         }
         int abs = 1;
         protected override void OnShow()
@@ -102,7 +104,7 @@ namespace HotfixScript.View
                 timerEvent.isClose = true;
             }
             timerEvent = null;
-            EventSystem.Instance.RemoveEvent<NumberSuperValue, float, float, int, bool>(EventMsgDefine.OnPopupTextHurt, OnPopupTextHurt);
+            EventSystem.Instance.RemoveEvent<NumberSuperValue, float, float, int, bool>(EventIdDefine.PopupTextHurt, OnPopupTextHurt);
             textPopupPool.Destroy();
         }
     }

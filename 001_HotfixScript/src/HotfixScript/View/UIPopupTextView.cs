@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
-using MCommon;
 
 namespace HotfixScript.View
 {

@@ -25,7 +25,7 @@ namespace HotfixScript.View
             uICompBases[2] = summoner_Barracks;
             ClickState = uiACom.GetComp<AComponent>("ClickState");
             ClickState.InitComponent();
-            EventSystem.Instance.AddEvent(DataConfig.EventIdType.RED_POINT_UPDATE, OnRedPointUpdate);
+            EventSystem.Instance.AddEvent(EventIdDefine.RedPointUpdate, OnRedPointUpdate);
             enabled = true;
             OnRedPointUpdate();
             OnClickPro();
@@ -33,7 +33,7 @@ namespace HotfixScript.View
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent(DataConfig.EventIdType.RED_POINT_UPDATE, OnRedPointUpdate);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.RedPointUpdate, OnRedPointUpdate);
             for (int i = 0; i < uICompBases.Length; i++)
             {
                 uICompBases[i].Destroy();
@@ -59,7 +59,7 @@ namespace HotfixScript.View
         }
         void OnClickSummoner()
         {
-            EventSystem.Instance.CallEvent<string>(DataConfig.EventIdType.SHOW_TIP, "暂未开放");
+            EventSystem.Instance.CallEvent<string>(EventIdDefine.PopupText, "暂未开放");
         }
         void ChangeMenuType(int index)
         {

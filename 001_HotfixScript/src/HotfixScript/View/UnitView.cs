@@ -3,6 +3,7 @@ using DataConfig;
 using HotfixScript.Runtime;
 using HotfixScript.PropertyData;
 using UnityEngine;
+using Vector3 = UnityEngine.Vector3;
 
 namespace HotfixScript.View
 {
@@ -52,7 +53,7 @@ namespace HotfixScript.View
 
             this.trans.position = new Vector3(realPos.x, realPos.y, 5);
             this.isFormation = true;
-            EventSystem.Instance.CallEvent<uint, int, bool>(EventType.SetFormationColor, objectId, configId, true);
+            EventSystem.Instance.CallEvent<uint, int, bool>(EventIdDefine.RefshTextFormation, objectId, configId, true);
         }
 
         public void ChangeStarAnimaAsset(int starLevel)
@@ -86,7 +87,7 @@ namespace HotfixScript.View
             this.animator = null;
             if (isFormation)
             {
-                EventSystem.Instance.CallEvent<uint, int, bool>(EventType.SetFormationColor, objectId, 0, true);
+                EventSystem.Instance.CallEvent<uint, int, bool>(EventIdDefine.RefshTextFormation, objectId, 0, true);
             }
 
             

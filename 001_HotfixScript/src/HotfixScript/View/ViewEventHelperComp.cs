@@ -7,7 +7,6 @@ using UIFramework;
 using ABundle;
 using HotfixScript.PropertyData;
 using HUnityFrame;
-using HotfixScript.Battle;
 using HotfixScript.Runtime;
 namespace HotfixScript.View
 {

@@ -163,7 +163,7 @@ namespace HotfixScript.View
             TimerCD();
         }
 
-        protected override void OnClose()
+        public override void Close()
         {
             if(animator.gameObject.activeInHierarchy)
             {

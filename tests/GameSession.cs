@@ -1,0 +1,83 @@
+/*
+ * Starts the game as the launcher does: the server stand-in on 127.0.0.1:8090 with a fresh data folder, a fresh
+ * persistentDataPath, the boot object "Main" with MainGame; then drives it with the console's commands. The running
+ * game is the hot-fix assembly that MainGame loaded from its packed asset, so its state is read by reflection.
+ */
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class GameSession : IDisposable
+{
+    public readonly string serverDir;
+    public readonly string dataDir;
+    readonly GameServer.Server server;
+
+    public GameSession(bool checkUpdate = false, string serverDir = null, string dataDir = null)
+    {
+        this.serverDir = serverDir ?? NewDir();
+        this.dataDir = dataDir ?? NewDir();
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", this.dataDir);
+        Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "203.0.113.10:3490=127.0.0.1:8090");
+        server = new GameServer.Server(this.serverDir, 8090);
+        server.Start();
+        EngineHost.Reset();
+        var main = new GameObject("Main").AddComponent<MainGame>();
+        main.isCheckUpdate = checkUpdate;
+        EngineHost.RunFrames(10);
+    }
+
+    public static string NewDir()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "gametests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    /// <summary>One console command; returns what it printed.</summary>
+    public string Do(string command)
+    {
+        return EngineHost.Execute(command);
+    }
+
+    /// <summary>The game's hot-fix assembly that MainGame loaded (not the build-time reference).</summary>
+    public static Assembly Hotfix
+    {
+        get
+        {
+            return AppDomain.CurrentDomain.GetAssemblies()
+                .Last(a => a.GetName().Name == "HotfixScript" && AssemblyLoadContext.GetLoadContext(a) != AssemblyLoadContext.Default);
+        }
+    }
+
+    /// <summary>Reads a static member path such as "HotfixScript.PropertyData.PlayerDatas.Instance.playerPro.nick".</summary>
+    public static object Get(string typeName, string path)
+    {
+        return Walk(null, Hotfix.GetType(typeName, true), path);
+    }
+
+    public static object Walk(object obj, Type type, string path)
+    {
+        foreach (string name in path.Split('.'))
+        {
+            const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+            var field = type.GetField(name, flags);
+            obj = field != null ? field.GetValue(obj) : type.GetProperty(name, flags).GetValue(obj);
+            if (obj == null) return null;
+            type = obj.GetType();
+        }
+        return obj;
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Execute("quit");
+        server.Stop();
+    }
+}
