@@ -1,11 +1,14 @@
 /*
- * Starts the game as the launcher does: the server stand-in on 127.0.0.1:8090 with a fresh data folder, a fresh
+ * Starts the game as the launcher does: the server stand-in on a free loopback port (the engine stand-in's host map
+ * sends the game's server addresses there) with a fresh data folder, a fresh
  * persistentDataPath, the boot object "Main" with MainGame; then drives it with the console's commands. The running
  * game is the hot-fix assembly that MainGame loaded from its packed asset, so its state is read by reflection.
  */
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Loader;
 using UnityEngine;
@@ -24,8 +27,13 @@ public sealed class GameSession : IDisposable
         this.serverDir = serverDir ?? NewDir();
         this.dataDir = dataDir ?? NewDir();
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", this.dataDir);
-        Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "203.0.113.10:3490=127.0.0.1:8090");
-        server = new GameServer.Server(this.serverDir, 8090);
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "203.0.113.10:3490=127.0.0.1:" + port + ";127.0.0.1:8090=127.0.0.1:" + port);
+        Environment.SetEnvironmentVariable("ABUNDLE_VERSION_URL", "http://127.0.0.1:" + port + "/version");
+        server = new GameServer.Server(this.serverDir, port);
         server.Start();
         EngineHost.Reset();
         var main = new GameObject("Main").AddComponent<MainGame>();
@@ -44,6 +52,23 @@ public sealed class GameSession : IDisposable
     public string Do(string command)
     {
         return EngineHost.Execute(command);
+    }
+
+    /// <summary>Registers a new account on the login screen, passes the real-name check and waits in the battle.</summary>
+    public void EnterBattle(string user = "player01", string passw = "secret01")
+    {
+        foreach (string command in new[] { "wait 1", "click ButtonReg", "type InputField_user " + user, "type InputField_passw " + passw,
+            "type InputField_passw2 " + passw, "click ButtonReg", "wait 1", "type InputField_authName 张三",
+            "type InputField_authId 110101199001011234", "click ButtonAuth", "wait 3" })
+        {
+            Do(command);
+        }
+    }
+
+    /// <summary>Reads a member path of PlayerDatas.Instance, such as "playerPro.nick".</summary>
+    public static object Pd(string path)
+    {
+        return Get("HotfixScript.PropertyData.PlayerDatas", "Instance." + path);
     }
 
     /// <summary>The game's hot-fix assembly that MainGame loaded (not the build-time reference).</summary>

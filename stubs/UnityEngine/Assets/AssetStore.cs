@@ -42,6 +42,7 @@ namespace UnityEngine
 		public static void Clear()
 		{
 			cache.Clear();
+			root = null;
 		}
 
 		//path 不带扩展名时按类型找同名文件；带扩展名且文件存在时取该文件

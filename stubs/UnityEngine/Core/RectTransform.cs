@@ -1,6 +1,4 @@
 // Stand-in for Unity's RectTransform (see README): every GameObject's transform; anchored position is the local position.
-using UnityEngine;
-
 namespace UnityEngine
 {
 	public sealed class RectTransform : Transform

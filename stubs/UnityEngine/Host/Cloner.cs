@@ -65,7 +65,7 @@ namespace UnityEngine
 			var list = new List<FieldInfo>();
 			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized && !f.IsInitOnly)
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly)
 						list.Add(f);
 			fields = list.ToArray();
 			fieldCache[type] = fields;
@@ -129,7 +129,7 @@ namespace UnityEngine
 				result = nl;
 				return true;
 			}
-			if (t.IsSerializable && t.Assembly != typeof(object).Assembly)
+			if (t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly)
 			{
 				object n = Activator.CreateInstance(t, true);
 				CopyFields(v, n, map);

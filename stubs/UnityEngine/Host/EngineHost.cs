@@ -2,10 +2,8 @@
 // end-of-frame Destroy, scene loading, and the text console (Console.cs) that stands in for the screen and touch input.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using System.Threading.Tasks;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {

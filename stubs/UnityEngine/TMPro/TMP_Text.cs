@@ -1,5 +1,4 @@
 // Stand-in for TextMeshPro's text components (see README): the text, its size and alignment, and its <link> tags.
-using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
