@@ -10,6 +10,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace GameServer
@@ -168,7 +169,7 @@ namespace GameServer
                 int headEnd = body.AsSpan(start, parts[p + 1] - start).IndexOf(Encoding.ASCII.GetBytes("\r\n\r\n"));
                 if (headEnd < 0) continue;
                 string head = Encoding.UTF8.GetString(body, start, headEnd);
-                if (!head.Contains("name=\"" + name + "\"")) continue;
+                if (!Regex.IsMatch(head, "\\bname=\"?" + name + "\"?(;|\r|$)")) continue;
                 int dataStart = start + headEnd + 4;
                 return body.AsSpan(dataStart, parts[p + 1] - 2 - dataStart).ToArray();
             }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity screen and touch input (see README): a text console with the commands
-// show [path], click <path>, type <path> <text>, wait <seconds>, quit.
+// show [path], click <path>, drag <from> <to>, type <path> <text>, wait <seconds>, quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -101,6 +101,9 @@ namespace UnityEngine
 					Click(go);
 					RunFrames(1);
 					break;
+				case "drag":
+					Drag(arg);
+					break;
 				case "type":
 					TypeText(arg);
 					break;
@@ -115,7 +118,7 @@ namespace UnityEngine
 					Application.Quit();
 					break;
 				default:
-					Print("error: unknown command: " + cmd + " (show [path], click <path>, type <path> <text>, wait <seconds>, quit)");
+					Print("error: unknown command: " + cmd + " (show [path], click <path>, drag <from> <to>, type <path> <text>, wait <seconds>, quit)");
 					break;
 			}
 		}
@@ -181,6 +184,7 @@ namespace UnityEngine
 		//按下、抬起、点击，与 Unity 一样沿父节点冒泡到第一个有处理者的物体
 		private static void Click(GameObject go)
 		{
+			bool scene = PointAt(go);
 			var data = new PointerEventData(EventSystem.current);
 			data.position = Input.mousePosition;
 			data.pointerEnter = go;
@@ -189,8 +193,53 @@ namespace UnityEngine
 			data.pointerPress = down ?? FindHandler<IPointerClickHandler>(go);
 			GameObject up = ExecuteHierarchy<IPointerUpHandler>(go, h => h.OnPointerUp(data));
 			GameObject click = ExecuteHierarchy<IPointerClickHandler>(go, h => h.OnPointerClick(data));
-			if (down == null && up == null && click == null)
+			if (down == null && up == null && click == null && !scene)
 				Print("error: nothing to click at: " + PathOf(go));
+		}
+
+		//指针移到物体上：场景物体取其屏幕位置（触摸总会到达 Input），界面物体取屏幕中心；返回是否场景物体
+		private static bool PointAt(GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+				if (t.gameObject.GetComponent<Canvas>() != null)
+				{
+					Input.pointer = Input.Center;
+					return false;
+				}
+			Input.pointer = Camera.main.WorldToScreenPoint(go.transform.position);
+			return true;
+		}
+
+		//drag <from> <to>：在 from 按下，移到 to，按住半秒后抬起；from 与 to 相同即长按。抬起与 Unity 一样发给按下的物体，落在原物体上才算点击
+		private static void Drag(string arg)
+		{
+			GameObject from = null, to = null;
+			for (int i = arg.IndexOf(' '); i > 0 && to == null; i = arg.IndexOf(' ', i + 1))
+			{
+				from = Resolve(arg.Substring(0, i), false);
+				to = from == null ? null : Resolve(arg.Substring(i + 1), false);
+			}
+			if (to == null)
+			{
+				Print("error: drag <from> <to>: no two active objects at: " + arg);
+				return;
+			}
+			var data = new PointerEventData(EventSystem.current);
+			PointAt(from);
+			data.position = Input.mousePosition;
+			data.pointerEnter = from;
+			Input.pressFrame = Time.frameCount + 1;
+			data.pointerPress = ExecuteHierarchy<IPointerDownHandler>(from, h => h.OnPointerDown(data));
+			RunFrames(1);
+			PointAt(to);
+			data.position = Input.mousePosition;
+			data.pointerEnter = to;
+			Wait(0.5f);
+			Input.releaseFrame = Time.frameCount + 1;
+			ExecuteHierarchy<IPointerUpHandler>(from, h => h.OnPointerUp(data));
+			if (to == from)
+				ExecuteHierarchy<IPointerClickHandler>(from, h => h.OnPointerClick(data));
+			RunFrames(1);
 		}
 
 		private static GameObject FindHandler<T>(GameObject go) where T : class

@@ -31,7 +31,7 @@ namespace UnityEngine
 			U2D.SpriteAtlasManager.Clear();
 			Time.time = 0f;
 			Time.frameCount = 0;
-			Input.clickFrame = -1;
+			Input.Reset();
 			quit = false;
 		}
 
@@ -73,10 +73,6 @@ namespace UnityEngine
 					foreach (var go in roots.ToArray())
 						if (!go.keepOnLoad)
 							DestroyNow(go);
-					//场景文件没有写出：新场景同 Unity 的空场景，只有主相机
-					var cam = new GameObject("Main Camera");
-					cam.tag = "MainCamera";
-					cam.AddComponent<Camera>();
 					op.done = true;
 				}
 		}

@@ -1,5 +1,5 @@
-// Stand-in for Unity's SceneManager (see README): scenes are not written, so a loaded scene is Unity's new empty scene
-// (just a "Main Camera"); loading drops the objects not kept by DontDestroyOnLoad and finishes at the end of the next frame.
+// Stand-in for Unity's SceneManager (see README): scenes are not written, so a loaded scene starts empty; loading drops
+// the objects not kept by DontDestroyOnLoad and finishes at the end of the next frame.
 namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single = 0, Additive = 1 }

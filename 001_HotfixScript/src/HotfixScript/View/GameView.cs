@@ -125,6 +125,7 @@ namespace HotfixScript.View
         /// </summary>
         public void StartLoadGame()
         {
+            AddEntityObject<GuideComp>();//新手引导
             SceneManagerComp.Instance.ChangeScene("Battle", () =>
             {
                 battleEntityView = AddEntityObject<BattleEntityView>();
