@@ -197,7 +197,7 @@ namespace UnityEngine
 				Print("error: nothing to click at: " + PathOf(go));
 		}
 
-		//指针移到物体上：场景物体取其屏幕位置（触摸总会到达 Input），界面物体取屏幕中心；返回是否场景物体
+		//指针移到物体上：场景物体取其屏幕位置（触摸总会到达 Input），界面物体（或没有相机时）取屏幕中心；返回是否场景物体
 		private static bool PointAt(GameObject go)
 		{
 			for (Transform t = go.transform; t != null; t = t.parent)
@@ -206,8 +206,9 @@ namespace UnityEngine
 					Input.pointer = Input.Center;
 					return false;
 				}
-			Input.pointer = Camera.main.WorldToScreenPoint(go.transform.position);
-			return true;
+			Camera cam = Camera.main;
+			Input.pointer = cam == null ? Input.Center : cam.WorldToScreenPoint(go.transform.position);
+			return cam != null;
 		}
 
 		//drag <from> <to>：在 from 按下，移到 to，按住半秒后抬起；from 与 to 相同即长按。抬起与 Unity 一样发给按下的物体，落在原物体上才算点击
