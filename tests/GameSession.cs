@@ -5,12 +5,15 @@
  * game is the hot-fix assembly that MainGame loaded from its packed asset, so its state is read by reflection.
  */
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Loader;
+using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -63,6 +66,56 @@ public sealed class GameSession : IDisposable
         {
             Do(command);
         }
+    }
+
+    /// <summary>Redeems a CD key in the system menu (view 6) and closes it.</summary>
+    public void Redeem(string code)
+    {
+        foreach (string command in new[] { "click UIBattleView(Clone)/Button5", "type UISystemView(Clone)/InputField " + code, "click ButtonCDkey", "wait 1",
+            "click UISystemView(Clone)/ImageMask" })
+        {
+            Do(command);
+        }
+    }
+
+    /// <summary>The text of the first object at a path, as `show` prints it.</summary>
+    public string Text(string path)
+    {
+        Match m = Regex.Match(Do("show " + path).Split('\n')[0], " text=\"(.*)\"");
+        Assert.True(m.Success, "no text at " + path);
+        return Regex.Unescape(m.Groups[1].Value);
+    }
+
+    /// <summary>The length of an array of PlayerDatas, 0 when there is none.</summary>
+    public static int Count(string pdPath)
+    {
+        var array = Pd(pdPath) as Array;
+        return array == null ? 0 : array.Length;
+    }
+
+    /// <summary>The game's big numbers: a NumberSuperValue or its saved form such as "1.5E+03".</summary>
+    public static double Num(object value)
+    {
+        return value is string s ? double.Parse(s, CultureInfo.InvariantCulture) : (float)value.GetType().GetMethod("ToFloat").Invoke(value, null);
+    }
+
+    /// <summary>Moves the save's time (the game stores DateTime.Now.ToString() in it when it saves) back, as if the player had been away.</summary>
+    public static void BackDate(string dataDir, TimeSpan away)
+    {
+        foreach (string file in Directory.GetFiles(dataDir, "*.xml"))
+        {
+            string save = Encoding.Latin1.GetString(Convert.FromBase64String(File.ReadAllText(file)));
+            for (DateTime t = DateTime.Now; t > DateTime.Now.AddMinutes(-5); t = t.AddSeconds(-1))
+            {
+                string stamp = t.ToString();
+                if (save.Contains(stamp) && (t - away).ToString().Length == stamp.Length)
+                {
+                    File.WriteAllText(file, Convert.ToBase64String(Encoding.Latin1.GetBytes(save.Replace(stamp, (t - away).ToString()))));
+                    return;
+                }
+            }
+        }
+        Assert.Fail("no save time found in " + dataDir);
     }
 
     /// <summary>Reads a member path of PlayerDatas.Instance, such as "playerPro.nick".</summary>

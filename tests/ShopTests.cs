@@ -26,15 +26,6 @@ public class ShopTests
         return tips;
     }
 
-    /// <summary>Redeems a CD key in the system menu (view 6) and closes it.</summary>
-    static void Redeem(GameSession game, string code)
-    {
-        Do(game, "click UIBattleView(Clone)/Button5", "type UISystemView(Clone)/InputField " + code, "click ButtonCDkey", "wait 1",
-            "click UISystemView(Clone)/ImageMask");
-    }
-
-    static int Count(string path) { return ((Array)GameSession.Pd(path)).Length; }
-
     static object Field(object data, string name) { return data.GetType().GetField(name).GetValue(data); }
 
     /// <summary>Sum of the counts of the bag items of one type (1 consumables, 2 skill books).</summary>
@@ -56,7 +47,7 @@ public class ShopTests
         {
             game.EnterBattle("shop08", "secret08");
             var tips = CatchTips();
-            Redeem(game, "SHOPBAG"); // 100 soul, 力量药水 x2, 自动战斗卷轴 x1
+            game.Redeem("SHOPBAG"); // 100 soul, 力量药水 x2, 自动战斗卷轴 x1
             string bag = Do(game, "click UIBattleView(Clone)/Button4", "show midianView/Scroll View");
             Assert.Contains("Item(Clone)/TextCount text=\"2\"", bag);
             Assert.Contains("Item(Clone)#2/TextCount text=\"1\"", bag);
@@ -66,12 +57,12 @@ public class ShopTests
             Assert.Contains("自动战斗卷轴", Do(game, "click midianView/Scroll View/Content/Item(Clone)/Button", "show midianView/SummonerWin"));
             Do(game, "click midianView/SummonerWin/ButtonSell", "wait 1");
             Assert.Contains("TextName text=\"自动战斗*1\"", game.Do("show UIBattleView(Clone)/ScrollViewBuff"));
-            Assert.Equal(1, Count("battleBag.items"));
+            Assert.Equal(1, GameSession.Count("battleBag.items"));
             // treasures: digs cost 10, 20 and 40 soul; the fourth (80) is refused
             game.Do("click UIWarehouseView(Clone)/Button1");
             for (int i = 0; i < 4; i++) game.Do("click findtreasure/Button");
             Assert.Contains("魂石不足", tips);
-            Assert.Equal(3, Count("treasureBag.treasures"));
+            Assert.Equal(3, GameSession.Count("treasureBag.treasures"));
             Assert.Contains("Text_Desc1 text=\"当前魂石：30\"", game.Do("show findtreasure"));
             int left = 30 - int.Parse(game.Do("show TreasureView/Scroll View/Content/Item(Clone)/TextCost").Split('"')[1]);
             Assert.Contains("TextLevel text=\"Lv.2\"", Do(game, "click TreasureView/Scroll View/Content/Item(Clone)/Button", "show TreasureView/Scroll View/Content/Item(Clone)"));
@@ -80,11 +71,11 @@ public class ShopTests
             Do(game, "click TreasureView/Scroll View/Content/Item(Clone)#3/Image", "click TreasureWin/ButtonSell");
             Assert.Contains("<color=green>获得魂石：+8</color>", tips);
             Assert.Contains("当前魂石：" + (left + 8) + "\"", game.Do("show findtreasure"));
-            Assert.Equal(2, Count("treasureBag.treasures"));
+            Assert.Equal(2, GameSession.Count("treasureBag.treasures"));
             // with more soul every treasure is found: none left to dig
-            Redeem(game, "SHOPSOUL");
+            game.Redeem("SHOPSOUL");
             string dig = Do(game, "click findtreasure/Button", "click findtreasure/Button", "show findtreasure");
-            Assert.Equal(4, Count("treasureBag.treasures"));
+            Assert.Equal(4, GameSession.Count("treasureBag.treasures"));
             Assert.Contains("恭喜你已经发掘了所有宝藏", dig);
             Assert.DoesNotContain("findtreasure/Button", dig);
             // closing the dig panel plays its closing animation, then hides it
@@ -103,13 +94,13 @@ public class ShopTests
             game.EnterBattle("shop09", "secret09");
             var tips = CatchTips();
             game.Do("click UIBattleView(Clone)/Button3");
-            int equips = Count("battleBag.equips"), potions = Items(1);
+            int equips = GameSession.Count("battleBag.equips"), potions = Items(1);
             // the big chest after its ad: 50 diamonds, 2 equipments, 1 summoner; then 20 minutes to wait
             Assert.Contains("TextSoul text=\"随机装备：2个\"", Do(game, "click baoxiang3", "show chestWin"));
             Do(game, "click chestWin/Button", "wait 1");
             Assert.Equal(50, GameSession.Pd("playerPro.money"));
-            Assert.Equal(equips + 2, Count("battleBag.equips"));
-            Assert.Equal(1, Count("battlePro.summoneds"));
+            Assert.Equal(equips + 2, GameSession.Count("battleBag.equips"));
+            Assert.Equal(1, GameSession.Count("battlePro.summoneds"));
             Assert.Matches("TextCD3 text=\"00:(20:00|19:5\\d)\"", game.Do("show baoxiang3"));
             Assert.DoesNotContain("chestWin", Do(game, "click baoxiang3", "show BaoxiangView"));
             Assert.Contains("这不可以急的哦，耐心等待吧!", tips);
@@ -128,7 +119,7 @@ public class ShopTests
             int price = int.Parse(Do(game, "click Item_1/Button", "show SummonerWin/TextMoney").Split('"')[1]);
             Do(game, "click SummonerWin/ButtonBuy", "click Item_1/Button", "click SummonerWin/ButtonBuy");
             Assert.Equal(80 - price, GameSession.Pd("playerPro.money"));
-            Assert.Equal(2, Count("battlePro.summoneds"));
+            Assert.Equal(2, GameSession.Count("battlePro.summoneds"));
             Assert.Contains("Item_1/ImageBuy_1", game.Do("show Item_1"));
             // forced refresh through the confirm dialog (9) costs 20 diamonds; then too few for the dearest
             Assert.Contains("立即刷新需要消耗20钻石，确定吗？", Do(game, "click SoulView/Button", "show UIComfigCanelView(Clone)"));
@@ -137,7 +128,7 @@ public class ShopTests
             Assert.DoesNotContain("ImageBuy_1", game.Do("show Item_1"));
             Do(game, "click Item_4/Button", "click SummonerWin/ButtonBuy");
             Assert.Contains("钻石不足", tips);
-            Assert.Equal(2, Count("battlePro.summoneds"));
+            Assert.Equal(2, GameSession.Count("battlePro.summoneds"));
             // the third tab: the bond choice
             Do(game, "click UIShopView(Clone)/Button3", "click FuncView/FettersWin/Scroll View/Content/Item(Clone)#2/Button");
             Assert.Equal(2, ((int[])GameSession.Pd("playerPro.upFormatSets"))[0]);
@@ -151,11 +142,11 @@ public class ShopTests
         {
             game.EnterBattle("shop19", "secret19");
             var tips = CatchTips();
-            Redeem(game, "SHOPHERO"); // 剑士 1 star, 弓手 1 star, 骑士 2 stars
+            game.Redeem("SHOPHERO"); // 剑士 1 star, 弓手 1 star, 骑士 2 stars
             Do(game, "click UIBattleView(Clone)/Button3", "click UIShopView(Clone)/Button4");
             for (int i = 0; i < 3; i++) Do(game, "click xunbaoView/Button", "click BarracksView/Scroll View/Content/Item(Clone)/Button");
             Assert.Contains("已达到最大派遣数量", tips);
-            Assert.Equal(2, Count("paiqianBag.paiqians"));
+            Assert.Equal(2, GameSession.Count("paiqianBag.paiqians"));
             // time passes: the first task (an hour long) is over, the second half way; one award a minute
             var tasks = (Array)GameSession.Pd("paiqianBag.paiqians");
             for (int i = 0; i < 2; i++) { Move(tasks.GetValue(i), "startTime", -3600 + 1800 * i); Move(tasks.GetValue(i), "endTime", -3600 + 1800 * i); }
@@ -165,17 +156,17 @@ public class ShopTests
             Assert.Contains("TextCD text=\"已完成\"", info);
             Assert.Contains("Content/Item(Clone)#2/TextName", info);
             game.Do("click ButtonOnekey");
-            Assert.Equal(1, Count("paiqianBag.paiqians"));
-            int got = Items(1) + Items(2) + Count("battleBag.equips");
+            Assert.Equal(1, GameSession.Count("paiqianBag.paiqians"));
+            int got = Items(1) + Items(2) + GameSession.Count("battleBag.equips");
             Assert.True(got >= 40);
             // recall the other, unfinished one: cancel keeps it, OK collects and ends it
             Assert.DoesNotContain("已完成", Do(game, "click xunbaoView/Scroll View/Content/Item(Clone)/Button", "show xunbaoInfoView/TextCD"));
             Assert.Contains("确定召回吗？", Do(game, "click ButtonZhaohui", "show UIComfigCanelView(Clone)"));
             game.Do("click ButtonCanel");
-            Assert.Equal(1, Count("paiqianBag.paiqians"));
+            Assert.Equal(1, GameSession.Count("paiqianBag.paiqians"));
             Do(game, "click ButtonZhaohui", "click ButtonOK");
-            Assert.Equal(0, Count("paiqianBag.paiqians"));
-            Assert.True(Items(1) + Items(2) + Count("battleBag.equips") > got);
+            Assert.Equal(0, GameSession.Count("paiqianBag.paiqians"));
+            Assert.True(Items(1) + Items(2) + GameSession.Count("battleBag.equips") > got);
             // a skill book from the awards, used in the warehouse's secret-book tab
             int books = Items(2);
             Do(game, "click UIBattleView(Clone)/Button4", "click midianView/ImageMenu2", "click midianView/Scroll View/Content/Item(Clone)/Button",

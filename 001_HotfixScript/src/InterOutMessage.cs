@@ -31,11 +31,11 @@ public class InterOutMessage
                 PangleAdapterHepler.Init(appid, appName, action);
                 break;
             case 2:
-                var codeid = objects[0].ToString();
-                var userid = objects[1].ToString();
+                var codeid = objects[1].ToString();
+                var userid = objects[0].ToString();
                 // Because the call is null-conditional, load and show requests do nothing while
                 // Instance is null.
-                PangleAdapterHepler.Instance?.LoadRewardAd(userid, codeid);
+                PangleAdapterHepler.Instance?.LoadRewardAd(codeid, userid);
                 break;
             case 202://展示广告
                 PangleAdapterHepler.Instance?.ShowRewardAd();

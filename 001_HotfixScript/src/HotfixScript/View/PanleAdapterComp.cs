@@ -70,7 +70,7 @@ namespace HotfixScript.View
             }
             else if (message.Equals("init success"))
             {
-                InterOutMessage.Call(2, "YOUR_AD_SLOT_ID", PlatformDataComp.Instance.userId);
+                InterOutMessage.Call(2, PlatformDataComp.Instance.userId, "YOUR_AD_SLOT_ID");
             }
 
         }
@@ -82,7 +82,7 @@ namespace HotfixScript.View
             isRewardOK = false;
             eventSuccess = successEv;
             waitShowCode = 202;
-            InterOutMessage.Call(2, slot, PlatformDataComp.Instance.userId);
+            InterOutMessage.Call(2, PlatformDataComp.Instance.userId, slot);
         }
         //模板型广告加载
         public void LoadExpressRewardAd(string slot, Action successEv)
