@@ -4,7 +4,6 @@
  * <Name>.bytes, the file LoadConfigHelper reads.
  */
 using System;
-using System.Collections;
 using System.IO;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization;
@@ -31,15 +30,10 @@ static class ConfigBuild
             {
                 ProtoBuf.Serializer.NonGeneric.Serialize(stream, category);
                 File.WriteAllBytes(Path.Combine(dir, name + ".bytes"), stream.ToArray());
-                // 按游戏的方式读回：行数相同、Id 不重复
+                // 按游戏的方式读回：Id 重复时 AfterDeserialization 抛出
                 stream.Position = 0;
-                object loaded = ProtoBuf.Serializer.NonGeneric.Deserialize(type, stream);
-                int count = ((IDictionary)type.GetMethod("GetAll").Invoke(loaded, null)).Count;
-                if (count != rows.Count)
-                {
-                    throw new Exception(name + ": " + rows.Count + " rows written, " + count + " read back");
-                }
-                Console.WriteLine("ConfigBuild: " + name + " " + count + " rows");
+                ProtoBuf.Serializer.NonGeneric.Deserialize(type, stream);
+                Console.WriteLine("ConfigBuild: " + name + " " + rows.Count + " rows");
             }
         }
     }

@@ -6,11 +6,10 @@ using System;
 
 static class Program
 {
-    static int Main(string[] args)
+    static void Main(string[] args)
     {
         ConfigBuild.Run(args[0]);
         HotfixPack.Run(args[0], args[1]);
         Console.WriteLine("AssetBuild: assets written to " + args[0]);
-        return 0;
     }
 }

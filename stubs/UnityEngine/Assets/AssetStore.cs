@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	internal static class AssetStore
 	{
-		private static readonly string[] extensions = { ".prefab", ".bytes", ".txt", ".json", ".mat", ".controller", ".spriteatlas", ".png", ".jpg" };
+		private static readonly string[] extensions = { ".prefab", ".bytes", ".txt", ".json", ".mat", ".controller", ".spriteatlas", ".png" };
 		private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 		private static string root;
 
@@ -82,8 +82,7 @@ namespace UnityEngine
 				case ".mat": kind = typeof(Material); break;
 				case ".controller": kind = typeof(RuntimeAnimatorController); break;
 				case ".spriteatlas": kind = typeof(SpriteAtlas); break;
-				case ".png":
-				case ".jpg": kind = type == typeof(Sprite) ? typeof(Sprite) : typeof(Texture2D); break;
+				case ".png": kind = type == typeof(Sprite) ? typeof(Sprite) : typeof(Texture2D); break;
 				default: kind = typeof(TextAsset); break;
 			}
 			return type.IsAssignableFrom(kind) ? kind : null;

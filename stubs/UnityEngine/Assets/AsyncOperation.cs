@@ -9,10 +9,5 @@ namespace UnityEngine
 		{
 			get { return done; }
 		}
-
-		public virtual float progress
-		{
-			get { return done ? 1f : 0f; }
-		}
 	}
 }

@@ -1,7 +1,6 @@
 // Stand-in for Unity's prefab assets (see README): a prefab is a small JSON file
 // {"name":..,"active":..,"components":[{"type":..,"fields":{..}}],"children":[..]}.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
@@ -51,9 +50,8 @@ namespace UnityEngine
 						Debug.LogError("prefab " + go.name + ": unknown component type " + typeName);
 						continue;
 					}
-					Component c = typeof(Transform).IsAssignableFrom(type) ? go.transform : (Component)Activator.CreateInstance(type, true);
-					if (c != go.transform)
-						go.Attach(c);
+					var c = (Component)Activator.CreateInstance(type, true);
+					go.Attach(c);
 					JsonElement fields;
 					if (ce.TryGetProperty("fields", out fields))
 						pending.Add(new KeyValuePair<Component, JsonElement>(c, fields));
@@ -148,30 +146,7 @@ namespace UnityEngine
 					return target.gameObject;
 				return typeof(Transform).IsAssignableFrom(t) ? target : target.gameObject.GetComponent(t);
 			}
-			if (typeof(Object).IsAssignableFrom(t))
-			{
-				//美术资源：只保留名字的空白占位
-				var o = (Object)Activator.CreateInstance(t, true);
-				o.name = v.GetString();
-				return o;
-			}
-			if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
-			{
-				Type et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-				var items = new List<object>();
-				foreach (var x in v.EnumerateArray())
-					items.Add(Convert(x, et, root));
-				IList list = t.IsArray ? (IList)Array.CreateInstance(et, items.Count) : (IList)Activator.CreateInstance(t);
-				for (int i = 0; i < items.Count; i++)
-				{
-					if (t.IsArray)
-						list[i] = items[i];
-					else
-						list.Add(items[i]);
-				}
-				return list;
-			}
-			return JsonSerializer.Deserialize(v.GetRawText(), t, new JsonSerializerOptions { IncludeFields = true });
+			throw new NotSupportedException("prefab field of type " + t.Name);
 		}
 	}
 }

@@ -7,10 +7,6 @@ namespace UnityEngine
 		public float speed = 1f;
 		internal string stateName;
 
-		public Animator()
-		{
-		}
-
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
 			this.stateName = stateName;

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Camera (see README): no drawing; points map one to one between screen and world.
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
 
 	public class Camera : Behaviour
 	{

@@ -27,6 +27,5 @@ namespace UnityEngine
 		{
 			return go.GetComponent<T>();
 		}
-
 	}
 }

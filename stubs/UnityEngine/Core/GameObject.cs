@@ -149,17 +149,11 @@ namespace UnityEngine
 			bool found = false;
 			foreach (var c in components.ToArray())
 			{
-				if (!(c is MonoBehaviour))
+				MethodInfo m = c is MonoBehaviour ? EngineHost.FindMessage(c.GetType(), methodName) : null;
+				if (m == null)
 					continue;
-				for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-				{
-					MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-					if (m == null)
-						continue;
-					found = true;
-					EngineHost.Call(c, m, null);
-					break;
-				}
+				found = true;
+				EngineHost.Call(c, m, null);
 			}
 			if (!found)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");

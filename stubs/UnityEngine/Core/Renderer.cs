@@ -3,14 +3,11 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		public Material material;
 		public int sortingOrder;
-		public bool enabled = true;
 	}
 
 	public class SpriteRenderer : Renderer
 	{
-		public Sprite sprite;
 	}
 
 	public class MeshRenderer : Renderer

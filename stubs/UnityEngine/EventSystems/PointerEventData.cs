@@ -37,19 +37,4 @@ namespace UnityEngine.EventSystems
 	{
 		void OnPointerUp(PointerEventData eventData);
 	}
-
-	public interface IBeginDragHandler : IEventSystemHandler
-	{
-		void OnBeginDrag(PointerEventData eventData);
-	}
-
-	public interface IDragHandler : IEventSystemHandler
-	{
-		void OnDrag(PointerEventData eventData);
-	}
-
-	public interface IEndDragHandler : IEventSystemHandler
-	{
-		void OnEndDrag(PointerEventData eventData);
-	}
 }

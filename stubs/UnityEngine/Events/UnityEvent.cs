@@ -1,5 +1,4 @@
-// Stand-in for Unity's UnityEngine.Events (see README): UnityAction delegates and UnityEvent listener lists.
-using System;
+// Stand-in for Unity's UnityEngine.Events (see README): UnityAction delegates and the UnityEvent listener list.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -8,50 +7,16 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-	[Serializable]
-	public abstract class UnityEventBase
+	public class UnityEvent
 	{
-		internal readonly List<Delegate> listeners = new List<Delegate>();
+		private readonly List<UnityAction> listeners = new List<UnityAction>();
 
-		public void RemoveAllListeners()
-		{
-			listeners.Clear();
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent : UnityEventBase
-	{
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke()
 		{
 			foreach (var d in listeners.ToArray())
-				((UnityAction)d)();
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-		public void Invoke(T0 arg0)
-		{
-			foreach (var d in listeners.ToArray())
-				((UnityAction<T0>)d)(arg0);
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { listeners.Remove(call); }
-		public void Invoke(T0 arg0, T1 arg1)
-		{
-			foreach (var d in listeners.ToArray())
-				((UnityAction<T0, T1>)d)(arg0, arg1);
+				d();
 		}
 	}
 }

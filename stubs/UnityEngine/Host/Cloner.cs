@@ -95,7 +95,7 @@ namespace UnityEngine
 					result = mapped;
 				return true;
 			}
-			if (v is UnityEventBase)
+			if (v is UnityEvent)
 			{
 				//运行时添加的监听不随实例化复制
 				result = Activator.CreateInstance(t);

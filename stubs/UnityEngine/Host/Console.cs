@@ -92,7 +92,7 @@ namespace UnityEngine
 					go = null;
 					if (arg.Length > 0 && (go = Resolve(arg, true)) == null)
 						return;
-					foreach (var g in go == null ? AllActive() : Subtree(go))
+					foreach (var g in AllActive(go))
 						Print(Describe(g));
 					break;
 				case "click":
@@ -123,17 +123,10 @@ namespace UnityEngine
 			}
 		}
 
-		private static IEnumerable<GameObject> Subtree(GameObject go)
-		{
-			var list = new List<GameObject>();
-			AddActive(go, list);
-			return list;
-		}
-
 		//完整路径，或路径的唯一结尾
 		private static GameObject Resolve(string path, bool report)
 		{
-			path = path.Trim().Trim('"').TrimStart('/');
+			path = path.Trim().TrimStart('/');
 			var matches = new List<GameObject>();
 			foreach (var go in AllActive())
 			{
@@ -272,29 +265,19 @@ namespace UnityEngine
 			return target;
 		}
 
-		//type <path> <text>：路径含空格时取能找到输入框的最短前缀，或用引号括起路径
+		//type <path> <text>：路径含空格时取能找到输入框的最短前缀
 		private static void TypeText(string arg)
 		{
 			TMP_InputField field = null;
 			string text = "";
-			if (arg.StartsWith("\""))
+			for (int i = arg.IndexOf(' '); field == null; i = arg.IndexOf(' ', i + 1))
 			{
-				int end = arg.IndexOf('"', 1);
-				GameObject go = end < 0 ? null : Resolve(arg.Substring(1, end - 1), false);
+				string path = i < 0 ? arg : arg.Substring(0, i);
+				GameObject go = Resolve(path, false);
 				field = go == null ? null : go.GetComponent<TMP_InputField>();
-				text = end < 0 ? "" : arg.Substring(end + 1).TrimStart();
-			}
-			else
-			{
-				for (int i = arg.IndexOf(' '); field == null; i = arg.IndexOf(' ', i + 1))
-				{
-					string path = i < 0 ? arg : arg.Substring(0, i);
-					GameObject go = Resolve(path, false);
-					field = go == null ? null : go.GetComponent<TMP_InputField>();
-					text = i < 0 ? "" : arg.Substring(i + 1);
-					if (i < 0)
-						break;
-				}
+				text = i < 0 ? "" : arg.Substring(i + 1);
+				if (i < 0)
+					break;
 			}
 			if (field == null)
 			{
@@ -302,7 +285,6 @@ namespace UnityEngine
 				return;
 			}
 			field.text = text;
-			field.onEndEdit.Invoke(text);
 			RunFrames(1);
 		}
 	}

@@ -2,6 +2,7 @@
 // end-of-frame Destroy, scene loading, and the text console (Console.cs) that stands in for the screen and touch input.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 
@@ -51,9 +52,7 @@ namespace UnityEngine
 			WaitForRequests();
 			Time.frameCount++;
 			Time.time += Time.deltaTime;
-			var list = new List<MonoBehaviour>();
-			foreach (var go in roots.ToArray())
-				Collect(go, list);
+			var list = ActiveBehaviours();
 			foreach (var mb in list)
 				if (!mb.started && mb.onState && !mb.destroyed)
 				{
@@ -75,17 +74,6 @@ namespace UnityEngine
 							DestroyNow(go);
 					op.done = true;
 				}
-		}
-
-		private static void Collect(GameObject go, List<MonoBehaviour> list)
-		{
-			if (!go.activeInHierarchy)
-				return;
-			foreach (var c in go.components)
-				if (c is MonoBehaviour mb && mb.onState)
-					list.Add(mb);
-			foreach (var child in go.transform.children)
-				Collect(child.gameObject, list);
 		}
 
 		//激活状态变化后补发 Awake / OnEnable / OnDisable
@@ -121,7 +109,7 @@ namespace UnityEngine
 				Call(mb, m, null);
 		}
 
-		private static MethodInfo FindMessage(Type type, string name)
+		internal static MethodInfo FindMessage(Type type, string name)
 		{
 			var key = (type, name);
 			MethodInfo m;
@@ -234,20 +222,28 @@ namespace UnityEngine
 			if (quit)
 				return;
 			Print("Quit");
-			var list = new List<MonoBehaviour>();
-			foreach (var go in roots.ToArray())
-				Collect(go, list);
-			foreach (var mb in list)
+			foreach (var mb in ActiveBehaviours())
 				Message(mb, "OnApplicationQuit");
 			quit = true;
 		}
 
-		internal static IEnumerable<GameObject> AllActive()
+		//激活的物体（先序）；给出 root 时只取其子树
+		internal static List<GameObject> AllActive(GameObject root = null)
 		{
 			var result = new List<GameObject>();
-			foreach (var go in roots.ToArray())
+			foreach (var go in root == null ? roots.ToArray() : new[] { root })
 				AddActive(go, result);
 			return result;
+		}
+
+		private static List<MonoBehaviour> ActiveBehaviours()
+		{
+			var list = new List<MonoBehaviour>();
+			foreach (var go in AllActive())
+				foreach (var c in go.components)
+					if (c is MonoBehaviour mb && mb.onState)
+						list.Add(mb);
+			return list;
 		}
 
 		private static void AddActive(GameObject go, List<GameObject> result)
@@ -265,25 +261,12 @@ namespace UnityEngine
 			Transform p = go.transform.parentTrans;
 			string seg = go.name;
 			int k = 1;
-			if (p != null)
+			foreach (var s in p == null ? roots : p.children.Select(t => t.gameObject))
 			{
-				foreach (var s in p.children)
-				{
-					if (s == go.transform)
-						break;
-					if (s.name == go.name)
-						k++;
-				}
-			}
-			else
-			{
-				foreach (var s in roots)
-				{
-					if (s == go)
-						break;
-					if (s.name == go.name)
-						k++;
-				}
+				if (s == go)
+					break;
+				if (s.name == go.name)
+					k++;
 			}
 			if (k > 1)
 				seg += "#" + k;

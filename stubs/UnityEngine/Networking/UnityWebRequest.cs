@@ -11,7 +11,7 @@ namespace UnityEngine.Networking
 {
 	public class UnityWebRequest : IDisposable
 	{
-		public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+		public enum Result { InProgress, Success, ConnectionError, ProtocolError }
 
 		private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
@@ -159,6 +159,6 @@ namespace UnityEngine.Networking
 		}
 
 		public override bool isDone { get { return request.isDone; } }
-		public override float progress { get { return request.isDone ? 1f : 0.5f; } }
+		public float progress { get { return request.isDone ? 1f : 0.5f; } }
 	}
 }

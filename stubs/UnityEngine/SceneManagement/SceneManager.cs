@@ -2,17 +2,14 @@
 // the objects not kept by DontDestroyOnLoad and finishes at the end of the next frame.
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
+	public enum LoadSceneMode { Single = 0 }
 
 	public static class SceneManager
 	{
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
 			var op = new AsyncOperation();
-			if (mode == LoadSceneMode.Single)
-				EngineHost.sceneLoads.Add(new System.Collections.Generic.KeyValuePair<AsyncOperation, int>(op, Time.frameCount + 1));
-			else
-				op.done = true;
+			EngineHost.sceneLoads.Add(new System.Collections.Generic.KeyValuePair<AsyncOperation, int>(op, Time.frameCount + 1));
 			return op;
 		}
 	}

@@ -1,5 +1,4 @@
-// Stand-in for Unity's UI controls (see README): Selectable, Button, Toggle, Slider keep their state and raise events.
-using System;
+// Stand-in for Unity's UI controls (see README): Selectable, Button, Toggle, Slider keep their state; Button raises onClick.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -12,12 +11,7 @@ namespace UnityEngine.UI
 
 	public class Button : Selectable, IPointerClickHandler
 	{
-		[Serializable]
-		public class ButtonClickedEvent : UnityEvent
-		{
-		}
-
-		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+		public UnityEvent onClick = new UnityEvent();
 
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
@@ -28,25 +22,7 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable, IPointerClickHandler
 	{
-		[Serializable]
-		public class ToggleEvent : UnityEvent<bool>
-		{
-		}
-
-		[SerializeField] private bool m_IsOn = true;
-		public ToggleEvent onValueChanged = new ToggleEvent();
-
-		public bool isOn
-		{
-			get { return m_IsOn; }
-			set
-			{
-				if (m_IsOn == value)
-					return;
-				m_IsOn = value;
-				onValueChanged.Invoke(value);
-			}
-		}
+		public bool isOn = true;
 
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
@@ -57,27 +33,13 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		[Serializable]
-		public class SliderEvent : UnityEvent<float>
-		{
-		}
-
 		[SerializeField] private float m_Value;
-		public float minValue = 0f;
 		public float maxValue = 1f;
-		public SliderEvent onValueChanged = new SliderEvent();
 
 		public float value
 		{
 			get { return m_Value; }
-			set
-			{
-				float v = Mathf.Clamp(value, minValue, maxValue);
-				if (m_Value == v)
-					return;
-				m_Value = v;
-				onValueChanged.Invoke(v);
-			}
+			set { m_Value = Mathf.Clamp(value, 0f, maxValue); }
 		}
 	}
 }
