@@ -37,7 +37,7 @@ public class PanelTests
             // equipment: three alike become one with a star, then wear it
             game.Do("click UIMainPlayerView(Clone)/Button3");
             game.Do("click EquipView/ButtonOnKeyUpStar");
-            game.Do("wait 2");
+            game.WaitFor(() => GameSession.Count("battleBag.equips") == 3);
             Assert.Equal(3, GameSession.Count("battleBag.equips"));
             Assert.Equal(1, At("battleBag.equips", 0, "starLevel"));
             game.Do("click " + Equips + "Item(Clone)/ButtonUpLevel");
