@@ -156,9 +156,7 @@ public class AccountTests
         }
         using (var game = new GameSession(serverDir: serverDir, dataDir: dataDir))
         {
-            game.Do("wait 1");
-            game.Do("click ButtonStart");
-            game.Do("wait 3");
+            game.LogInAgain();
             game.Do("click Button5");
             Assert.DoesNotContain("ImageToggle", game.Do("show UISystemView(Clone)"));
             game.Do("click UISystemView(Clone)/Button2");

@@ -244,7 +244,7 @@ public class BattleTests
         GameSession.BackDate(dataDir, TimeSpan.FromHours(1));
         using (var game = new GameSession(serverDir: serverDir, dataDir: dataDir))
         {
-            foreach (string command in new[] { "wait 1", "click ButtonStart", "wait 3" }) game.Do(command);
+            game.LogInAgain();
             Assert.Equal(4, Int("CurrLevelId"));
             Assert.Equal(gold + "|4/5", game.Text(Hud + "Text_Money") + "|" + game.Text(Hud + "Text_Level"));
             // an hour away: the level's gold once for each ten minutes, and the dispatch went on

@@ -133,6 +133,14 @@ public sealed class GameSession : IDisposable
         Assert.Fail("no save time found in " + dataDir);
     }
 
+    /// <summary>On a restarted game: logs in with the user and password the login screen remembers, and waits in the battle.</summary>
+    public void LogInAgain()
+    {
+        Do("wait 1");
+        Do("click ButtonStart");
+        Do("wait 3");
+    }
+
     /// <summary>Reads a member path of PlayerDatas.Instance, such as "playerPro.nick".</summary>
     public static object Pd(string path)
     {

@@ -76,9 +76,7 @@ public class PanelTests
         GameSession.BackDate(dataDir, TimeSpan.FromDays(1));
         using (var game = new GameSession(serverDir: serverDir, dataDir: dataDir))
         {
-            game.Do("wait 1");
-            game.Do("click ButtonStart");
-            game.Do("wait 3");
+            game.LogInAgain();
             // a day offline: the popup on the hero panel, taken three times after an ad
             Assert.StartsWith("离线24.00小时获得", game.Text("TextOfflie"));
             double offline = GameSession.Num(GameSession.Pd("playerPro.offlineGold")), gold = GameSession.Num(GameSession.Pd("Gold"));

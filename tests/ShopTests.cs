@@ -198,7 +198,8 @@ public class ShopTests
         }
         using (var game = new GameSession(serverDir: serverDir, dataDir: dataDir))
         {
-            string exchange = Do(game, "wait 1", "click ButtonStart", "wait 3", "click UIBattleView(Clone)/Button3", "click UIShopView(Clone)/Button2", "show DuiHuanView");
+            game.LogInAgain();
+            string exchange = Do(game, "click UIBattleView(Clone)/Button3", "click UIShopView(Clone)/Button2", "show DuiHuanView");
             Assert.Contains("TextDaily2 text=\"（今日可用3/3）\"", exchange);
             Assert.DoesNotContain("ImageAd2", exchange);
         }
@@ -223,7 +224,8 @@ public class ShopTests
         }
         using (var game = new GameSession(serverDir: serverDir, dataDir: dataDir))
         {
-            string screen = Do(game, "wait 1", "click ButtonStart", "wait 3", "show");
+            game.LogInAgain();
+            string screen = Do(game, "show");
             Assert.Contains("UIBattleView(Clone)", screen);
             Assert.DoesNotContain("UIGuideView", screen);
         }
