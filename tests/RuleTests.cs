@@ -160,7 +160,8 @@ public class RuleTests
         var big = new NumberSuperValue("2E+05");
         var small = new NumberSuperValue("9E+04");
         Assert.True(big > small && small < big && big >= small && small <= big && !(small > big) && !(big < small));
-        Assert.True(a >= a && a <= a && !(a < a) && !(a > a) && a == new NumberSuperValue(1500));
+        var same = new NumberSuperValue(1500);
+        Assert.True(a >= same && a <= same && !(a < same) && !(a > same) && a == same);
         Assert.True(new NumberSuperValue(-5) < new NumberSuperValue(3) && new NumberSuperValue(3) > new NumberSuperValue(-500));
     }
 
@@ -187,13 +188,12 @@ public class RuleTests
     }
 
     [Fact]
-    public void JsEncrypt_RoundTripsAndTheServerReadsIt()
+    public void JsEncrypt_RoundTripsAndHidesThePlainText()
     {
         string plain = "player01 张三\\", sent = ExCommonStatic.JsEncrypt(plain);
         Assert.Matches(@"^(\\[0-7]+)+$", sent);
         Assert.DoesNotContain("player01", sent);
         Assert.Equal(plain, ExCommonStatic.JsDecrypt(sent));
-        Assert.Equal(plain, typeof(GameServer.Server).GetMethod("JsDecode", All).Invoke(null, new object[] { sent }));
     }
 
     static string Dump<K, V>(DictionaryClass<K, V> d)

@@ -7,24 +7,9 @@ namespace HUnityFrame
     {
         public static ILog ILog;
 
-        public static void Trace(string msg)
-        {
-            ILog?.Trace(msg);
-        }
-
         public static void Debug(string msg)
         {
             ILog?.Debug(msg);
-        }
-
-        public static void Info(string msg)
-        {
-            ILog?.Info(msg);
-        }
-
-        public static void Warning(string msg)
-        {
-            ILog?.Warning(msg);
         }
 
         public static void Error(string msg)
