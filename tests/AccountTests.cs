@@ -210,14 +210,22 @@ public class AccountTests
             game.Do("click ButtonCanel");
             Assert.Equal(0, GameSession.Pd("settingPro.saveNum"));
             Assert.Contains("上传成功", Tips(game, "click Button_saveData", "click ButtonOK"));
-            SetPd("settingPro", "saveNum", 10);
-            SetPd("settingPro", "downNum", 10);
-            Assert.Contains("本月存档次数已用完", Tips(game, "wait 2", "click Button_saveData"));
-            Assert.DoesNotContain("UIComfigCanelView", game.Do("show"));
+            // each download counts on this device's counts, not on the downloaded copy's; the eleventh is refused
+            for (int i = 1; i <= 10; i++)
+            {
+                Tips(game, "click Button5", "click UISystemView(Clone)/Button3", "click Button_downData", "click ButtonOK");
+                Assert.Equal(i, GameSession.Pd("settingPro.downNum"));
+            }
+            Assert.Equal(1, GameSession.Pd("settingPro.saveNum"));
+            game.Do("click Button5");
+            game.Do("click UISystemView(Clone)/Button3");
             game.Do("click Button_downData");
             Assert.Contains("每月只能下载10次存档", game.Do("show UIComfigCanelView(Clone)"));
             game.Do("click ButtonOK");
             Assert.Equal(10, GameSession.Pd("settingPro.downNum"));
+            SetPd("settingPro", "saveNum", 10);
+            Assert.Contains("本月存档次数已用完", Tips(game, "wait 2", "click Button_saveData"));
+            Assert.DoesNotContain("UIComfigCanelView", game.Do("show"));
             // 上次存档在以前的月份：服务器答 200，计数清零
             SetPd("settingPro", "saveDate", "2021-5-6 00:00:00");
             game.Do("click Button_saveData");

@@ -36,7 +36,7 @@ public class BattleTests
         {
             game.EnterBattle("battle04");
             Assert.Equal("0|1/5|1", game.Text(Hud + "Text_Money") + "|" + game.Text(Hud + "Text_Level") + "|" + game.Text(Hud + "Text_PlayerLevel"));
-            Assert.Contains("点击屏幕攻击怪物", game.Text(Hud + "TextHelpDesc"));
+            Assert.Contains("主角的", game.Text(Hud + "TextHelpDesc"));
             // the menu: buttons 1-4 swap the panel below, 5, the hurt log and (with a card) the three-select open on top
             string last = "UIMainPlayerView";
             foreach (var bv in new[] { "Button2 UISummonerView", "Button3 UIShopView", "Button4 UIWarehouseView", "Button1 UIMainPlayerView", "Button5 UISystemView", "button_hurtLog UIHurtLogView" })
@@ -50,6 +50,13 @@ public class BattleTests
             }
             game.Do("click UIHurtLogView(Clone)/ImageMask");
             game.Do("click UISystemView(Clone)/ImageMask");
+            // each panel's help text is about that panel
+            foreach (var ph in new[] { "UIMainPlayerView(Clone)/Button2 技能", "UIMainPlayerView(Clone)/Button3 装备", "UIMainPlayerView(Clone)/Button1 主角的",
+                Hud + "Button2 召唤师的", Hud + "Button1 主角的" })
+            {
+                game.Do("click " + ph.Split(' ')[0]);
+                Assert.Contains(ph.Split(' ')[1], game.Text(Hud + "TextHelpDesc"));
+            }
             game.Do("click " + Hud + "button_three");
             Assert.DoesNotContain("UIThreeSelectView", game.Do("show"));
             // a tap on a monster shows what it is
@@ -251,6 +258,21 @@ public class BattleTests
             Assert.InRange(GameSession.Num(GameSession.Pd("playerPro.offlineGold")) / GameSession.Num(GameSession.Pd("LevelAddGold")), 5.99, 6.01);
             object task = ((Array)GameSession.Pd("paiqianBag.paiqians")).GetValue(0);
             Assert.NotEmpty((Array)GameSession.Walk(task, task.GetType(), "awards"));
+            // a buff of two layers (力量, +20% a layer) is saved with both
+            game.Redeem("SHOPBAG");
+            game.Do("click " + Hud + "Button4");
+            for (int i = 0; i < 2; i++)
+                foreach (string command in new[] { "click midianView/Scroll View/Content/Item(Clone)/Button", "click midianView/SummonerWin/ButtonSell" })
+                    game.Do(command);
+            game.Do("click " + Hud + "Button1");
+            Assert.Equal("点击加成：40%", game.Text("propertyView/TextSecoAttack"));
+        }
+        using (var game = new GameSession(serverDir: serverDir, dataDir: dataDir))
+        {
+            game.LogInAgain();
+            Assert.Equal("点击加成：40%", game.Text("propertyView/TextSecoAttack"));
+            game.Do("wait 61");
+            Assert.Equal("点击加成：0%", game.Text("propertyView/TextSecoAttack"));
         }
     }
 

@@ -113,6 +113,7 @@ public class PanelTests
             }
             game.Do("click reLifeView/Button");
             double soul = GameSession.Num(game.Text("reLifeView/ImagePopup/TextLeft"));
+            Assert.Contains("转生可以", game.Text("UIBattleView(Clone)/TextHelpDesc"));
             Assert.True(soul > 0);
             game.Do("click ImagePopup/ButtonAD");
             game.Do("wait 1");

@@ -58,6 +58,12 @@ public class ShopTests
             Do(game, "click midianView/SummonerWin/ButtonSell", "wait 1");
             Assert.Contains("TextName text=\"自动战斗*1\"", game.Do("show UIBattleView(Clone)/ScrollViewBuff"));
             Assert.Equal(1, GameSession.Count("battleBag.items"));
+            // the item bag tab lists the bag too; a row's detail uses one
+            Assert.Contains("Item(Clone)/TextCount text=\"2\"", Do(game, "click UIWarehouseView(Clone)/Button2", "show bagView/Scroll View"));
+            Assert.Contains("力量药水", Do(game, "click bagView/Scroll View/Content/Item(Clone)/Button", "show bagView/SummonerWin"));
+            Do(game, "click bagView/SummonerWin/ButtonSell", "wait 1");
+            Assert.Contains("TextName text=\"力量*1\"", game.Do("show UIBattleView(Clone)/ScrollViewBuff"));
+            Assert.Contains("Item(Clone)/TextCount text=\"1\"", game.Do("show bagView/Scroll View"));
             // treasures: digs cost 10, 20 and 40 soul; the fourth (80) is refused
             game.Do("click UIWarehouseView(Clone)/Button1");
             for (int i = 0; i < 4; i++) game.Do("click findtreasure/Button");

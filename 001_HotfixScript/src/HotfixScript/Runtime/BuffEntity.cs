@@ -58,18 +58,21 @@ namespace HotfixScript.Runtime
             {
                 if (properValueDic != null)
                 {
-                    if (buffConfig.effectTarget == 1)
+                    for (int i = 0; i < (Id > 0 ? currLayer : 1); i++)
                     {
-                        BattleRuntime.Instance.AddCalcPropertyUnitValue(PropertyUnitType.player, properValueDic, true);
-                        BattleRuntime.Instance.AddCalcPropertyUnitValue(PropertyUnitType.summoner, properValueDic, true);
-                    }
-                    else if (buffConfig.effectTarget == 2)
-                    {
-                        BattleRuntime.Instance.AddCalcPropertyUnitValue(PropertyUnitType.player, properValueDic, true);
-                    }
-                    else
-                    {
-                        BattleRuntime.Instance.AddCalcPropertyUnitValue(PropertyUnitType.summoner, properValueDic, true);
+                        if (buffConfig.effectTarget == 1)
+                        {
+                            BattleRuntime.Instance.AddCalcPropertyUnitValue(PropertyUnitType.player, properValueDic, true);
+                            BattleRuntime.Instance.AddCalcPropertyUnitValue(PropertyUnitType.summoner, properValueDic, true);
+                        }
+                        else if (buffConfig.effectTarget == 2)
+                        {
+                            BattleRuntime.Instance.AddCalcPropertyUnitValue(PropertyUnitType.player, properValueDic, true);
+                        }
+                        else
+                        {
+                            BattleRuntime.Instance.AddCalcPropertyUnitValue(PropertyUnitType.summoner, properValueDic, true);
+                        }
                     }
                 }
             }

@@ -60,6 +60,15 @@ namespace HotfixScript.View
         private void RestAllEquip()
         {
             equipDic = new Dictionary<int, List<ItemPro>>();
+            for (int i = 0; i < PlayerDatas.Instance.battleBag.items.Length; i++)
+            {
+                var pro = PlayerDatas.Instance.battleBag.items[i];
+                if (!equipDic.ContainsKey(pro.type))
+                {
+                    equipDic.Add(pro.type, new List<ItemPro>());
+                }
+                equipDic[pro.type].Add(pro);
+            }
 
             if (equipType == 1)
             {

@@ -206,6 +206,8 @@ namespace HotfixScript.View
                     if (result.bytes != null)
                     {
                         PlayerDatas.Instance.Save();
+                        int downNum = PlayerDatas.Instance.settingPro.downNum;
+                        int saveNum = PlayerDatas.Instance.settingPro.saveNum;
 
                         try
                         {
@@ -230,6 +232,8 @@ namespace HotfixScript.View
                             return;
                         }
                         PlayerDatas.Instance.playerPro.deviceId = PlatformDataComp.Instance.deviceUniqueIdentifier;
+                        PlayerDatas.Instance.settingPro.downNum = downNum;
+                        PlayerDatas.Instance.settingPro.saveNum = saveNum;
                         PlayerDatas.Instance.settingPro.downNum++;
                         GameView.Instance.ResetRefshAllGame();
                         PlayerDatas.Instance.Save();
