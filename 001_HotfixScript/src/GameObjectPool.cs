@@ -118,7 +118,7 @@ public class GameObjectPool : ObjectPool<string, GameObject>
     {
         foreach (var item in m_assetRequestDic)
         {
-            item.Value.UnLoad();
+            item.Value?.UnLoad();
         }
         m_assetRequestDic.Clear();
         m_assetRequestDic = null;

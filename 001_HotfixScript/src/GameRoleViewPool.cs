@@ -1,10 +1,11 @@
 /*
  * Pools Animators keyed by an animation asset ID. Each new entry instantiates the shared role
  * controller prefab, which is loaded into a static handle whenever a pool is constructed. It then
- * looks up the ID in ImageAnimaConfigCategory, loads that entry's RuntimeAnimatorController,
- * assigns it and sets half playback speed. As in the GameObject pool, live animators hang under an
- * active "RolePoolFree" root and released ones under an inactive "RolePool" root. OnDestroy
- * unloads the stored controller handles, destroys both roots and clears the singleton.
+ * looks up the ID in ImageAnimaConfigCategory, loads that entry's RuntimeAnimatorController (once
+ * per ID), assigns it and sets half playback speed. As in the GameObject pool, live animators hang
+ * under an active "RolePoolFree" root and released ones under an inactive "RolePool" root, and both
+ * roots survive scene loads. OnDestroy unloads the stored controller handles and the prefab handle,
+ * destroys both roots and clears the singleton.
  */
 using System.Collections.Generic;
 using HotfixScript;
@@ -50,6 +51,8 @@ public class GameRoleViewPool : ObjectPool<int, Animator>
     {
         m_poolTrans = new GameObject("RolePool").transform;
         m_freeTrans = new GameObject("RolePoolFree").transform;
+        GameObject.DontDestroyOnLoad(m_poolTrans.gameObject);
+        GameObject.DontDestroyOnLoad(m_freeTrans.gameObject);
         m_poolTrans.gameObject.SetActive(false);
         animaControlObj = AssetComp.Instance.LoadAsset(animaKey, typeof(GameObject));
     }
@@ -61,13 +64,16 @@ public class GameRoleViewPool : ObjectPool<int, Animator>
         GameObject animaObj = GameObject.Instantiate(animaControlObj.asset) as GameObject;
         animaObj.SetActive(true);
         Animator animator = animaObj.GetComponent<Animator>();
-        var runtimeAnimatorController = AssetComp.Instance.LoadAsset(animaConfig.animaAsset, typeof(RuntimeAnimatorController));
+        // The handle is loaded once per ID and stored so OnDestroy can unload it.
+        if (!m_assetRequestDic.TryGetValue(animaAssetId, out var runtimeAnimatorController))
+        {
+            runtimeAnimatorController = AssetComp.Instance.LoadAsset(animaConfig.animaAsset, typeof(RuntimeAnimatorController));
+            m_assetRequestDic[animaAssetId] = runtimeAnimatorController;
+        }
         animator.runtimeAnimatorController = runtimeAnimatorController.asset as RuntimeAnimatorController;
         // Every pooled animator plays at half speed; a caller wanting another rate has to set it
         // after Get.
         animator.speed = 0.5f;
-        // The handle is stored by ID so OnDestroy can unload it.
-        m_assetRequestDic[animaAssetId] = runtimeAnimatorController;
         //添加至缓存容器下
         animaObj.transform.SetParent(m_freeTrans);
         return animator;
@@ -110,6 +116,7 @@ public class GameRoleViewPool : ObjectPool<int, Animator>
         }
         m_assetRequestDic.Clear();
         m_assetRequestDic = null;
+        animaControlObj.UnLoad();
         if (m_poolTrans != null)
             GameObject.Destroy(m_poolTrans.gameObject); m_poolTrans = null;
         if (m_freeTrans != null)

@@ -9,6 +9,6 @@ public class ShadowScript : MonoBehaviour
 
     private void Update()
     {
-        mTex.anisoLevel = AntiAliasing;
+        mTex.antiAliasing = AntiAliasing;
     }
 }

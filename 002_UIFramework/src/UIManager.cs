@@ -347,7 +347,7 @@ namespace UIFramework
         void LoadUIPropertyFinish(UIProperty property)
         {
             UIBaseView uibase;
-            if (uiViewDic.TryGetValue(property.viewId, out uibase))
+            if (uiViewDic.TryGetValue(property.viewId, out uibase) && uibase.property == null)
             {
 
                 //设置父节点到ui界面容器下
@@ -415,7 +415,7 @@ namespace UIFramework
                 layerDic[sortingLayerName] = 0;
             }
             int layer = layerDic[sortingLayerName];
-            if (layer > 99999)
+            if (layer > 32767)
             {
                 layer = 0;
                 var enumerator = uiViewDic.Values;
@@ -536,6 +536,7 @@ namespace UIFramework
             if (uiViewDic.TryGetValue(viewId, out baseView))
             {
                 uiViewDic.Remove(viewId);
+                topViewChildBaseViewList.Remove(baseView);
 
                 if (baseView.uiACom != null && baseView.uiACom.trans != null)
                     baseView.uiACom.trans.SetParent(hideViewTrans);
@@ -579,9 +580,9 @@ namespace UIFramework
 
                 //close child list , 关闭相关的界面
                 List<int> childrenList = null;
-                if (baseView.property != null && uiParentByChildList.TryGetValue(baseView.property.viewId, out childrenList))
+                if (uiParentByChildList.TryGetValue(viewId, out childrenList))
                 {
-                    uiParentByChildList.Remove(baseView.property.viewId);
+                    uiParentByChildList.Remove(viewId);
                     for (int i = 0; i < childrenList.Count; i++)
                     {
                         CloseUI(childrenList[i]);
@@ -767,6 +768,7 @@ namespace UIFramework
 
             if (assetObj != null)
                 UIManager.Instance.DestroyModelAssetObj(assetObj, false);
+            assetObj = null;
             UIManager.Instance.LoadModelObject(resAsset, LoadFinish);
         }
 
@@ -790,6 +792,8 @@ namespace UIFramework
             else
             {
                 trans.SetParent(rtParent);
+                if (rtCamera.targetTexture != null)
+                    RenderTexture.ReleaseTemporary(rtCamera.targetTexture);
                 RenderTexture rt = RenderTexture.GetTemporary((int)parentRT.sizeDelta.x, (int)parentRT.sizeDelta.y, 16, RenderTextureFormat.ARGB32); //设置过渡渲染参数  
                 rtCamera.targetTexture = rt;//用rt为camera渲染目标赋值  
                 rtCamera.enabled = true;
@@ -848,7 +852,6 @@ namespace UIFramework
                 UnityEngine.Object.Destroy(go);
             go = null;
             trans = null;
-            parentRT = null;
             if (rawImageCus != null)
             {
                 RenderTexture.ReleaseTemporary(rawImageCus.texture as RenderTexture);

@@ -118,6 +118,7 @@ namespace HotfixScript
             }
             this.spriteAtlaDic.Clear();
             this.spriteAtlaDic = null;
+            SpriteAtlasManager.atlasRequested -= atlasRequested;
             Instance = null;
         }
     }

@@ -7,16 +7,16 @@ namespace HotfixScript
     internal class DictionaryString<TKey, TValue> : IDictionaryBasis<TKey, TValue>
     {
         private List<TKey> keysTkey;
-        private Dictionary<int, TValue> dic;
-        private List<int> keys;
-        private int currKey;
+        private Dictionary<TKey, TValue> dic;
+        private List<TKey> keys;
+        private TKey currKey;
         private int _count;
 
         public DictionaryString()
         {
             this.keysTkey = new List<TKey>();
-            this.dic = new Dictionary<int, TValue>();
-            this.keys = new List<int>();
+            this.dic = new Dictionary<TKey, TValue>();
+            this.keys = new List<TKey>();
         }
 
         ~DictionaryString()
@@ -31,12 +31,12 @@ namespace HotfixScript
         {
             get
             {
-                this.currKey = key.GetHashCode();
+                this.currKey = key;
                 return this.dic[this.currKey];
             }
             set
             {
-                this.currKey = key.GetHashCode();
+                this.currKey = key;
                 if (!this.dic.ContainsKey(this.currKey))
                 {
                     this.keysTkey.Add(key);
@@ -48,7 +48,7 @@ namespace HotfixScript
         }
         public bool TryGetValue(TKey key, out TValue value)
         {
-            this.currKey = key.GetHashCode();
+            this.currKey = key;
             return this.dic.TryGetValue(this.currKey, out value);
         }
 
@@ -82,7 +82,7 @@ namespace HotfixScript
 
         public void Add(TKey key, TValue value)
         {
-            this.currKey = key.GetHashCode();
+            this.currKey = key;
             if (this.dic.ContainsKey(this.currKey))
             {
                 Log.Debug("Dictionary is exist key : " + key.ToString());
@@ -106,13 +106,13 @@ namespace HotfixScript
 
         public bool ContainsKey(TKey key)
         {
-            this.currKey = key.GetHashCode();
+            this.currKey = key;
             return this.dic.ContainsKey(this.currKey);
         }
 
         public void Remove(TKey key)
         {
-            this.currKey = key.GetHashCode();
+            this.currKey = key;
             if (this.dic.Remove(this.currKey))
             {
                 this.keysTkey.Remove(key);
@@ -123,8 +123,8 @@ namespace HotfixScript
 
         public void SortValue(DictionaryClass<TKey, TValue>.DicClassSort dc)
         {
-            this.keys.Sort((Comparison<int>) ((a, b) => dc(this.dic[a], this.dic[b])));
-            Dictionary<int, TValue> dictionary = new Dictionary<int, TValue>(this.dic);
+            this.keys.Sort((Comparison<TKey>) ((a, b) => dc(this.dic[a], this.dic[b])));
+            Dictionary<TKey, TValue> dictionary = new Dictionary<TKey, TValue>(this.dic);
             this.dic.Clear();
             List<TKey> list = new List<TKey>((IEnumerable<TKey>) this.keysTkey);
             this.keysTkey.Clear();
@@ -133,7 +133,7 @@ namespace HotfixScript
                 this.dic.Add(this.keys[i], dictionary[this.keys[i]]);
                 for (int j = 0; j < this.Count; j++)
                 {
-                    if (list[j].GetHashCode() == this.keys[i])
+                    if (list[j].Equals(this.keys[i]))
                     {
                         this.keysTkey.Add(list[j]);
                         break;
@@ -145,12 +145,12 @@ namespace HotfixScript
         public void SortKey(DictionaryClass<TKey, TValue>.DicClassSortKey dc)
         {
             this.keysTkey.Sort((Comparison<TKey>) ((a, b) => dc(a, b)));
-            Dictionary<int, TValue> dictionary = new Dictionary<int, TValue>(this.dic);
+            Dictionary<TKey, TValue> dictionary = new Dictionary<TKey, TValue>(this.dic);
             this.dic.Clear();
             this.keys.Clear();
             for (int i = 0; i < this.Count; i++)
             {
-                this.currKey = this.keysTkey[i].GetHashCode();
+                this.currKey = this.keysTkey[i];
                 this.dic.Add(this.currKey, dictionary[this.currKey]);
                 this.keys.Add(this.currKey);
             }

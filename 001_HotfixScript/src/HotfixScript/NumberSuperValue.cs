@@ -148,9 +148,11 @@ namespace HotfixScript
                 c.eRight = Random(a.eRight, b.eRight);
                 return c;
             }
-            // Smaller values go through float and are scaled by 10000 for the draw. For example, 2
-            // and 5 give a value from 2 up to just under 5.
-            return new NumberSuperValue(Random((int)(a.ToFloat() * 10000), (int)(b.ToFloat() * 10000)) * 0.0001f);
+            // Smaller values go through float and are scaled by 10000 for the draw (by less from
+            // exponent 5 on, so the scaled value stays within an int). For example, 2 and 5 give a
+            // value from 2 up to just under 5.
+            float scale = (float)Math.Pow(10, Math.Min(4, 8 - Math.Max(a.eRight, b.eRight)));
+            return new NumberSuperValue(Random((int)(a.ToFloat() * scale), (int)(b.ToFloat() * scale)) / scale);
         }
 
         /// <summary>
@@ -181,17 +183,17 @@ namespace HotfixScript
 
 
         /// <summary>
-        /// The smaller operand's mantissa is shifted down by the exponent gap and added to the
-        /// larger one's. For 3E+10 plus 2E+06 the gap is 4, so 2 becomes 0.0002 and the result is
-        /// 3.0002E+10. For 2E+04 the gap is 6, which exceeds maxRightNum, so 3E+10 is returned
-        /// unchanged.
+        /// The mantissa of the operand with the smaller exponent is shifted down by the exponent
+        /// gap and added to the other one's. For 3E+10 plus 2E+06 the gap is 4, so 2 becomes
+        /// 0.0002 and the result is 3.0002E+10. For 2E+04 the gap is 6, which exceeds
+        /// maxRightNum, so 3E+10 is returned unchanged.
         /// </summary>
         public static NumberSuperValue operator +(NumberSuperValue a, NumberSuperValue b)
         {
             NumberSuperValue result = new NumberSuperValue();
             NumberSuperValue main;
             NumberSuperValue sub;
-            if (a >= b)
+            if (a.eRight >= b.eRight)
             {
                 main = a;
                 sub = b;
@@ -223,15 +225,15 @@ namespace HotfixScript
         /// <summary>
         /// Aligns exponents as in addition, then subtracts in whichever order gives a minus b. For
         /// 5E+03 minus 2E+02, the 2 shifts to 0.2 and the result is 4.8E+03; swapped, it is 0.2 -
-        /// 5, giving -4.8E+03. Beyond maxRightNum the result is a itself, or minus b when b is
-        /// larger.
+        /// 5, giving -4.8E+03. Beyond maxRightNum the result is a itself, or minus b when b has
+        /// the larger exponent.
         /// </summary>
         public static NumberSuperValue operator -(NumberSuperValue a, NumberSuperValue b)
         {
             NumberSuperValue result = new NumberSuperValue();
             NumberSuperValue main;
             NumberSuperValue sub;
-            bool isFirst = a >= b;
+            bool isFirst = a.eRight >= b.eRight;
             if (isFirst)
             {
                 main = a;
@@ -301,11 +303,15 @@ namespace HotfixScript
 
         /// <summary>
         /// Divides mantissas and subtracts exponents. For example, 2E+06 over 4E+03 gives 0.5 with
-        /// exponent 3, which renormalizes to 5E+02.
+        /// exponent 3, which renormalizes to 5E+02. A zero divisor gives zero.
         /// </summary>
         public static NumberSuperValue operator /(NumberSuperValue a, NumberSuperValue b)
         {
             NumberSuperValue result = new NumberSuperValue();
+            if (b.eLeft == 0)
+            {
+                return result;
+            }
             result.eLeft = a.eLeft / b.eLeft;
             result.eRight = a.eRight - b.eRight;
             result.RestCalcUnitNumber();
@@ -374,23 +380,19 @@ namespace HotfixScript
             return false;
         }
         /// <summary>
-        /// A positive a beats a non-positive b, and a negative a never beats a non-negative b.
-        /// Otherwise the larger exponent wins, and with equal exponents the larger mantissa wins.
-        /// For example, 2E+05 beats 9E+04.
+        /// Values of different signs (zero counts as its own sign) compare by mantissa. Otherwise
+        /// the larger exponent wins for positive values and loses for negative ones, and with equal
+        /// exponents the larger mantissa wins. For example, 2E+05 beats 9E+04.
         /// </summary>
         static bool EqulsGessValue(NumberSuperValue a, NumberSuperValue b)
         {
-            if (a.eLeft > 0 && b.eLeft <= 0)
+            if (Math.Sign(a.eLeft) != Math.Sign(b.eLeft))
             {
-                return true;
+                return a.eLeft > b.eLeft;
             }
-            if (a.eLeft < 0 && b.eLeft >= 0)
+            if (a.eRight != b.eRight)
             {
-                return false;
-            }
-            if (a.eRight > b.eRight)
-            {
-                return true;
+                return (a.eRight > b.eRight) == (a.eLeft > 0);
             }
             if (a.eRight == b.eRight && a.eLeft > b.eLeft)
             {

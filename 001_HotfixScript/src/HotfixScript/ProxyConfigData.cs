@@ -29,7 +29,7 @@ namespace HotfixScript
                     }
                     int result = 0;
                     int.TryParse(parts[0], out result);
-                    if (result > 0)
+                    if (result > 0 && parts.Length > 1)
                     {
                         int key = result;
                         PropertyValue item = new PropertyValue();

@@ -13,7 +13,7 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public int anisoLevel;
+		public int antiAliasing;
 
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
 		{

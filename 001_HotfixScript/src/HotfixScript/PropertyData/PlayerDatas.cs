@@ -658,8 +658,9 @@ namespace HotfixScript.PropertyData
             {
                 File.WriteAllBytes(savePath, bytes);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Log.Error(e.ToString());
             }
         }
 
@@ -1425,7 +1426,7 @@ namespace HotfixScript.PropertyData
 
         public void DelayOneKeyUpStarSummoner()
         {
-            LoomComp.Instance.RunAsync(() =>
+            LoomComp.Instance.QueueOnMainThread(() =>
             {
                 System.Array.Sort(this.battlePro.summoneds, (SummonedPro a, SummonedPro b) =>
                 {
@@ -1555,7 +1556,7 @@ namespace HotfixScript.PropertyData
                     if (SummonedConfigCategory.Instance.Contain(choukaConfigId))
                     {
                         var config = SummonedConfigCategory.Instance.Get(choukaConfigId);
-                        for(int j = 0;j< config.groupIds.Length;j++)
+                        for(int j = 0;config.groupIds != null && j< config.groupIds.Length;j++)
                         {
                             if(IsSetChoukaGroup(config.groupIds[j]))
                             {
@@ -1926,7 +1927,7 @@ namespace HotfixScript.PropertyData
         /// </summary>
         public void DelayUpStarEquip()
         {
-            LoomComp.Instance.RunAsync(() => {
+            LoomComp.Instance.QueueOnMainThread(() => {
                 System.Array.Sort(this.battleBag.equips, (EquipPro a, EquipPro b) =>
                 {
                     int preDataConfigId = 0;

@@ -77,6 +77,7 @@ namespace HotfixScript.PropertyData
         public override void ApplyBytes(byte[] bytes, ref int index)
         {
             Dictionary<int, int[]> serverIndexDic = new();
+            int dataLength = 0;
             string lengthStr = BtConvent.ReadLengthString(bytes, ref index);
             string[] lengthStrs = lengthStr.Split(';');
             for (int i = 0; i < lengthStrs.Length; i++)
@@ -89,10 +90,12 @@ namespace HotfixScript.PropertyData
                     int.TryParse(strings[1], out int value);
                     int.TryParse(strings[2], out int serializeIndex);
                     serverIndexDic.Add(key, new[] { value, serializeIndex });
+                    dataLength += serializeIndex;
                 }
             }
 
             bytes = BtConvent.ArraySubStartToEnd(bytes, index, bytes.Length);
+            index += dataLength;
             if (serverIndexDic.ContainsKey(1))
             {
                 userId = BtConvent.ReadString(bytes, serverIndexDic[1][1], ref serverIndexDic[1][0]);

@@ -277,8 +277,8 @@ namespace HotfixScript.Runtime
             {
                 // 每个顶点与圆心的向量，例：p0 指向 圆心， p1 指向 圆心...，pi 在这是笛卡尔坐标系 ，x 为 vi 的 x 坐标，y 为 vi 的 y 坐标
                 des1[i] = (vertexes[i] - circleCenter);
-                // 组成了多边形的向量，向量的头是每个顶点，尾巴是下一个顶点，最后一个是 v(n-1) [的后一位] v(0)    
-                des2[i] = (vertexes[i] - vertexes[(i + 1) % n]);
+                // 组成了多边形的向量，从每个顶点指向下一个顶点，最后一个是 v(n-1) 指向 v(0)
+                des2[i] = (vertexes[(i + 1) % n] - vertexes[i]);
             }
             // 判断多边形是否包含圆心，是的话就直接判定相交
             float flag = Vector2.SignedAngle(des1[n - 1], des1[0]);

@@ -32,7 +32,6 @@ namespace HotfixScript.Runtime
                 {
                     Vector2 b = parent.up * localPosition.y;
                     b += parent.right * localPosition.x;
-                    b.y = localPosition.y;
                     return b + parent.position;
                 }
                 return localPosition;
@@ -43,7 +42,8 @@ namespace HotfixScript.Runtime
                 // 先设置好全局参数， 然后通过全局参数计算出来本地参数
                 if (parent != null)
                 {
-                    localPosition = localPosition - position;
+                    Vector2 d = value - parent.position;
+                    localPosition = new Vector2(Vector2.Dot(d, parent.right), Vector2.Dot(d, parent.up));
                 }
             }
         }
@@ -74,7 +74,7 @@ namespace HotfixScript.Runtime
                         tempAngle = angle;
                         m_up.y = (Mathf.Deg2Rad * tempAngle);
                         m_up.x = Mathf.Sin(m_up.y);
-                        right.y = m_up.x;
+                        right.y = -m_up.x;
                         m_up.y = Mathf.Cos(m_up.y);
                         right.x = m_up.y;
                         m_up = m_up.normalized;
@@ -219,11 +219,13 @@ namespace HotfixScript.Runtime
             float r = Mathf.Min(size.x, size.y);
             // 计算出长度总共要放置的多少个圆形
             int count = (int)(Mathf.Max(size.x, size.y) / r);
-            // 已有的椭圆宽度是从 -size.y * 0.5 ~ + size.y * 0.5
+            // 圆沿长的一边排列
+            Vector2 dir = size.x > size.y ? Vector2.right : Vector2.up;
+            // 已有的椭圆长度是从 -长边 * 0.5 ~ + 长边 * 0.5
             // 现在根据动态注入的圆的情况来调整偏移量
-            offset.y = offset.y - size.y * 0.5f;
+            offset = offset - dir * (Mathf.Max(size.x, size.y) * 0.5f);
             r *= 0.5f;
-            offset.y = offset.y + r;
+            offset = offset + dir * r;
             float space = 0.00f;
             for (int i = 0; i < count; i++)
             {
@@ -232,7 +234,7 @@ namespace HotfixScript.Runtime
                 col.IsStatic = isStatic;
                 col.isIgnoreStatic = isIgnoreStatic;
                 col.SetColliderInfo(offset, r);
-                offset.y = offset.y + r * 2 + space;
+                offset = offset + dir * (r * 2 + space);
             }
         }
 

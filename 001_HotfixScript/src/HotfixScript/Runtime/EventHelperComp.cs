@@ -15,7 +15,8 @@ namespace HotfixScript.Runtime
 
         protected override void OnDestroy()
         {
-            
+            EventSystem.Instance.RemoveEvent((int)EventIdDefine.GameAssetReadyFinish, OnGameAssetReadyFinish);
+            EventSystem.Instance.RemoveEvent((int)EventIdDefine.LoginSuccess, OnLoginSuccess);
         }
 
         private void OnLoginSuccess()

@@ -209,6 +209,7 @@ namespace HotfixScript.Runtime
             {
                 EventSystem.Instance.CallEvent<string>(8, "挑战失败");
                 currLevelId = HotfixScript.PropertyData.PlayerDatas.Instance.upLostLevelPro.levelId;
+                maxHp = maxBossHp.Clone();
                 CreateLevelMonster(true);
             }
         }
@@ -225,6 +226,7 @@ namespace HotfixScript.Runtime
             {
                 if (currLevelId == HotfixScript.PropertyData.PlayerDatas.Instance.upLostLevelPro.levelId)
                 {
+                    maxHp = maxBossHp.Clone();
                     CreateLevelMonster(true);
                     return;
                 }

@@ -99,7 +99,8 @@ namespace HotfixScript.Runtime
             }
 
             // In sequential mode it stops at the first picked child that is still running, and the
-            // container takes the state of the last child updated.
+            // container takes the state of the last child updated (finished when none was picked).
+            actionRunState = ActionRunState.finish;
             for (m_forIndex = 0; m_forIndex < m_actionCount; m_forIndex++)  
             {
                 actionRunState = m_actionNodes[m_indexList[m_forIndex]].Update(milliDeltaTime,deltaTime);
@@ -112,7 +113,7 @@ namespace HotfixScript.Runtime
 
         protected override void OnDestroy()
         {
-            for (m_forIndex = 0; m_forIndex < m_actionCount; m_forIndex++)
+            for (m_forIndex = 0; m_forIndex < m_actionNodes.Length; m_forIndex++)
             {
                 m_actionNodes[m_forIndex].Destroy();
             }

@@ -67,6 +67,7 @@ namespace HotfixScript.Runtime
             entity = actionEntity;
             isStart = false;
             isSin = false;
+            totaolDis = 0;
         }
 
         /// <summary>

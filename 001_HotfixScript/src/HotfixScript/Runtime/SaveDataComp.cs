@@ -36,7 +36,7 @@ namespace HotfixScript.Runtime
             {
                 saveTime = 0;
 
-                if (PlayerDatas.Instance.playerPro != null)
+                if (PlayerDatas.Instance != null && PlayerDatas.Instance.playerPro != null)
                 {
                     if (usedTimeSeco == 0)
                     {
@@ -59,7 +59,7 @@ namespace HotfixScript.Runtime
                 });
             }
 
-            if(PlayerDatas.Instance != null)
+            if(PlayerDatas.Instance != null && PlayerDatas.Instance.playerPro != null)
             {
 
                 if (this.secoTimer > 1)

@@ -45,7 +45,7 @@ namespace HotfixScript.Runtime
                 entity.scale = scale * 0.01f;
             }
 
-            if(scale != targetScale)
+            if(entity.scale != targetScale * 0.01f)
             {
                 entity.scale = Mathf.MoveTowards(entity.scale, targetScale * 0.01f, speed * deltaTime);
             }

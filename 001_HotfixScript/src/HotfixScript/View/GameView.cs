@@ -55,6 +55,7 @@ namespace HotfixScript.View
         protected override void OnDestroy()
         {
             EventSystem.Instance.RemoveEvent(50, StartLoadGame);
+            EventSystem.Instance.RemoveEvent(20000, EnterLogin);
             Instance = null;
         }
 

@@ -57,6 +57,10 @@ namespace HotfixScript.View
 
         protected override void OnDestroy()
         {
+            foreach (var item in guideEventConfigDic.Values)
+            {
+                item.RemoveEvent();
+            }
             Instance = null;
         }
 
@@ -68,6 +72,11 @@ namespace HotfixScript.View
             {
                 this.guideConfigSerial = configSerial;
                 EventSystem.Instance.AddEvent(guideConfigSerial.eventId, OnEvent);
+            }
+
+            public void RemoveEvent()
+            {
+                EventSystem.Instance.RemoveEvent(guideConfigSerial.eventId, OnEvent);
             }
 
             private void OnEvent()

@@ -48,7 +48,7 @@ namespace HotfixScript.View
                     var ev = eventSuccess;
                     eventSuccess = null;
                     LoomComp.Instance.QueueOnMainThread(ev);
-                    LoomComp.Instance.RunAsync(() =>
+                    LoomComp.Instance.QueueOnMainThread(() =>
                     {
                         if (PlayerDatas.Instance != null)
                         {

@@ -71,6 +71,7 @@ namespace HotfixScript.View
                 uiACom.GetComp<UITextMeshProCus>("TextName").text = string.Empty;
                 uiACom.GetComp<UITextMeshProCus>("TextRace").text = string.Empty;
                 uiACom.GetComp<UITextMeshProCus>("TextQuatity").text = string.Empty;
+                uiACom.GetComp<ImageCus>("ImageIcon").enabled = true;
                 uiACom.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", "Icon_Head_player");
                 uiACom.GetComp<UITextMeshProCus>("TextDesc").text = string.Empty;
 
@@ -102,6 +103,7 @@ namespace HotfixScript.View
             uiACom.GetComp<ImageCus>("Image_Star").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_BattleView", summonedPro.starLevel.ToString());
 
             int animaAssetId = DataConfig.SummonedConfigCategory.Instance.Get(summonedPro.configId).animaAssetId;
+            uiACom.GetComp<ImageCus>("ImageIcon").enabled = ImageAnimaConfigCategory.Instance.Contain(animaAssetId);
             if (ImageAnimaConfigCategory.Instance.Contain(animaAssetId))
             {
                 uiACom.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", ImageAnimaConfigCategory.Instance.Get(animaAssetId).headIcon);

@@ -479,7 +479,7 @@ using UnityEngine.UI;
             else if (sortType == 3)
             {
                 //按羁绊
-                if (configA.groupIds.Length > 0 && fettersConfigsDic.ContainsKey(configA.groupIds[0]))
+                if (configA.groupIds != null && configA.groupIds.Length > 0 && fettersConfigsDic.ContainsKey(configA.groupIds[0]))
                 {
                     sortA = sortA * 10000 + fettersConfigsDic[configA.groupIds[0]];
                 }
@@ -487,7 +487,7 @@ using UnityEngine.UI;
                 {
                     sortA = sortA * 10000 + a.starLevel * 10;
                 }
-                if (configB.groupIds.Length > 0 && fettersConfigsDic.ContainsKey(configB.groupIds[0]))
+                if (configB.groupIds != null && configB.groupIds.Length > 0 && fettersConfigsDic.ContainsKey(configB.groupIds[0]))
                 {
                     sortB = sortB * 10000 + fettersConfigsDic[configB.groupIds[0]];
                 }

@@ -55,7 +55,7 @@ namespace HotfixScript.View
             //-------------------------------------------------构建召唤兽各自所属道具种类;
             foreach (var item in SummonedConfigCategory.Instance.GetAll())
             {
-                for (int i = 0; i < item.Value.groupIds.Length; i++)
+                for (int i = 0; item.Value.groupIds != null && i < item.Value.groupIds.Length; i++)
                 {
                     if (!summonedsDic.ContainsKey(item.Value.groupIds[i]))
                     {
@@ -149,6 +149,7 @@ namespace HotfixScript.View
                 if (!itemGames[i].gameObject.activeSelf)
                 {
                     itemGames[i].gameObject.SetActive(true);
+                    itemGames[i].transform.SetParent(trans);
                     return itemGames[i];
                 }
             }
@@ -321,6 +322,7 @@ namespace HotfixScript.View
                         {
                             return;
                         });
+                        aCom.GetComp<UITextMeshProCus>("TextName").text = "";
                         aCom.GetComp<ImageCus>("Image_Star").enabled = false;
                         aCom.GetComp<ImageCus>("ImageIcon").enabled = false;
                         aCom.GetComp<ImageCus>("Image").material = GameView.Instance.UGUIGrayMat;

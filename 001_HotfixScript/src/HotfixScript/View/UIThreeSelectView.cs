@@ -73,7 +73,7 @@ namespace HotfixScript.View
                     {
                         PlayerDatas.Instance.battlePro.threeEndSeed = UnityEngine.Random.Range(10, 99999);
                     }
-                    if (random == null) random = new System.Random(PlayerDatas.Instance.battlePro.threeEndSeed);
+                    random = new System.Random(PlayerDatas.Instance.battlePro.threeEndSeed);
                     for (int i = 0; i < 3; i++)
                     {
                         int index = random.Next(0, allIds.Count);
