@@ -35,6 +35,12 @@ public class BattleTests
         using (var game = new GameSession())
         {
             game.EnterBattle("battle04");
+            // a bonus that cuts the boss's HP by half (property 208), added as the game adds a bond's or treasure's
+            object battle = GameSession.Get("HotfixScript.Runtime.BattleRuntime", "Instance");
+            object cut = GameSession.Hotfix.GetType("HotfixScript.ProxyConfigData").GetMethod("ParseProperty", new[] { typeof(string) }).Invoke(null, new object[] { "208=5E+01" });
+            battle.GetType().GetMethod("AddCalcPropertyUnitValue").Invoke(battle, new[] { Enum.ToObject(GameSession.Hotfix.GetType("HotfixScript.PropertyUnitType"), 0), cut, true });
+            Func<double> bossHpCut = () => GameSession.Num(GameSession.Walk(battle, battle.GetType(), "levelRuntime.maxHp"))
+                / GameSession.Num(GameSession.Walk(battle, battle.GetType(), "levelRuntime.maxBossHp"));
             Assert.Equal("0|1/5|1", game.Text(Hud + "Text_Money") + "|" + game.Text(Hud + "Text_Level") + "|" + game.Text(Hud + "Text_PlayerLevel"));
             Assert.Contains("主角的", game.Text(Hud + "TextHelpDesc"));
             // the menu: buttons 1-4 swap the panel below, 5, the hurt log and (with a card) the three-select open on top
@@ -78,6 +84,7 @@ public class BattleTests
             }
             Assert.True((bool)GameSession.Pd("battlePro.isBossLevel"));
             Assert.Equal("5/5|守关\nBOSS", game.Text(Hud + "Text_Level") + "|" + game.Text("TextBtBOSS"));
+            Assert.Equal(0.5, bossHpCut(), 3);
             double left = double.Parse(game.Text(Hud + "TextCD").TrimEnd('s'), CultureInfo.InvariantCulture);
             Assert.InRange(left, 25, 30);
             // untouched for 30 s the boss wins: one level back, the button offers a new try
@@ -87,6 +94,8 @@ public class BattleTests
             game.Do("wait 1.5");
             Assert.Contains("挑战失败", game.Do("show UIPopupTextView(Clone)"));
             Assert.Equal(level - 1, Int("CurrLevelId"));
+            // the boss comes back with the cut taken once
+            Assert.Equal(0.5, bossHpCut(), 3);
             Assert.Equal("挑战\nBOSS|", game.Text("TextBtBOSS") + "|" + game.Text(Hud + "TextCD"));
             game.Do("click " + Hud + "ButtonBOSS");
             Assert.Equal(level, Int("CurrLevelId"));

@@ -14,7 +14,6 @@ using System.Reflection;
 using System.Runtime.Loader;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -67,20 +66,6 @@ public sealed class GameSession : IDisposable
         {
             Do(command);
         }
-    }
-
-    /// <summary>
-    /// Runs frames until done holds. The game does some work on worker threads (LoomComp.RunAsync), which take real
-    /// time while `wait` runs frames at once; so between frames this also lets real time pass (5 s at the most).
-    /// </summary>
-    public void WaitFor(Func<bool> done)
-    {
-        for (int i = 0; i < 100 && !done(); i++)
-        {
-            Thread.Sleep(50);
-            Do("wait 0.1");
-        }
-        Do("wait 0.1");
     }
 
     /// <summary>Redeems a CD key in the system menu (view 6) and closes it.</summary>

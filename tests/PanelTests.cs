@@ -37,7 +37,7 @@ public class PanelTests
             // equipment: three alike become one with a star, then wear it
             game.Do("click UIMainPlayerView(Clone)/Button3");
             game.Do("click EquipView/ButtonOnKeyUpStar");
-            game.WaitFor(() => GameSession.Count("battleBag.equips") == 3);
+            game.Do("wait 1.5");
             Assert.Equal(3, GameSession.Count("battleBag.equips"));
             Assert.Equal(1, At("battleBag.equips", 0, "starLevel"));
             game.Do("click " + Equips + "Item(Clone)/ButtonUpLevel");
@@ -202,6 +202,14 @@ public class PanelTests
             game.Do("drag format(Clone)#2 format(Clone)");
             Assert.Equal(2, GameSession.Pd("battlePro.playerFormationId"));
             Assert.Equal(placed, At("battlePro.formations", 0, "summonerId"));
+
+            // the bonds sort with a summoner whose config names no bond
+            object config = GameSession.Get("DataConfig.SummonedConfigCategory", "Instance").GetType().GetMethod("Get")
+                .Invoke(GameSession.Get("DataConfig.SummonedConfigCategory", "Instance"), new object[] { 1 });
+            config.GetType().GetProperty("groupIds").SetValue(config, null);
+            game.Do("click UIBattleView(Clone)/Button2");
+            game.Do("click UISummonerView(Clone)/Button3");
+            Assert.DoesNotContain("Exception", game.Do("click BarracksView/ButtonSort4"));
         }
     }
 

@@ -84,9 +84,25 @@ public class RuleTests
                 + "|" + ((Array)Get(d, "battleBag.skills")).Length;
             Assert.Equal(save(pd), save(same));
             Assert.Contains("rules01|", save(same));
+            // a player record read from a buffer holding another leaves the index at the next one
+            byte[] first = new HotfixScript.PropertyData.PlayerPro { nick = "first" }.GetBytes();
+            byte[] records = first.Concat(new HotfixScript.PropertyData.PlayerPro { nick = "second" }.GetBytes()).ToArray();
+            int index = 0;
+            new HotfixScript.PropertyData.PlayerPro(records, ref index);
+            Assert.Equal(first.Length, index);
+            Assert.Equal("second", new HotfixScript.PropertyData.PlayerPro(records, ref index).nick);
 
-            // slip 11: a missing asset gives an empty object instead of throwing
-            Assert.IsType<GameObject>(Call(GameSession.Get("GameObjectPool", "Instance"), "Get", "DirPack/Prefabs/UI/NoSuchAsset"));
+            // slip 11: a missing asset gives an empty object instead of throwing, and the pool is destroyed with it
+            object pool = GameSession.Get("GameObjectPool", "Instance");
+            Assert.IsType<GameObject>(Call(pool, "Get", "DirPack/Prefabs/UI/NoSuchAsset"));
+            Call(pool, "Destroy");
+            Assert.NotSame(pool, GameSession.Get("GameObjectPool", "Instance"));
+
+            // the role pool's units live on through a scene change
+            Assert.Contains("role_control(Clone)", game.Do("show RolePoolFree"));
+            Call(GameSession.Get("HotfixScript.SceneManagerComp", "Instance"), "ChangeScene", "Battle", null);
+            game.Do("wait 2");
+            Assert.Contains("role_control(Clone)", game.Do("show RolePoolFree"));
         }
     }
 
@@ -133,6 +149,24 @@ public class RuleTests
     }
 
     [Fact]
+    public void Views_ReopenedManyTimesKeepTheirSortingOrderWithinTheCanvasLimit()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterBattle("rules03");
+            // the system menu (view 6), opened and closed as its button and mask do, past the 655th time
+            for (int i = 0; i < 700; i++)
+            {
+                UIFramework.UIManager.OpenView(6);
+                game.Do("wait 0.1");
+                Assert.InRange(GameObject.Find("UISystemView(Clone)").GetComponent<Canvas>().sortingOrder, 0, 32767);
+                UIFramework.UIManager.CloseView(6);
+                game.Do("wait 0.1");
+            }
+        }
+    }
+
+    [Fact]
     public void NumberSuperValue_ParsesComputesAndCompares()
     {
         var a = new NumberSuperValue("1.5E+03");
@@ -146,23 +180,56 @@ public class RuleTests
             float r = new NumberSuperValue("2~5").ToFloat(), e = new NumberSuperValue("1E+03~2E+03").ToFloat();
             Assert.Contains(r, new[] { 2f, 3f, 4f });
             Assert.InRange(e, 1000, 2000);
+            Assert.InRange(new NumberSuperValue("2E+06~3E+06").ToFloat(), 2e6, 3e6);
         }
         // + and - align the exponents; a part more than 5 places smaller is dropped
         Near(3.0002e10, new NumberSuperValue("3E+10") + new NumberSuperValue("2E+06"));
         Assert.True(new NumberSuperValue("3E+10") + new NumberSuperValue("2E+04") == new NumberSuperValue("3E+10"));
         Near(4800, new NumberSuperValue("5E+03") - new NumberSuperValue("2E+02"));
         Near(-4800, new NumberSuperValue("2E+02") - new NumberSuperValue("5E+03"));
+        // mixed signs keep the larger magnitude's exponent
+        Near(-15, new NumberSuperValue(-20) + new NumberSuperValue(5));
+        Near(25, new NumberSuperValue(5) - new NumberSuperValue(-20));
         Near(2e6, new NumberSuperValue("4E+03") * new NumberSuperValue("5E+02"));
         Near(500, new NumberSuperValue("2E+06") / new NumberSuperValue("4E+03"));
         Near(750, a * 0.5f);
         Assert.Equal(0.25f, new NumberSuperValue(250) % new NumberSuperValue(1000), 5);
-        // comparisons: exponent first, then mantissa; signs before both
+        // a zero maximum gives a zero ratio
+        var ratio = System.Threading.Tasks.Task.Run(() => new NumberSuperValue(5) % NumberSuperValue.Zero);
+        Assert.True(ratio.Wait(2000) && ratio.Result == 0);
+        // comparisons: signs first, then exponent (reversed below zero), then mantissa
         var big = new NumberSuperValue("2E+05");
         var small = new NumberSuperValue("9E+04");
         Assert.True(big > small && small < big && big >= small && small <= big && !(small > big) && !(big < small));
         var same = new NumberSuperValue(1500);
         Assert.True(a >= same && a <= same && !(a < same) && !(a > same) && a == same);
         Assert.True(new NumberSuperValue(-5) < new NumberSuperValue(3) && new NumberSuperValue(3) > new NumberSuperValue(-500));
+        Assert.True(NumberSuperValue.Zero < new NumberSuperValue(0.5f) && new NumberSuperValue(-5) > new NumberSuperValue(-500));
+    }
+
+    [Fact]
+    public void EntityTransformAndColliders_FollowTheParentAndTheBoxShape()
+    {
+        static string P(HotfixScript.Runtime.Vector2 v) { return (Math.Round(v.x, 3) + 0.0) + "," + (Math.Round(v.y, 3) + 0.0); }
+        // turned 90 degrees clockwise: up points right, right points down
+        var parent = new HotfixScript.Runtime.EntityTransform { localPosition = new HotfixScript.Runtime.Vector2(1, 1), angle = 90 };
+        Assert.Equal("1,0 0,-1", P(parent.up) + " " + P(parent.right));
+        var child = new HotfixScript.Runtime.EntityTransform { localPosition = new HotfixScript.Runtime.Vector2(1, 2) };
+        child.parent = parent;
+        Assert.Equal("3,0", P(child.position));
+        child.position = new HotfixScript.Runtime.Vector2(5, 5);
+        Assert.Equal("-4,4 5,5", P(child.localPosition) + " " + P(child.position));
+
+        // a wide box gets its circles side by side
+        var box = new HotfixScript.Runtime.EntityTransform();
+        box.AddCircleByBoxSize(HotfixScript.Runtime.Vector2.zero, new HotfixScript.Runtime.Vector2(4, 1), true, false, false);
+        var circles = (System.Collections.IList)Get(box, "entityCollider");
+        Assert.Equal("-1.5,0 -0.5,0 0.5,0 1.5,0", string.Join(" ", circles.Cast<object>().Select(c => P((HotfixScript.Runtime.Vector2)Get(c, "offset")))));
+
+        // a circle outside a square that overlaps one of its edges
+        var square = new List<HotfixScript.Runtime.Vector2> { new(0, 0), new(2, 0), new(2, 2), new(0, 2) };
+        Assert.True(HotfixScript.Runtime.EntityCollider.IsPolygonWithCircle(square, new HotfixScript.Runtime.Vector2(1, -0.5f), 0.6f));
+        Assert.False(HotfixScript.Runtime.EntityCollider.IsPolygonWithCircle(square, new HotfixScript.Runtime.Vector2(-1, 0.3f), 0.5f));
     }
 
     [Fact]
@@ -230,5 +297,11 @@ public class RuleTests
         names.SortValue((x, y) => x - y);
         Assert.Equal("a=0 b=2 c=3", Dump(names));
         Assert.True(names.TryGetValue("c", out int c) && c == 3);
+
+        // keys are told apart by value, not by hash code (1 and 1 << 32 hash alike)
+        var longs = new DictionaryClass<long, string>();
+        longs[1] = "a";
+        longs.Add(1L << 32, "b");
+        Assert.Equal("1=a 4294967296=b", Dump(longs));
     }
 }

@@ -425,7 +425,7 @@ namespace UIFramework
 
                 for (int i = 0; i < uiList.Count; i++)
                 {
-                    if (UILayerDefine.GetLayerName(uiList[i].property.layer) == sortingLayerName)
+                    if (uiList[i].property != null && UILayerDefine.GetLayerName(uiList[i].property.layer) == sortingLayerName)
                     {
                         uiList[i].currLayer = layer;
                         uiList[i].property.go.GetMissOrAddComponent<Canvas>().sortingOrder = layer;
