@@ -195,8 +195,10 @@ public class RuleTests
         Near(750, a * 0.5f);
         Assert.Equal(0.25f, new NumberSuperValue(250) % new NumberSuperValue(1000), 5);
         // a zero maximum gives a zero ratio
-        var ratio = System.Threading.Tasks.Task.Run(() => new NumberSuperValue(5) % NumberSuperValue.Zero);
-        Assert.True(ratio.Wait(2000) && ratio.Result == 0);
+        float ratio = -1;
+        var divide = new System.Threading.Thread(() => ratio = new NumberSuperValue(5) % NumberSuperValue.Zero) { IsBackground = true };
+        divide.Start();
+        Assert.True(divide.Join(2000) && ratio == 0);
         // comparisons: signs first, then exponent (reversed below zero), then mantissa
         var big = new NumberSuperValue("2E+05");
         var small = new NumberSuperValue("9E+04");
