@@ -37,8 +37,8 @@ public class BattleTests
             game.EnterBattle("battle04");
             // a bonus that cuts the boss's HP by half (property 208), added as the game adds a bond's or treasure's
             object battle = GameSession.Get("HotfixScript.Runtime.BattleRuntime", "Instance");
-            object cut = GameSession.Hotfix.GetType("HotfixScript.ProxyConfigData").GetMethod("ParseProperty", new[] { typeof(string) }).Invoke(null, new object[] { "208=5E+01" });
-            battle.GetType().GetMethod("AddCalcPropertyUnitValue").Invoke(battle, new[] { Enum.ToObject(GameSession.Hotfix.GetType("HotfixScript.PropertyUnitType"), 0), cut, true });
+            RuleTests.Call(battle, "AddCalcPropertyUnitValue", Enum.ToObject(RuleTests.T("HotfixScript.PropertyUnitType"), 0),
+                RuleTests.Call(RuleTests.T("HotfixScript.ProxyConfigData"), "ParseProperty", "208=5E+01"), true);
             Func<double> bossHpCut = () => GameSession.Num(GameSession.Walk(battle, battle.GetType(), "levelRuntime.maxHp"))
                 / GameSession.Num(GameSession.Walk(battle, battle.GetType(), "levelRuntime.maxBossHp"));
             Assert.Equal("0|1/5|1", game.Text(Hud + "Text_Money") + "|" + game.Text(Hud + "Text_Level") + "|" + game.Text(Hud + "Text_PlayerLevel"));

@@ -204,8 +204,7 @@ public class PanelTests
             Assert.Equal(placed, At("battlePro.formations", 0, "summonerId"));
 
             // the bonds sort with a summoner whose config names no bond
-            object config = GameSession.Get("DataConfig.SummonedConfigCategory", "Instance").GetType().GetMethod("Get")
-                .Invoke(GameSession.Get("DataConfig.SummonedConfigCategory", "Instance"), new object[] { 1 });
+            object config = RuleTests.Call(GameSession.Get("DataConfig.SummonedConfigCategory", "Instance"), "Get", 1);
             config.GetType().GetProperty("groupIds").SetValue(config, null);
             game.Do("click UIBattleView(Clone)/Button2");
             game.Do("click UISummonerView(Clone)/Button3");

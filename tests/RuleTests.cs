@@ -12,10 +12,10 @@ public class RuleTests
     const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
     /// <summary>A type of the running game (the byte-loaded copy).</summary>
-    static Type T(string name) { return GameSession.Hotfix.GetType(name, true); }
+    internal static Type T(string name) { return GameSession.Hotfix.GetType(name, true); }
 
     /// <summary>Calls a method of the running game on an object, or on a type for a static one; the overload the arguments fit.</summary>
-    static object Call(object target, string name, params object[] args)
+    internal static object Call(object target, string name, params object[] args)
     {
         Type type = target as Type ?? target.GetType();
         MethodInfo m = type.GetMethods(All).First(x => x.Name == name && x.GetParameters().Length == args.Length
