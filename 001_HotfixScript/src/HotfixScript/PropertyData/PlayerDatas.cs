@@ -274,7 +274,7 @@ namespace HotfixScript.PropertyData
                 settingPro.saveDate = "2021-5-6 00:00:00";
             }
 
-            int.TryParse(GameConfigCategory.Instance.Get(9).pamas, out this.threeSelectMaxNum);
+            int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.threeSelectMaxNum).pamas, out this.threeSelectMaxNum);
             if (string.IsNullOrEmpty(playerPro.userId))
             {
                 settingPro.isOpenPopupHurt = true;
@@ -287,7 +287,7 @@ namespace HotfixScript.PropertyData
                 battlePro.playerLevel = 1;
                 battlePro.levelBossNum = 1;
                 int playerFormationId;
-                int.TryParse(GameConfigCategory.Instance.Get(1).pamas, out playerFormationId);
+                int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.initUnlockFormation).pamas, out playerFormationId);
                 battlePro.playerFormationId = playerFormationId;
                 battlePro.formations = new FormationDataPro[0];
                 battlePro.summoneds = new SummonedPro[0];
@@ -310,7 +310,7 @@ namespace HotfixScript.PropertyData
             if(battleBag.equipMaxNum == 0)
             {
                 int d;
-                int.TryParse(GameConfigCategory.Instance.Get(7).pamas, out d);
+                int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.equipBagMaxBagNum).pamas, out d);
                 battleBag.equipMaxNum = d;
             }
 
@@ -374,7 +374,7 @@ namespace HotfixScript.PropertyData
             }
 
             equipUpLevels = new float[4];
-            var three = GameConfigCategory.Instance.Get(20).pamas.Split(',');
+            var three = GameConfigCategory.Instance.Get(GameConfigType.equipUpLevel).pamas.Split(',');
             float.TryParse(three[0], out equipUpLevels[0]);
             float.TryParse(three[1], out equipUpLevels[1]);
             float.TryParse(three[2], out equipUpLevels[2]);
@@ -389,10 +389,10 @@ namespace HotfixScript.PropertyData
         private void CheckNullData()
         {
             int gl_base;
-            int.TryParse(GameConfigCategory.Instance.Get(2).pamas, out gl_base);
+            int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.initLevelHp).pamas, out gl_base);
 
             int jb_base;
-            int.TryParse(GameConfigCategory.Instance.Get(3).pamas, out jb_base);
+            int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.initLevelGold).pamas, out jb_base);
 
             this.LevelMaxHp = new NumberSuperValue(gl_base);
             this.LevelAddGold = new NumberSuperValue(jb_base);
@@ -716,7 +716,7 @@ namespace HotfixScript.PropertyData
             this.SoulMoney += (this.GetSoulCalc() *ratio);
 
             int l_unLockEquipCount;
-            int.TryParse(GameConfigCategory.Instance.Get(7).pamas, out l_unLockEquipCount);
+            int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.equipBagMaxBagNum).pamas, out l_unLockEquipCount);
 
             if (battleBag.equips != null)
             {
@@ -733,7 +733,7 @@ namespace HotfixScript.PropertyData
             this.battlePro.playerLevel = 1;
             this.battlePro.levelBossNum = 1;
             int l_playerFormationId;
-            int.TryParse(GameConfigCategory.Instance.Get(1).pamas, out l_playerFormationId);
+            int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.initUnlockFormation).pamas, out l_playerFormationId);
             this.battlePro.playerFormationId = l_playerFormationId;
             this.battlePro.formations = new FormationDataPro[0];
             this.battlePro.numberAddLevelGold = "";
@@ -2596,7 +2596,7 @@ namespace HotfixScript.PropertyData
         public void RefshSoulShopAdItems()
         {
             int refshMinutes;
-            int.TryParse(ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, new int[] { 12 }), out refshMinutes);
+            int.TryParse(ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, new int[] { GameConfigType.soulShopAutoRefshCD }), out refshMinutes);
 
             this.soulShopAdPro.nextRefshTime = playerPro.totalSeco + refshMinutes * 60;
 
@@ -2743,7 +2743,7 @@ namespace HotfixScript.PropertyData
         public void AddPaiqianTask(int summonedId)
         {
             int paiqianMax;
-            int.TryParse(DataConfig.GameConfigCategory.Instance.Get(8).pamas, out paiqianMax);
+            int.TryParse(DataConfig.GameConfigCategory.Instance.Get(GameConfigType.paiqianMaxNum).pamas, out paiqianMax);
             if (paiqianBag.paiqians != null && paiqianBag.paiqians.Length >= paiqianMax)
             {
                 EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "已达到最大派遣数量");
