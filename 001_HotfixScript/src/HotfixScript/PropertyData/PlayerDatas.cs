@@ -409,7 +409,7 @@ namespace HotfixScript.PropertyData
 
                 for (int i = use.Count - 1; i > -1; i--)
                 {
-                    if (use[i].type == 1 && !ConsumablesConfigCategory.Instance.Contain(use[i].configId))
+                    if (use[i].type == ItemType.Consumables && !ConsumablesConfigCategory.Instance.Contain(use[i].configId))
                     {
                         use.RemoveAt(i);
                     }
@@ -2123,7 +2123,7 @@ namespace HotfixScript.PropertyData
                 return;
             }
             var config = DataConfig.SkillConfigCategory.Instance.Get(sourceConfigId);
-            var item = GetBattleBagItemByConfigId(2, config.nextLvCost);
+            var item = GetBattleBagItemByConfigId(ItemType.SkillBook, config.nextLvCost);
 
             if (item == null || item.count == 0)
             {
@@ -2632,7 +2632,7 @@ namespace HotfixScript.PropertyData
         /// <param name="count"></param>
         public void AddToBattleBag(int type, int configId, int count)
         {
-            if(configId == 0 && type == 1)
+            if(configId == 0 && type == ItemType.Consumables)
             {
                 List<int> configs = new List<int>(ConsumablesConfigCategory.Instance.GetAll().Keys);
                 configId = configs[Random(0, configs.Count)];
@@ -2839,11 +2839,11 @@ namespace HotfixScript.PropertyData
                     var configId = paiqianPro.awards[j].configId;
                     if (type == 1)
                     {
-                        AddToBattleBag(2, configId, 1);
+                        AddToBattleBag(ItemType.SkillBook, configId, 1);
                     }
                     else if (type == 2)
                     {
-                        AddToBattleBag(1, configId, 1);
+                        AddToBattleBag(ItemType.Consumables, configId, 1);
                     }
                     else if (type == 3)
                     {
