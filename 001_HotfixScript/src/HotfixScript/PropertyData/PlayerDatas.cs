@@ -297,7 +297,7 @@ namespace HotfixScript.PropertyData
                 battleBag.skills = new SkillPro[0];
                 buffBag.buffPros = new BuffPro[0];
                 paiqianBag.paiqians = new PaiqianPro[0];
-                foreach (var item in DataConfig.SkillBookConfigCategory.Instance.GetAll())
+                foreach (var item in SkillBookConfigCategory.Instance.GetAll())
                 {
                     UnLockSkill(item.Value.skillId);
                 }
@@ -343,7 +343,7 @@ namespace HotfixScript.PropertyData
 
             this.UnLockFormation(this.battlePro.playerFormationId, false);
 
-            var numberUnitConfigs = DataConfig.NumberUnitConfigCategory.Instance.GetAll();
+            var numberUnitConfigs = NumberUnitConfigCategory.Instance.GetAll();
             NumberSuperValue.unitDesc = new string[numberUnitConfigs.Count + 1];
             foreach (var item in numberUnitConfigs)
             {
@@ -621,7 +621,7 @@ namespace HotfixScript.PropertyData
 
         public float Random(float a, float b)
         {
-            return HotfixScript.Runtime.Mathf.Lerp(a, b, RandomHelper.RandFloat01());
+            return Runtime.Mathf.Lerp(a, b, RandomHelper.RandFloat01());
         }
 
         /// <summary>
@@ -765,7 +765,7 @@ namespace HotfixScript.PropertyData
             if (isResetSkill)
             {
                 battleBag.skills = new SkillPro[0];
-                foreach (var item in DataConfig.SkillBookConfigCategory.Instance.GetAll())
+                foreach (var item in SkillBookConfigCategory.Instance.GetAll())
                 {
                     UnLockSkill(item.Value.skillId);
                 }
@@ -813,7 +813,7 @@ namespace HotfixScript.PropertyData
 
                         var star3base = star4base + (new NumberSuperValue(threeNum * item.Value.threeStarSummoned));
 
-                        return star3base + star3base * HotfixScript.Runtime.BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.reLifeNumSoulGetAddRatio) * 0.01f;
+                        return star3base + star3base * Runtime.BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.reLifeNumSoulGetAddRatio) * 0.01f;
                     }
                 }
             }
@@ -965,7 +965,7 @@ namespace HotfixScript.PropertyData
             var data = GetFormationDataPro(configId);
             if (data == null)
             {
-                if(DataConfig.FormatConfigCategory.Instance.Contain(configId))
+                if(FormatConfigCategory.Instance.Contain(configId))
                 {
                     var formatConfig = FormatConfigCategory.Instance.Get(configId);
 
@@ -1255,7 +1255,7 @@ namespace HotfixScript.PropertyData
             List<int[]> changeData = new List<int[]>();
             if (playerPro.upFormatSetEndTime > playerPro.totalSeco)
             {
-                System.Array.Sort(battlePro.summoneds, (SummonedPro a, SummonedPro b) =>
+                Array.Sort(battlePro.summoneds, (SummonedPro a, SummonedPro b) =>
                 {
                     return ((a.starLevel) - (b.starLevel)) * -1;
                 });
@@ -1428,7 +1428,7 @@ namespace HotfixScript.PropertyData
         {
             LoomComp.Instance.QueueOnMainThread(() =>
             {
-                System.Array.Sort(this.battlePro.summoneds, (SummonedPro a, SummonedPro b) =>
+                Array.Sort(this.battlePro.summoneds, (SummonedPro a, SummonedPro b) =>
                 {
                     FormationDataPro data = this.GetFormationDataBySummonerId(a.Id);
                     FormationDataPro data2 = this.GetFormationDataBySummonerId(b.Id);
@@ -1691,9 +1691,9 @@ namespace HotfixScript.PropertyData
                 for (int i = 0; i < word.wordDatas.Length; i++)
                 {
                     var singleData = word.wordDatas[i];
-                    if (DataConfig.ThreeSelectOneConfigCategory.Instance.Contain(singleData.configId))
+                    if (ThreeSelectOneConfigCategory.Instance.Contain(singleData.configId))
                     {
-                        var config = DataConfig.ThreeSelectOneConfigCategory.Instance.Get(singleData.configId);
+                        var config = ThreeSelectOneConfigCategory.Instance.Get(singleData.configId);
                         for (int ii = 0; ii < singleData.value; ii++)
                         {
                             var randomId = config.summonerIds[Random(0, config.summonerIds.Length)];
@@ -1797,7 +1797,7 @@ namespace HotfixScript.PropertyData
                 this.battleBag.useEquips[type - 1] = equipPro;
                 equipPro.isLock = true;
             }
-            HotfixScript.Runtime.BattleRuntime.Instance.RefshEquip();
+            Runtime.BattleRuntime.Instance.RefshEquip();
 
             EventSystem.Instance.CallEvent(EventIdDefine.EquipUseChange);
         }
@@ -1853,7 +1853,7 @@ namespace HotfixScript.PropertyData
             var data = GetEquipPro(Id);
             if (data != null)
             {
-                var money = ExCommonStatic.GetEquipSellQualityMoney(DataConfig.EquipConfigCategory.Instance.Get(data.configId).quality);
+                var money = ExCommonStatic.GetEquipSellQualityMoney(EquipConfigCategory.Instance.Get(data.configId).quality);
                 AddMoney(money);
                 RemoveEquip(Id);
                 EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "出售成功");
@@ -1864,7 +1864,7 @@ namespace HotfixScript.PropertyData
         {
             if (equipPro != null)
             {
-                var money = ExCommonStatic.GetEquipSellQualityMoney(DataConfig.EquipConfigCategory.Instance.Get(equipPro.configId).quality);
+                var money = ExCommonStatic.GetEquipSellQualityMoney(EquipConfigCategory.Instance.Get(equipPro.configId).quality);
                 AddMoney(money);
                 RemoveEquip(equipPro.Id, true);
             }
@@ -1928,7 +1928,7 @@ namespace HotfixScript.PropertyData
         public void DelayUpStarEquip()
         {
             LoomComp.Instance.QueueOnMainThread(() => {
-                System.Array.Sort(this.battleBag.equips, (EquipPro a, EquipPro b) =>
+                Array.Sort(this.battleBag.equips, (EquipPro a, EquipPro b) =>
                 {
                     int preDataConfigId = 0;
                     if (IsAtUseEquip(a.Id))
@@ -1988,7 +1988,7 @@ namespace HotfixScript.PropertyData
                 }
                 else
                 {
-                    if (DataConfig.EquipConfigCategory.Instance.Contain(currData.configId))
+                    if (EquipConfigCategory.Instance.Contain(currData.configId))
                     {
                         List<int> starIds = new List<int>();
                         for (int i = 0; i < this.battleBag.equips.Length; i++)
@@ -2103,7 +2103,7 @@ namespace HotfixScript.PropertyData
             var data = GetSkillProByConfig(configId);
             if (data == null)
             {
-                if (DataConfig.SkillConfigCategory.Instance.Contain(configId))
+                if (SkillConfigCategory.Instance.Contain(configId))
                 {
                     data = new SkillPro();
                     data.Id = getNewObjectId();
@@ -2118,11 +2118,11 @@ namespace HotfixScript.PropertyData
 
         public void SkillUpLevel(int sourceConfigId)
         {
-            if (!DataConfig.SkillConfigCategory.Instance.Contain(sourceConfigId))
+            if (!SkillConfigCategory.Instance.Contain(sourceConfigId))
             {
                 return;
             }
-            var config = DataConfig.SkillConfigCategory.Instance.Get(sourceConfigId);
+            var config = SkillConfigCategory.Instance.Get(sourceConfigId);
             var item = GetBattleBagItemByConfigId(ItemType.SkillBook, config.nextLvCost);
 
             if (item == null || item.count == 0)
@@ -2138,10 +2138,10 @@ namespace HotfixScript.PropertyData
                 return;
             }
 
-            config = DataConfig.SkillConfigCategory.Instance.Get(data.configId);
+            config = SkillConfigCategory.Instance.Get(data.configId);
             if(config != null)
             {
-                if (DataConfig.SkillConfigCategory.Instance.Contain(config.nextLevelId))
+                if (SkillConfigCategory.Instance.Contain(config.nextLevelId))
                 {
                     data.configId = config.nextLevelId;
                     this.RemoveBattleBagItem(item.Id, 1);
@@ -2377,14 +2377,14 @@ namespace HotfixScript.PropertyData
         public NumberSuperValue GetFindTreasureCost()
         {
             var findCount = treasureBag.findCount + 1;
-            if (!DataConfig.TreasureFindCostConfigCategory.Instance.Contain(findCount))
+            if (!TreasureFindCostConfigCategory.Instance.Contain(findCount))
             {
-                var param = new List<int>(DataConfig.TreasureFindCostConfigCategory.Instance.GetAll().Keys);
+                var param = new List<int>(TreasureFindCostConfigCategory.Instance.GetAll().Keys);
                 findCount = param[param.Count - 1];
             }
-            if (DataConfig.TreasureFindCostConfigCategory.Instance.Contain(findCount))
+            if (TreasureFindCostConfigCategory.Instance.Contain(findCount))
             {
-                return new NumberSuperValue(DataConfig.TreasureFindCostConfigCategory.Instance.Get(findCount).costValue);
+                return new NumberSuperValue(TreasureFindCostConfigCategory.Instance.Get(findCount).costValue);
             }
 
             return new NumberSuperValue();
@@ -2392,7 +2392,7 @@ namespace HotfixScript.PropertyData
 
         public void FindTreasureGM(int id)
         {
-            var config = DataConfig.TreasureConfigCategory.Instance.Get(id);
+            var config = TreasureConfigCategory.Instance.Get(id);
 
             var data = new TreasurePro();
             {
@@ -2413,8 +2413,8 @@ namespace HotfixScript.PropertyData
             var costSoul = GetFindTreasureCost();
             if (this.SoulMoney >= costSoul)
             {
-                List<DataConfig.TreasureConfig> treasureConfigs = new List<DataConfig.TreasureConfig>();
-                foreach (var item in DataConfig.TreasureConfigCategory.Instance.GetAll())
+                List<TreasureConfig> treasureConfigs = new List<TreasureConfig>();
+                foreach (var item in TreasureConfigCategory.Instance.GetAll())
                 {
                     if (GetTreasurePro(item.Key, true) == null)
                     {
@@ -2498,9 +2498,9 @@ namespace HotfixScript.PropertyData
                     var temp = treasureBag.treasures[i];
                     if (temp.configId == configId)
                     {
-                        if (DataConfig.TreasureConfigCategory.Instance.Contain(configId))
+                        if (TreasureConfigCategory.Instance.Contain(configId))
                         {
-                            var config = DataConfig.TreasureConfigCategory.Instance.Get(configId);
+                            var config = TreasureConfigCategory.Instance.Get(configId);
 
                             NumberSuperValue currNumber = new NumberSuperValue(temp.currCost);
                             currNumber = currNumber - (currNumber * Runtime.BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.baowuUpLevelCostRatio))*0.01f;
@@ -2539,7 +2539,7 @@ namespace HotfixScript.PropertyData
                                 return false;
                             }
 
-                            HotfixScript.Runtime.BattleRuntime.Instance.RefshTreasure();
+                            Runtime.BattleRuntime.Instance.RefshTreasure();
                             return true;
                         }
                         else
@@ -2596,13 +2596,13 @@ namespace HotfixScript.PropertyData
         public void RefshSoulShopAdItems()
         {
             int refshMinutes;
-            int.TryParse(ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, new int[] { GameConfigType.soulShopAutoRefshCD }), out refshMinutes);
+            int.TryParse(ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, new int[] { GameConfigType.soulShopAutoRefshCD }), out refshMinutes);
 
             this.soulShopAdPro.nextRefshTime = playerPro.totalSeco + refshMinutes * 60;
 
             List<int> groups = new List<int>();
             Dictionary<int, List<ShopAdSoulConfig>> dic = new Dictionary<int, List<ShopAdSoulConfig>>();
-            foreach (var item in DataConfig.ShopAdSoulConfigCategory.Instance.GetAll())
+            foreach (var item in ShopAdSoulConfigCategory.Instance.GetAll())
             {
                 if (!dic.ContainsKey(item.Value.group))
                 {
@@ -2743,7 +2743,7 @@ namespace HotfixScript.PropertyData
         public void AddPaiqianTask(int summonedId)
         {
             int paiqianMax;
-            int.TryParse(DataConfig.GameConfigCategory.Instance.Get(GameConfigType.paiqianMaxNum).pamas, out paiqianMax);
+            int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.paiqianMaxNum).pamas, out paiqianMax);
             if (paiqianBag.paiqians != null && paiqianBag.paiqians.Length >= paiqianMax)
             {
                 EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "已达到最大派遣数量");
@@ -2885,7 +2885,7 @@ namespace HotfixScript.PropertyData
                             {
                                 if (xunbaoConfig.ratios != null)
                                 {
-                                    var dropTypeIndex = HUnityFrame.RandomHelper.RandomByWeight(xunbaoConfig.ratios);
+                                    var dropTypeIndex = RandomHelper.RandomByWeight(xunbaoConfig.ratios);
 
                                     if (dropTypeIndex < xunbaoConfig.dropTypes.Length)
                                     {
