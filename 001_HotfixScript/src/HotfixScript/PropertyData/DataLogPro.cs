@@ -37,13 +37,13 @@ namespace HotfixScript.PropertyData
 				dictionaryByteIndex.Add(key,new int[]{start,length});
 			}
 			bytes = BtConvent.ArraySubStartToEnd(bytes,index,bytes.Length);
-			if(dictionaryByteIndex.ContainsKey((int)1))
+			if(dictionaryByteIndex.ContainsKey(1))
 			{
-				zhuanshengNum = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)1][0]);
+				zhuanshengNum = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[1][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)2))
+			if(dictionaryByteIndex.ContainsKey(2))
 			{
-				historyHighLevelId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)2][0]);
+				historyHighLevelId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[2][0]);
 			}
 		}
 		public override byte[] GetBytes()

@@ -38,17 +38,17 @@ namespace HotfixScript.PropertyData
 				dictionaryByteIndex.Add(key,new int[]{start,length});
 			}
 			bytes = BtConvent.ArraySubStartToEnd(bytes,index,bytes.Length);
-			if(dictionaryByteIndex.ContainsKey((int)1))
+			if(dictionaryByteIndex.ContainsKey(1))
 			{
-				duihuanNum1 = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)1][0]);
+				duihuanNum1 = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[1][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)2))
+			if(dictionaryByteIndex.ContainsKey(2))
 			{
-				duihuanNum2 = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)2][0]);
+				duihuanNum2 = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[2][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)3))
+			if(dictionaryByteIndex.ContainsKey(3))
 			{
-				dateTime = BtConvent.ReadString(bytes,dictionaryByteIndex[(int)3][1],ref dictionaryByteIndex[(int)3][0]);
+				dateTime = BtConvent.ReadString(bytes,dictionaryByteIndex[3][1],ref dictionaryByteIndex[3][0]);
 			}
 		}
 		public override byte[] GetBytes()

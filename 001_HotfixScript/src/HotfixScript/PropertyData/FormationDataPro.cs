@@ -40,25 +40,25 @@ namespace HotfixScript.PropertyData
 				dictionaryByteIndex.Add(key,new int[]{start,length});
 			}
 			bytes = BtConvent.ArraySubStartToEnd(bytes,index,bytes.Length);
-			if(dictionaryByteIndex.ContainsKey((int)1))
+			if(dictionaryByteIndex.ContainsKey(1))
 			{
-				summonerId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)1][0]);
+				summonerId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[1][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)2))
+			if(dictionaryByteIndex.ContainsKey(2))
 			{
-				configId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)2][0]);
+				configId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[2][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)3))
+			if(dictionaryByteIndex.ContainsKey(3))
 			{
-				level = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)3][0]);
+				level = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[3][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)4))
+			if(dictionaryByteIndex.ContainsKey(4))
 			{
-				upLevelCostNumber = BtConvent.ReadString(bytes,dictionaryByteIndex[(int)4][1],ref dictionaryByteIndex[(int)4][0]);
+				upLevelCostNumber = BtConvent.ReadString(bytes,dictionaryByteIndex[4][1],ref dictionaryByteIndex[4][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)5))
+			if(dictionaryByteIndex.ContainsKey(5))
 			{
-				attackNumber = BtConvent.ReadString(bytes,dictionaryByteIndex[(int)5][1],ref dictionaryByteIndex[(int)5][0]);
+				attackNumber = BtConvent.ReadString(bytes,dictionaryByteIndex[5][1],ref dictionaryByteIndex[5][0]);
 			}
 		}
 		public byte[] GetBytes()

@@ -37,13 +37,13 @@ namespace HotfixScript.PropertyData
 				dictionaryByteIndex.Add(key,new int[]{start,length});
 			}
 			bytes = BtConvent.ArraySubStartToEnd(bytes,index,bytes.Length);
-			if(dictionaryByteIndex.ContainsKey((int)1))
+			if(dictionaryByteIndex.ContainsKey(1))
 			{
-				type = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)1][0]);
+				type = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[1][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)2))
+			if(dictionaryByteIndex.ContainsKey(2))
 			{
-				configId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)2][0]);
+				configId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[2][0]);
 			}
 		}
 		public byte[] GetBytes()

@@ -36,9 +36,9 @@ namespace HotfixScript.PropertyData
 				dictionaryByteIndex.Add(key,new int[]{start,length});
 			}
 			bytes = BtConvent.ArraySubStartToEnd(bytes,index,bytes.Length);
-			if(dictionaryByteIndex.ContainsKey((int)1))
+			if(dictionaryByteIndex.ContainsKey(1))
 			{
-				byte[] bytesSubTemp1 = BtConvent.ArraySubToCount(bytes,dictionaryByteIndex[(int)1][0],dictionaryByteIndex[(int)1][1]);
+				byte[] bytesSubTemp1 = BtConvent.ArraySubToCount(bytes,dictionaryByteIndex[1][0],dictionaryByteIndex[1][1]);
 				int indexSubTemp1 = 0;
 				int paiqiansLength = BtConvent.ReadInt(bytesSubTemp1,ref indexSubTemp1);
 				paiqians = new PaiqianPro[paiqiansLength];

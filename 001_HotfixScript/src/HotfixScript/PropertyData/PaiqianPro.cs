@@ -42,33 +42,33 @@ namespace HotfixScript.PropertyData
 				dictionaryByteIndex.Add(key,new int[]{start,length});
 			}
 			bytes = BtConvent.ArraySubStartToEnd(bytes,index,bytes.Length);
-			if(dictionaryByteIndex.ContainsKey((int)1))
+			if(dictionaryByteIndex.ContainsKey(1))
 			{
-				Id = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)1][0]);
+				Id = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[1][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)2))
+			if(dictionaryByteIndex.ContainsKey(2))
 			{
-				summonedId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)2][0]);
+				summonedId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[2][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)3))
+			if(dictionaryByteIndex.ContainsKey(3))
 			{
-				startTime = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)3][0]);
+				startTime = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[3][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)4))
+			if(dictionaryByteIndex.ContainsKey(4))
 			{
-				endTime = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)4][0]);
+				endTime = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[4][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)5))
+			if(dictionaryByteIndex.ContainsKey(5))
 			{
-				minInterval = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)5][0]);
+				minInterval = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[5][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)6))
+			if(dictionaryByteIndex.ContainsKey(6))
 			{
-				xunbaoConfigId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)6][0]);
+				xunbaoConfigId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[6][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)7))
+			if(dictionaryByteIndex.ContainsKey(7))
 			{
-				byte[] bytesSubTemp1 = BtConvent.ArraySubToCount(bytes,dictionaryByteIndex[(int)7][0],dictionaryByteIndex[(int)7][1]);
+				byte[] bytesSubTemp1 = BtConvent.ArraySubToCount(bytes,dictionaryByteIndex[7][0],dictionaryByteIndex[7][1]);
 				int indexSubTemp1 = 0;
 				int awardsLength = BtConvent.ReadInt(bytesSubTemp1,ref indexSubTemp1);
 				awards = new PaiqianAwardPro[awardsLength];

@@ -37,13 +37,13 @@ namespace HotfixScript.PropertyData
 				dictionaryByteIndex.Add(key,new int[]{start,length});
 			}
 			bytes = BtConvent.ArraySubStartToEnd(bytes,index,bytes.Length);
-			if(dictionaryByteIndex.ContainsKey((int)1))
+			if(dictionaryByteIndex.ContainsKey(1))
 			{
-				nextRefshTime = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)1][0]);
+				nextRefshTime = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[1][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)2))
+			if(dictionaryByteIndex.ContainsKey(2))
 			{
-				byte[] bytesSubTemp1 = BtConvent.ArraySubToCount(bytes,dictionaryByteIndex[(int)2][0],dictionaryByteIndex[(int)2][1]);
+				byte[] bytesSubTemp1 = BtConvent.ArraySubToCount(bytes,dictionaryByteIndex[2][0],dictionaryByteIndex[2][1]);
 				int indexSubTemp1 = 0;
 				int soulItemsLength = BtConvent.ReadInt(bytesSubTemp1,ref indexSubTemp1);
 				soulItems = new SoulShopAdItem[soulItemsLength];

@@ -40,25 +40,25 @@ namespace HotfixScript.PropertyData
 				dictionaryByteIndex.Add(key,new int[]{start,length});
 			}
 			bytes = BtConvent.ArraySubStartToEnd(bytes,index,bytes.Length);
-			if(dictionaryByteIndex.ContainsKey((int)1))
+			if(dictionaryByteIndex.ContainsKey(1))
 			{
-				Id = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)1][0]);
+				Id = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[1][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)2))
+			if(dictionaryByteIndex.ContainsKey(2))
 			{
-				configId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)2][0]);
+				configId = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[2][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)3))
+			if(dictionaryByteIndex.ContainsKey(3))
 			{
-				level = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)3][0]);
+				level = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[3][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)4))
+			if(dictionaryByteIndex.ContainsKey(4))
 			{
-				starLevel = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)4][0]);
+				starLevel = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[4][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)9))
+			if(dictionaryByteIndex.ContainsKey(9))
 			{
-				quality = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)9][0]);
+				quality = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[9][0]);
 			}
 		}
 		public byte[] GetBytes()

@@ -38,17 +38,17 @@ namespace HotfixScript.PropertyData
 				dictionaryByteIndex.Add(key,new int[]{start,length});
 			}
 			bytes = BtConvent.ArraySubStartToEnd(bytes,index,bytes.Length);
-			if(dictionaryByteIndex.ContainsKey((int)1))
+			if(dictionaryByteIndex.ContainsKey(1))
 			{
-				id = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)1][0]);
+				id = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[1][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)2))
+			if(dictionaryByteIndex.ContainsKey(2))
 			{
-				count = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[(int)2][0]);
+				count = BtConvent.ReadInt(bytes,ref dictionaryByteIndex[2][0]);
 			}
-			if(dictionaryByteIndex.ContainsKey((int)3))
+			if(dictionaryByteIndex.ContainsKey(3))
 			{
-				upOptTime = BtConvent.ReadULong(bytes,ref dictionaryByteIndex[(int)3][0]);
+				upOptTime = BtConvent.ReadULong(bytes,ref dictionaryByteIndex[3][0]);
 			}
 		}
 		public byte[] GetBytes()
