@@ -40,9 +40,9 @@ namespace HotfixScript.PropertyData
                     string[] strings = lengthStrs[i].Split(',');
                     // 0是键 1是位置 2是长度
                     int.TryParse(strings[0], out int key);
-                    int.TryParse(strings[1], out int value);
-                    int.TryParse(strings[2], out int serializeIndex);
-                    serverIndexDic.Add(key, new[] { value, serializeIndex });
+                    int.TryParse(strings[1], out int start);
+                    int.TryParse(strings[2], out int length);
+                    serverIndexDic.Add(key, new[] { start, length });
                 }
             }
 
@@ -94,8 +94,8 @@ namespace HotfixScript.PropertyData
             while (enumerator.MoveNext())
             {
                 KeyValuePair<int, byte[]> keyValuePair = enumerator.Current;
-                int serializeIndex = keyValuePair.Value.Length;
-                index = index + keyValuePair.Key + "," + listByte.Count + "," + serializeIndex + ";";
+                int length = keyValuePair.Value.Length;
+                index = index + keyValuePair.Key + "," + listByte.Count + "," + length + ";";
                 listByte.AddRange(keyValuePair.Value);
             }
 
