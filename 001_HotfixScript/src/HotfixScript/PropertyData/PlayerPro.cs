@@ -148,13 +148,13 @@ namespace HotfixScript.PropertyData
 
             if (serverIndexDic.ContainsKey(11))
             {
-                byte[] buffs = BtConvent.ArraySubToCount(bytes, serverIndexDic[11][0], serverIndexDic[11][1]);
+                byte[] subBytes = BtConvent.ArraySubToCount(bytes, serverIndexDic[11][0], serverIndexDic[11][1]);
                 int bytesIndex = 0;
-                int itemsCount = BtConvent.ReadInt(buffs, ref bytesIndex);
+                int itemsCount = BtConvent.ReadInt(subBytes, ref bytesIndex);
                 guideLogValues = new int[itemsCount];
                 for (int i = 0; i < itemsCount; i++)
                 {
-                    guideLogValues[i] = BtConvent.ReadInt(buffs, ref bytesIndex);
+                    guideLogValues[i] = BtConvent.ReadInt(subBytes, ref bytesIndex);
                 }
             }
             else
@@ -179,13 +179,13 @@ namespace HotfixScript.PropertyData
 
             if (serverIndexDic.ContainsKey(15))
             {
-                byte[] buffs = BtConvent.ArraySubToCount(bytes, serverIndexDic[15][0], serverIndexDic[15][1]);
+                byte[] subBytes = BtConvent.ArraySubToCount(bytes, serverIndexDic[15][0], serverIndexDic[15][1]);
                 int bytesIndex = 0;
-                int itemsCount = BtConvent.ReadInt(buffs, ref bytesIndex);
+                int itemsCount = BtConvent.ReadInt(subBytes, ref bytesIndex);
                 formationSetLevels = new int[itemsCount];
                 for (int i = 0; i < itemsCount; i++)
                 {
-                    formationSetLevels[i] = BtConvent.ReadInt(buffs, ref bytesIndex);
+                    formationSetLevels[i] = BtConvent.ReadInt(subBytes, ref bytesIndex);
                 }
             }
             else
@@ -195,13 +195,13 @@ namespace HotfixScript.PropertyData
 
             if (serverIndexDic.ContainsKey(16))
             {
-                byte[] buffs = BtConvent.ArraySubToCount(bytes, serverIndexDic[16][0], serverIndexDic[16][1]);
+                byte[] subBytes = BtConvent.ArraySubToCount(bytes, serverIndexDic[16][0], serverIndexDic[16][1]);
                 int bytesIndex = 0;
-                int length = BtConvent.ReadInt(buffs, ref bytesIndex);
+                int length = BtConvent.ReadInt(subBytes, ref bytesIndex);
                 equipSets = new int[length];
                 for (int i = 0; i < length; i++)
                 {
-                    equipSets[i] = BtConvent.ReadInt(buffs, ref bytesIndex);
+                    equipSets[i] = BtConvent.ReadInt(subBytes, ref bytesIndex);
                 }
             }
             else
@@ -211,13 +211,13 @@ namespace HotfixScript.PropertyData
 
             if (serverIndexDic.ContainsKey(17))
             {
-                byte[] buffs = BtConvent.ArraySubToCount(bytes, serverIndexDic[17][0], serverIndexDic[17][1]);
+                byte[] subBytes = BtConvent.ArraySubToCount(bytes, serverIndexDic[17][0], serverIndexDic[17][1]);
                 int bytesIndex = 0;
-                int length = BtConvent.ReadInt(buffs, ref bytesIndex);
+                int length = BtConvent.ReadInt(subBytes, ref bytesIndex);
                 choukaSets = new int[length];
                 for (int i = 0; i < length; i++)
                 {
-                    choukaSets[i] = BtConvent.ReadInt(buffs, ref bytesIndex);
+                    choukaSets[i] = BtConvent.ReadInt(subBytes, ref bytesIndex);
                 }
             }
             else
@@ -227,13 +227,13 @@ namespace HotfixScript.PropertyData
 
             if (serverIndexDic.ContainsKey(18))
             {
-                byte[] buffs = BtConvent.ArraySubToCount(bytes, serverIndexDic[18][0], serverIndexDic[18][1]);
+                byte[] subBytes = BtConvent.ArraySubToCount(bytes, serverIndexDic[18][0], serverIndexDic[18][1]);
                 int bytesIndex = 0;
-                int length = BtConvent.ReadInt(buffs, ref bytesIndex);
+                int length = BtConvent.ReadInt(subBytes, ref bytesIndex);
                 upFormatSets = new int[length];
                 for (int i = 0; i < length; i++)
                 {
-                    upFormatSets[i] = BtConvent.ReadInt(buffs, ref bytesIndex);
+                    upFormatSets[i] = BtConvent.ReadInt(subBytes, ref bytesIndex);
                 }
             }
             else
@@ -312,14 +312,14 @@ namespace HotfixScript.PropertyData
 
             if (formationSetLevels is { Length: > 0 })
             {
-                List<byte> formationZeroLists = new List<byte>();
-                formationZeroLists.AddRange(BitConverter.GetBytes(formationSetLevels.Length));
+                List<byte> lists = new List<byte>();
+                lists.AddRange(BitConverter.GetBytes(formationSetLevels.Length));
                 for (int i = 0; i < formationSetLevels.Length; i++)
                 {
-                    formationZeroLists.AddRange(BitConverter.GetBytes(formationSetLevels[i]));
+                    lists.AddRange(BitConverter.GetBytes(formationSetLevels[i]));
                 }
 
-                dictionary.Add(15, formationZeroLists.ToArray());
+                dictionary.Add(15, lists.ToArray());
             }
 
             if (equipSets is { Length: > 0 })

@@ -115,11 +115,11 @@ namespace HotfixScript.PropertyData
             }
 
             byte[] bytes = BtConvent.GetStringBytes(index);
-            List<byte> playerProByte = new List<byte>();
-            playerProByte.AddRange(BitConverter.GetBytes(bytes.Length));
-            playerProByte.AddRange(bytes);
-            playerProByte.AddRange(listByte);
-            return playerProByte.ToArray();
+            List<byte> settingProByte = new List<byte>();
+            settingProByte.AddRange(BitConverter.GetBytes(bytes.Length));
+            settingProByte.AddRange(bytes);
+            settingProByte.AddRange(listByte);
+            return settingProByte.ToArray();
         }
     }
 }

@@ -134,11 +134,11 @@ namespace HotfixScript.PropertyData
             }
 
             byte[] bytes = BtConvent.GetStringBytes(index);
-            List<byte> playerProByte = new List<byte>();
-            playerProByte.AddRange(BitConverter.GetBytes(bytes.Length));
-            playerProByte.AddRange(bytes);
-            playerProByte.AddRange(listByte);
-            return playerProByte.ToArray();
+            List<byte> wordDataByte = new List<byte>();
+            wordDataByte.AddRange(BitConverter.GetBytes(bytes.Length));
+            wordDataByte.AddRange(bytes);
+            wordDataByte.AddRange(listByte);
+            return wordDataByte.ToArray();
         }
     }
 }

@@ -50,15 +50,15 @@ namespace HotfixScript.PropertyData
 
             if (serverIndexDic.ContainsKey(1))
             {
-                byte[] buffs = BtConvent.ArraySubToCount(bytes, serverIndexDic[1][0], serverIndexDic[1][1]);
+                byte[] subBytes = BtConvent.ArraySubToCount(bytes, serverIndexDic[1][0], serverIndexDic[1][1]);
                 int bytesIndex = 0;
-                int itemsCount = BtConvent.ReadInt(buffs, ref bytesIndex);
+                int itemsCount = BtConvent.ReadInt(subBytes, ref bytesIndex);
                 wordDatas = new WordData[itemsCount];
                 for (int i = 0; i < itemsCount; i++)
                 {
-                    int itemLength = BtConvent.ReadInt(buffs, ref bytesIndex);
-                    int parserId = 0;
-                    wordDatas[i] = new WordData(BtConvent.ArraySubToCount(buffs, bytesIndex, itemLength), ref parserId);
+                    int itemLength = BtConvent.ReadInt(subBytes, ref bytesIndex);
+                    int wordIndex = 0;
+                    wordDatas[i] = new WordData(BtConvent.ArraySubToCount(subBytes, bytesIndex, itemLength), ref wordIndex);
                     bytesIndex += itemLength;
                 }
             }
@@ -100,11 +100,11 @@ namespace HotfixScript.PropertyData
             }
 
             byte[] bytes = BtConvent.GetStringBytes(index);
-            List<byte> playerProByte = new List<byte>();
-            playerProByte.AddRange(BitConverter.GetBytes(bytes.Length));
-            playerProByte.AddRange(bytes);
-            playerProByte.AddRange(listByte);
-            return playerProByte.ToArray();
+            List<byte> wordParseDataByte = new List<byte>();
+            wordParseDataByte.AddRange(BitConverter.GetBytes(bytes.Length));
+            wordParseDataByte.AddRange(bytes);
+            wordParseDataByte.AddRange(listByte);
+            return wordParseDataByte.ToArray();
 
             #endregion
         }
