@@ -52,11 +52,11 @@ namespace HotfixScript.PropertyData
             }
             set
             {
-                var b = value > _gold;
+                var isAddGold = value > _gold;
                 this._gold = value;
                 this.battlePro.numberGold = this._gold.ToNumberString();
                 //发条怪钻石升级逻辑
-                if (b && playerPro.formationUpLevelEndTime > playerPro.totalSeco)
+                if (isAddGold && playerPro.formationUpLevelEndTime > playerPro.totalSeco)
                 {
                     if (this.battlePro.formations != null)
                     {
@@ -213,11 +213,11 @@ namespace HotfixScript.PropertyData
             {
                 var b = File.ReadAllBytes(savePath);
 
-                var word = Encoding.UTF8.GetString(b);
+                var base64 = Encoding.UTF8.GetString(b);
 
-                if (!string.IsNullOrEmpty(word))
+                if (!string.IsNullOrEmpty(base64))
                 {
-                    b = Convert.FromBase64String(word);
+                    b = Convert.FromBase64String(base64);
                     InitProperty(0, b);
                 }
             }
@@ -309,9 +309,9 @@ namespace HotfixScript.PropertyData
 
             if(battleBag.equipMaxNum == 0)
             {
-                int d;
-                int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.equipBagMaxBagNum).pamas, out d);
-                battleBag.equipMaxNum = d;
+                int equipMaxNum;
+                int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.equipBagMaxBagNum).pamas, out equipMaxNum);
+                battleBag.equipMaxNum = equipMaxNum;
             }
 
             if(playerPro.formationSetLevels == null || playerPro.formationSetLevels.Length == 0)
@@ -374,11 +374,11 @@ namespace HotfixScript.PropertyData
             }
 
             equipUpLevels = new float[4];
-            var three = GameConfigCategory.Instance.Get(GameConfigType.equipUpLevel).pamas.Split(',');
-            float.TryParse(three[0], out equipUpLevels[0]);
-            float.TryParse(three[1], out equipUpLevels[1]);
-            float.TryParse(three[2], out equipUpLevels[2]);
-            float.TryParse(three[3], out equipUpLevels[3]);
+            var equipUpLevelStrs = GameConfigCategory.Instance.Get(GameConfigType.equipUpLevel).pamas.Split(',');
+            float.TryParse(equipUpLevelStrs[0], out equipUpLevels[0]);
+            float.TryParse(equipUpLevelStrs[1], out equipUpLevels[1]);
+            float.TryParse(equipUpLevelStrs[2], out equipUpLevels[2]);
+            float.TryParse(equipUpLevelStrs[3], out equipUpLevels[3]);
 
             CheckNullData();
         }
@@ -651,8 +651,8 @@ namespace HotfixScript.PropertyData
             this.battlePro.offlineTimeStr = DateTime.Now.ToString();
             var bytes = GetAllBytes();
 
-            var word = Convert.ToBase64String(bytes);
-            bytes = Encoding.UTF8.GetBytes(word);
+            var base64 = Convert.ToBase64String(bytes);
+            bytes = Encoding.UTF8.GetBytes(base64);
 
             try
             {
@@ -1528,8 +1528,8 @@ namespace HotfixScript.PropertyData
                 {
                     for (int i = 0; i < count; i++)
                     {
-                        var summonedConfig = l_config.summonedIds[RandomHelper.random.Next(0, l_config.summonedIds.Length)];
-                        AddSummonerd(summonedConfig,1,0);
+                        var summonedConfigId = l_config.summonedIds[RandomHelper.random.Next(0, l_config.summonedIds.Length)];
+                        AddSummonerd(summonedConfigId,1,0);
                     }
                 }
 
@@ -1930,17 +1930,17 @@ namespace HotfixScript.PropertyData
             LoomComp.Instance.QueueOnMainThread(() => {
                 Array.Sort(this.battleBag.equips, (EquipPro a, EquipPro b) =>
                 {
-                    int preDataConfigId = 0;
+                    int aSortValue = 0;
                     if (IsAtUseEquip(a.Id))
                     {
-                        preDataConfigId = 10;
+                        aSortValue = 10;
                     }
-                    int preData2ConfigId = 0;
+                    int bSortValue = 0;
                     if (IsAtUseEquip(b.Id))
                     {
-                        preData2ConfigId = 10;
+                        bSortValue = 10;
                     }
-                    return (preDataConfigId - preData2ConfigId) * -1;
+                    return (aSortValue - bSortValue) * -1;
                 });
                 int MaxCount = 6;
                 int count = 0;
@@ -2287,7 +2287,7 @@ namespace HotfixScript.PropertyData
         /// <returns></returns>
         public List<int> GetSummonedFettersNum(int groupId,List<int> gousConfigs)
         {
-            List<int> dos = new List<int>();
+            List<int> summonerIds = new List<int>();
             List<int> configIds = new List<int>();
             for (int i = 0; i < this.battlePro.formations.Length; i++)
             {
@@ -2307,7 +2307,7 @@ namespace HotfixScript.PropertyData
                                     if (config.groupIds[ii] == groupId)
                                     {
                                         configIds.Add(summon.configId);
-                                        dos.Add(summon.Id);
+                                        summonerIds.Add(summon.Id);
                                         gousConfigs.Add(summon.configId);
                                         break;
                                     }
@@ -2318,7 +2318,7 @@ namespace HotfixScript.PropertyData
                     }
                 }
             }
-            return dos;
+            return summonerIds;
         }
 
         /// <summary>
@@ -2379,8 +2379,8 @@ namespace HotfixScript.PropertyData
             var findCount = treasureBag.findCount + 1;
             if (!TreasureFindCostConfigCategory.Instance.Contain(findCount))
             {
-                var param = new List<int>(TreasureFindCostConfigCategory.Instance.GetAll().Keys);
-                findCount = param[param.Count - 1];
+                var findCounts = new List<int>(TreasureFindCostConfigCategory.Instance.GetAll().Keys);
+                findCount = findCounts[findCounts.Count - 1];
             }
             if (TreasureFindCostConfigCategory.Instance.Contain(findCount))
             {
