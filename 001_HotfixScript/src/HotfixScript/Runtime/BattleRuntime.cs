@@ -100,12 +100,12 @@ namespace HotfixScript.Runtime
             formationSummonerDic = new Dictionary<int, SummonerCombat>();
             mainRole = AddEntityObject<PlayerCombat>();
             mainRole.InitConfig(PlayerDatas.Instance.PlayerFormationId);
-            EventSystem.Instance.AddEvent<int, int>(18, OnThreeCardSelect);
-            EventSystem.Instance.AddEvent(22, OnOpenFormationEdit);
-            EventSystem.Instance.AddEvent(23, OnCloseFormationEdit);
-            EventSystem.Instance.AddEvent<int, int, bool>(26, OnSetUnitCambatFormation);
-            EventSystem.Instance.AddEvent<int>(35, OnUseSkill);
-            EventSystem.Instance.AddEvent<int, bool>(41, OnSetUnitActiveByFormation);
+            EventSystem.Instance.AddEvent<int, int>(EventIdDefine.ThreeCardSelect, OnThreeCardSelect);
+            EventSystem.Instance.AddEvent(EventIdDefine.OpenFormationEdit, OnOpenFormationEdit);
+            EventSystem.Instance.AddEvent(EventIdDefine.CloseFormationEdit, OnCloseFormationEdit);
+            EventSystem.Instance.AddEvent<int, int, bool>(EventIdDefine.SetUnitCambatFormation, OnSetUnitCambatFormation);
+            EventSystem.Instance.AddEvent<int>(EventIdDefine.SkillUseEvent, OnUseSkill);
+            EventSystem.Instance.AddEvent<int, bool>(EventIdDefine.SetUnitActiveByFormation, OnSetUnitActiveByFormation);
 
             RefshTreasure();
             RefshEquip();
@@ -114,12 +114,12 @@ namespace HotfixScript.Runtime
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent<int, int>(18, OnThreeCardSelect);
-            EventSystem.Instance.RemoveEvent(22, OnOpenFormationEdit);
-            EventSystem.Instance.RemoveEvent(23, OnCloseFormationEdit);
-            EventSystem.Instance.RemoveEvent<int, int, bool>(26, OnSetUnitCambatFormation);
-            EventSystem.Instance.RemoveEvent<int>(35, OnUseSkill);
-            EventSystem.Instance.RemoveEvent<int, bool>(41, OnSetUnitActiveByFormation);
+            EventSystem.Instance.RemoveEvent<int, int>(EventIdDefine.ThreeCardSelect, OnThreeCardSelect);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.OpenFormationEdit, OnOpenFormationEdit);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.CloseFormationEdit, OnCloseFormationEdit);
+            EventSystem.Instance.RemoveEvent<int, int, bool>(EventIdDefine.SetUnitCambatFormation, OnSetUnitCambatFormation);
+            EventSystem.Instance.RemoveEvent<int>(EventIdDefine.SkillUseEvent, OnUseSkill);
+            EventSystem.Instance.RemoveEvent<int, bool>(EventIdDefine.SetUnitActiveByFormation, OnSetUnitActiveByFormation);
             base.OnDestroy();
 
             Instance = null;
@@ -199,7 +199,7 @@ namespace HotfixScript.Runtime
             RefshFetters();
             mainRole.CalcProperty();
 
-            EventSystem.Instance.CallEvent(26);
+            EventSystem.Instance.CallEvent(EventIdDefine.SetUnitCambatFormation);
         }
         /// <summary>
         /// 刷新羁绊
@@ -251,7 +251,7 @@ namespace HotfixScript.Runtime
                     }
                 }
             }
-            EventSystem.Instance.CallEvent(15);
+            EventSystem.Instance.CallEvent(EventIdDefine.BattleLevelChange);
         }
         public void RefshEquip()
         {
@@ -287,13 +287,13 @@ namespace HotfixScript.Runtime
             SummonerCombat summonerCombat = AddEntityObject<SummonerCombat>();
             summonerCombat.InitConfig(summonedPro, formationConfigId);
             formationSummonerDic.Add(formationConfigId, summonerCombat);
-            EventSystem.Instance.CallEvent(27, summonerCombat.objectId, true);
+            EventSystem.Instance.CallEvent(EventIdDefine.SetUnitActive, summonerCombat.objectId, true);
         }
         private void OnThreeCardSelect(int threeId, int summonerId)
         {
             PlayerDatas.Instance.AddSummonerd(summonerId, 1, 0);
             PlayerDatas.Instance.RemoveThreeDrop(threeId);
-            EventSystem.Instance.CallEvent(19, summonerId);
+            EventSystem.Instance.CallEvent(EventIdDefine.SummonerAddChange, summonerId);
         }
         private void OnOpenFormationEdit()
         {
@@ -310,18 +310,18 @@ namespace HotfixScript.Runtime
             {
                 if (formationId == 0)
                 {
-                    EventSystem.Instance.CallEvent(27, mainRole.objectId, false);
+                    EventSystem.Instance.CallEvent(EventIdDefine.SetUnitActive, mainRole.objectId, false);
                 }
                 else
                 {
-                    EventSystem.Instance.CallEvent(27, mainRole.objectId, true);
+                    EventSystem.Instance.CallEvent(EventIdDefine.SetUnitActive, mainRole.objectId, true);
                 }
             }
             if(editTempFormationId > 0)
             {
                 if (formationSummonerDic.ContainsKey(editTempFormationId))
                 {
-                    EventSystem.Instance.CallEvent(27, formationSummonerDic[editTempFormationId].objectId, true);
+                    EventSystem.Instance.CallEvent(EventIdDefine.SetUnitActive, formationSummonerDic[editTempFormationId].objectId, true);
                 }
                 editTempFormationId = 0;
             }
@@ -331,7 +331,7 @@ namespace HotfixScript.Runtime
                 if(formationSummonerDic.ContainsKey(formationId))
                 {
                     editTempFormationId = formationId;
-                    EventSystem.Instance.CallEvent(27, formationSummonerDic[formationId].objectId, false);
+                    EventSystem.Instance.CallEvent(EventIdDefine.SetUnitActive, formationSummonerDic[formationId].objectId, false);
                 }
 
             }
@@ -462,7 +462,7 @@ namespace HotfixScript.Runtime
         public void AddCalcPropertyUnitValue(PropertyUnitType unitType, DictionaryClass<int, PropertyValue> addProperty, bool add)
         {
             battleBuffComp.AddCalcPropertyUnitValue(unitType, addProperty, add);
-            EventSystem.Instance.CallEvent(39);
+            EventSystem.Instance.CallEvent(EventIdDefine.PropertyChange);
         }
 
         public int Random(int a,int b)
@@ -504,7 +504,7 @@ namespace HotfixScript.Runtime
             FormationDataPro formationDataPro = PlayerDatas.Instance.GetFormationDataBySummonerId(summonerId);
             if (formationDataPro != null&& formationSummonerDic.ContainsKey(formationDataPro.configId))
             {
-                EventSystem.Instance.CallEvent(27, formationSummonerDic[formationDataPro.configId].objectId, isActive);
+                EventSystem.Instance.CallEvent(EventIdDefine.SetUnitActive, formationSummonerDic[formationDataPro.configId].objectId, isActive);
             }
         }
         public SummonerCombat GetSummonerCombat(int formationId)

@@ -27,7 +27,7 @@ namespace HotfixScript.Runtime
             this.isHit = isHit;
             if(PlayerDatas.Instance.settingPro.isOpenEffect)
             {
-                EventSystem.Instance.CallEvent(7,bulletId, hurtTime, pos, target.position);
+                EventSystem.Instance.CallEvent(EventIdDefine.CreateBullet,bulletId, hurtTime, pos, target.position);
             }
             enabled = true;
         }

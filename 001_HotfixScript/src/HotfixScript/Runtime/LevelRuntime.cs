@@ -207,7 +207,7 @@ namespace HotfixScript.Runtime
             }
             if (currLevelId - 1== HotfixScript.PropertyData.PlayerDatas.Instance.upLostLevelPro.levelId)
             {
-                EventSystem.Instance.CallEvent<string>(8, "挑战失败");
+                EventSystem.Instance.CallEvent<string>(EventIdDefine.PopupText, "挑战失败");
                 currLevelId = HotfixScript.PropertyData.PlayerDatas.Instance.upLostLevelPro.levelId;
                 maxHp = maxBossHp.Clone();
                 CreateLevelMonster(true);
@@ -267,8 +267,8 @@ namespace HotfixScript.Runtime
                     }
                     if(HotfixScript.PropertyData.PlayerDatas.Instance.AddThreeDrop(0, true))
                     {
-                        EventSystem.Instance.CallEvent<string>(8, "获得三选一卡");
-                        EventSystem.Instance.CallEvent<int, string>(8, 0, "+1");
+                        EventSystem.Instance.CallEvent<string>(EventIdDefine.PopupText, "获得三选一卡");
+                        EventSystem.Instance.CallEvent<int, string>(EventIdDefine.PopupText, 0, "+1");
                     }
                
                 }
@@ -397,7 +397,7 @@ namespace HotfixScript.Runtime
             BattleRuntime.Instance.AddAttackHurtLog(Id, attack);
             if(HotfixScript.PropertyData.PlayerDatas.Instance.settingPro.isOpenPopupHurt)
             {
-                EventSystem.Instance.CallEvent<NumberSuperValue, float, float, int, bool>(9, attack, target.position.x, target.position.y, attackHurtType, isHit);
+                EventSystem.Instance.CallEvent<NumberSuperValue, float, float, int, bool>(EventIdDefine.PopupTextHurt, attack, target.position.x, target.position.y, attackHurtType, isHit);
             }
             if (attack >= target.currHp || currHp <= NumberSuperValue.Zero || monsterCombatList.Count == 0)
             {
@@ -523,11 +523,11 @@ namespace HotfixScript.Runtime
                 if (ConsumablesConfigCategory.Instance.Contain(dropValue))
                 {
                     ConsumablesConfig consumablesConfig = ConsumablesConfigCategory.Instance.Get(dropValue);
-                    EventSystem.Instance.CallEvent<string>(8, "获得消耗品：" + consumablesConfig.name);
+                    EventSystem.Instance.CallEvent<string>(EventIdDefine.PopupText, "获得消耗品：" + consumablesConfig.name);
                 }
                 else
                 {
-                    EventSystem.Instance.CallEvent<string>(8, "获得消耗品*1");
+                    EventSystem.Instance.CallEvent<string>(EventIdDefine.PopupText, "获得消耗品*1");
                 }
             }
             else if (dropType == DropType.Equip)
@@ -552,7 +552,7 @@ namespace HotfixScript.Runtime
                 if (EquipConfigCategory.Instance.Contain(dropValue))
                 {
                     EquipConfig equipConfig = EquipConfigCategory.Instance.Get(dropValue);
-                    EventSystem.Instance.CallEvent<string>(8, "获得装备：" + ExCommonStatic.GetEquipQualityColorName(equipConfig.name, equipConfig.quality));
+                    EventSystem.Instance.CallEvent<string>(EventIdDefine.PopupText, "获得装备：" + ExCommonStatic.GetEquipQualityColorName(equipConfig.name, equipConfig.quality));
                 }
             }
         }
@@ -571,7 +571,7 @@ namespace HotfixScript.Runtime
                 {
                     if ((p - monsterCombatList[i].position).magnitude < 0.5f)
                     {
-                        EventSystem.Instance.CallEvent(51, monsterCombatList[i].currHp, monsterCombatList[i].monsterConfig.Id);
+                        EventSystem.Instance.CallEvent(EventIdDefine.BattleSelectMonsterInfo, monsterCombatList[i].currHp, monsterCombatList[i].monsterConfig.Id);
                         return;
                     }
                 }
