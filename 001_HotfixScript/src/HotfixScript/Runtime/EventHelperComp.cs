@@ -9,14 +9,14 @@ namespace HotfixScript.Runtime
             gameRuntime = Entity as GameRuntime;
             Entity.AddEntityObject<PlatformDataComp>();
 
-            EventSystem.Instance.AddEvent((int)EventIdDefine.GameAssetReadyFinish,OnGameAssetReadyFinish);
-            EventSystem.Instance.AddEvent((int)EventIdDefine.LoginSuccess, OnLoginSuccess);
+            EventSystem.Instance.AddEvent(EventIdDefine.GameAssetReadyFinish,OnGameAssetReadyFinish);
+            EventSystem.Instance.AddEvent(EventIdDefine.LoginSuccess, OnLoginSuccess);
         }
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent((int)EventIdDefine.GameAssetReadyFinish, OnGameAssetReadyFinish);
-            EventSystem.Instance.RemoveEvent((int)EventIdDefine.LoginSuccess, OnLoginSuccess);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.GameAssetReadyFinish, OnGameAssetReadyFinish);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.LoginSuccess, OnLoginSuccess);
         }
 
         private void OnLoginSuccess()

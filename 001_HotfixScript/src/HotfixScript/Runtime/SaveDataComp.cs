@@ -18,7 +18,7 @@ namespace HotfixScript.Runtime
         protected override void OnInit()
         {
             this.enabled = true;
-            EventSystem.Instance.AddEvent((int)EventIdDefine.GameQuit, OnGameQuit);
+            EventSystem.Instance.AddEvent(EventIdDefine.GameQuit, OnGameQuit);
         }
 
         private void OnGameQuit()

@@ -55,21 +55,21 @@ namespace HotfixScript.Runtime
         {
             base.OnInit();
 
-            EventSystem.Instance.AddEvent<int>((int)EventIdDefine.SummonerUpLevel, OnSummonerUpLevel);
-            EventSystem.Instance.AddEvent<int>((int)EventIdDefine.FormatUpLevel, OnFormatUpLevel);
-            EventSystem.Instance.AddEvent((int)EventIdDefine.BuffChangeEvent, CalcProperty);
-            EventSystem.Instance.AddEvent((int)EventIdDefine.PropertyChange, CalcProperty);
+            EventSystem.Instance.AddEvent<int>(EventIdDefine.SummonerUpLevel, OnSummonerUpLevel);
+            EventSystem.Instance.AddEvent<int>(EventIdDefine.FormatUpLevel, OnFormatUpLevel);
+            EventSystem.Instance.AddEvent(EventIdDefine.BuffChangeEvent, CalcProperty);
+            EventSystem.Instance.AddEvent(EventIdDefine.PropertyChange, CalcProperty);
 
         }
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent<int>((int)EventIdDefine.SummonerUpLevel, OnSummonerUpLevel);
-            EventSystem.Instance.RemoveEvent<int>((int)EventIdDefine.FormatUpLevel, OnFormatUpLevel);
-            EventSystem.Instance.RemoveEvent((int)EventIdDefine.BuffChangeEvent, CalcProperty);
-            EventSystem.Instance.RemoveEvent((int)EventIdDefine.PropertyChange, CalcProperty);
+            EventSystem.Instance.RemoveEvent<int>(EventIdDefine.SummonerUpLevel, OnSummonerUpLevel);
+            EventSystem.Instance.RemoveEvent<int>(EventIdDefine.FormatUpLevel, OnFormatUpLevel);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.BuffChangeEvent, CalcProperty);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.PropertyChange, CalcProperty);
 
-            EventSystem.Instance.CallEvent((int)EventIdDefine.RemoveUnitView, objectId);
+            EventSystem.Instance.CallEvent(EventIdDefine.RemoveUnitView, objectId);
 
         }
 
@@ -160,7 +160,7 @@ namespace HotfixScript.Runtime
                 AddEntityObject(hurtEntity);
                 hurtEntity.Init(summonedPro.Id, summonedConfig.bulletEffectId, summonedConfig.hurtTime, realHurtValue, this.position, combats[i], isHit ? HurtType.None : summonedConfig.attackType, isHit);
             }
-            EventSystem.Instance.CallEvent((int)EventIdDefine.PlayUnitAnima, objectId, "anima_2");
+            EventSystem.Instance.CallEvent(EventIdDefine.PlayUnitAnima, objectId, "anima_2");
 
         }
 
@@ -218,7 +218,7 @@ namespace HotfixScript.Runtime
 
         public void CreateView(float x, float y)
         {
-            EventSystem.Instance.CallEvent((int)EventIdDefine.CreateUnitView, objectId, summonedConfig.animaAssetId, new Vector3(x, y, 0),1.5f,1);
+            EventSystem.Instance.CallEvent(EventIdDefine.CreateUnitView, objectId, summonedConfig.animaAssetId, new Vector3(x, y, 0),1.5f,1);
         }
     }
 }

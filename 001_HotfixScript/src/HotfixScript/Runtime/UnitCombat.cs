@@ -30,7 +30,7 @@ namespace HotfixScript.Runtime
 
             this.position = ExCommonStatic.GetFormationAdaptaPos(new Vector2(x,y));
 
-            EventSystem.Instance.CallEvent((int)EventIdDefine.UnitChangeFormation, objectId, currFormationId);
+            EventSystem.Instance.CallEvent(EventIdDefine.UnitChangeFormation, objectId, currFormationId);
         }
 
         protected override void OnUpdate(int milliDeltaTime, float deltaTime)

@@ -17,10 +17,10 @@ namespace HotfixScript.Runtime
             }
             if (this.skillConfig != null)
             {
-                EventSystem.Instance.CallEvent((int)EventIdDefine.RemoveUnitView, objectId);
+                EventSystem.Instance.CallEvent(EventIdDefine.RemoveUnitView, objectId);
             }
             skillConfig = SkillConfigCategory.Instance.Get(configId);
-            EventSystem.Instance.CallEvent((int)EventIdDefine.CreateUnitView, objectId, skillConfig.animaAssetId, new Vector3(x + 0.5f, y, 0), 1.5f, 1);
+            EventSystem.Instance.CallEvent(EventIdDefine.CreateUnitView, objectId, skillConfig.animaAssetId, new Vector3(x + 0.5f, y, 0), 1.5f, 1);
             UpdatePostion(x, y);
         }
 
@@ -30,7 +30,7 @@ namespace HotfixScript.Runtime
             this.y = y;
             if (skillConfig != null)
             {
-                EventSystem.Instance.CallEvent((int)EventIdDefine.UpdateUnitPostion, objectId, new Vector3(x + 0.5f, y, 0));
+                EventSystem.Instance.CallEvent(EventIdDefine.UpdateUnitPostion, objectId, new Vector3(x + 0.5f, y, 0));
             }
         }
     }
