@@ -34,11 +34,11 @@ namespace HotfixScript.Runtime
         {
             get
             {
-               return _bossClampSubNum + (int)GetPropertyUnitValue(PropertyUnitType.player, 303).ToFloat();
+               return _bossClampSubNum + (int)GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.costBossMonsterNum).ToFloat();
             }
             set
             {
-                _bossClampSubNum = value - (int)GetPropertyUnitValue(PropertyUnitType.player, 303).ToFloat();
+                _bossClampSubNum = value - (int)GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.costBossMonsterNum).ToFloat();
             }
         }
         /// <summary>
@@ -477,23 +477,23 @@ namespace HotfixScript.Runtime
         public NumberSuperValue GetAllGoldAddRatio()
         {
             return (
-            GetPropertyUnitValue(PropertyUnitType.player, 201) +//增益属性
-            GetPropertyUnitValue(PropertyUnitType.player, 202)+ //宝物加成
-            GetPropertyUnitValue(PropertyUnitType.player, 203)//debuff减益
+            GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.dropGoldAddRatio) +//增益属性
+            GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.reLifeNumGoldAddRatio)+ //宝物加成
+            GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.historyHighLevelIdGoldAddRatio)//debuff减益
             );
         }
 
         public NumberSuperValue GetSummonedAllHitRatio()
         {
-            return GetPropertyUnitValue(PropertyUnitType.summoner, 107);
+            return GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.hitRatio);
         }
         public NumberSuperValue GetSummonedAllHitValueRatio()
         {
-            return GetPropertyUnitValue(PropertyUnitType.summoner, 108);
+            return GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.hitValueRatio);
         }
         public NumberSuperValue GetSummonedAllAttackSpeedRatio()
         {
-            return GetPropertyUnitValue(PropertyUnitType.summoner, 106);
+            return GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.attackSpeed);
         }
         public void OnUseSkill(int configId)
         {
