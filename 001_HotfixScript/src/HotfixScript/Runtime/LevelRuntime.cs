@@ -150,27 +150,27 @@ namespace HotfixScript.Runtime
         {
             monsterCreatePos = ExCommonStatic.GetFormationAdaptaPos(pos);
             monsterCombatList = new List<MonsterCombat>();
-            int.TryParse(GameConfigCategory.Instance.Get(4).pamas, out bossCreateThreshold);
+            int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.bossCreateThreshold).pamas, out bossCreateThreshold);
             if (bossCreateThreshold == 0)
             {
                 bossCreateThreshold = 8;
             }
-            int.TryParse(GameConfigCategory.Instance.Get(6).pamas, out levelLifeTime);
+            int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.levelLifeTime).pamas, out levelLifeTime);
             monsterHpRatios = new float[2];
-            string[] singleHpValues = GameConfigCategory.Instance.Get(18).pamas.Split(',');
+            string[] singleHpValues = GameConfigCategory.Instance.Get(GameConfigType.monsterHPRatio).pamas.Split(',');
             float.TryParse(singleHpValues[0], out monsterHpRatios[0]);
             float.TryParse(singleHpValues[1], out monsterHpRatios[1]);
             monsterGoldRatios = new float[2];
-            string[] singleGoldValues = GameConfigCategory.Instance.Get(19).pamas.Split(',');
+            string[] singleGoldValues = GameConfigCategory.Instance.Get(GameConfigType.monsterGoldRatio).pamas.Split(',');
             float.TryParse(singleGoldValues[0], out monsterGoldRatios[0]);
             float.TryParse(singleGoldValues[1], out monsterGoldRatios[1]);
             levelDropConfigs = new List<LevelDropConfig>(LevelDropConfigCategory.Instance.GetAll().Values);
             if (currLevelId == 0)
             {
                 int maxHpValue = 0;
-                int.TryParse(GameConfigCategory.Instance.Get(2).pamas, out maxHpValue);
+                int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.initLevelHp).pamas, out maxHpValue);
                 int addGold = 0;
-                int.TryParse(GameConfigCategory.Instance.Get(3).pamas, out addGold);
+                int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.initLevelGold).pamas, out addGold);
                 maxBossHp = new NumberSuperValue((float)maxHpValue);
                 addLevelBossGold = new NumberSuperValue((float)addGold);
                 addLevelGold = new NumberSuperValue((float)addGold);
