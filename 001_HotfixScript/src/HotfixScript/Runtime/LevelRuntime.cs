@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using DataConfig;
 using HUnityFrame;
+using HotfixScript.PropertyData;
 namespace HotfixScript.Runtime
 {
     /// <summary>
@@ -19,11 +20,11 @@ namespace HotfixScript.Runtime
         {
             get
             {
-                return HotfixScript.PropertyData.PlayerDatas.Instance.CurrLevelId;
+                return PlayerDatas.Instance.CurrLevelId;
             }
             set
             {
-                HotfixScript.PropertyData.PlayerDatas.Instance.CurrLevelId = value;
+                PlayerDatas.Instance.CurrLevelId = value;
                 EventSystem.Instance.CallEvent(EventIdDefine.BattleLevelChange);
             }
         }
@@ -34,11 +35,11 @@ namespace HotfixScript.Runtime
         {
             get
             {
-                return HotfixScript.PropertyData.PlayerDatas.Instance.Gold;
+                return PlayerDatas.Instance.Gold;
             }
             set
             {
-                HotfixScript.PropertyData.PlayerDatas.Instance.Gold = value;
+                PlayerDatas.Instance.Gold = value;
                 EventSystem.Instance.CallEvent(EventIdDefine.GoldUpdate);
             }
         }
@@ -53,11 +54,11 @@ namespace HotfixScript.Runtime
         {
             get
             {
-                return HotfixScript.PropertyData.PlayerDatas.Instance.LevelHp;
+                return PlayerDatas.Instance.LevelHp;
             }
             set
             {
-                HotfixScript.PropertyData.PlayerDatas.Instance.LevelHp = value;
+                PlayerDatas.Instance.LevelHp = value;
             }
         }
         /// <summary>
@@ -67,11 +68,11 @@ namespace HotfixScript.Runtime
         {
             get
             {
-                return HotfixScript.PropertyData.PlayerDatas.Instance.LevelMaxHp;
+                return PlayerDatas.Instance.LevelMaxHp;
             }
             set
             {
-                HotfixScript.PropertyData.PlayerDatas.Instance.LevelMaxHp = value;
+                PlayerDatas.Instance.LevelMaxHp = value;
             }
         }
         /// <summary>
@@ -85,11 +86,11 @@ namespace HotfixScript.Runtime
         {
             get
             {
-                return HotfixScript.PropertyData.PlayerDatas.Instance.LevelAddGold;
+                return PlayerDatas.Instance.LevelAddGold;
             }
             set
             {
-                HotfixScript.PropertyData.PlayerDatas.Instance.LevelAddGold = value;
+                PlayerDatas.Instance.LevelAddGold = value;
             }
         }
         /// <summary>
@@ -179,7 +180,7 @@ namespace HotfixScript.Runtime
             }
             else
             {
-                if (HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.isBossLevel)
+                if (PlayerDatas.Instance.battlePro.isBossLevel)
                 {
                     maxHp = maxBossHp.Clone();
                     addLevelGold = addLevelBossGold.Clone();
@@ -197,18 +198,18 @@ namespace HotfixScript.Runtime
 
         public void BackUpLostLevel()
         {
-            if (!HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.isBossLevel)
+            if (!PlayerDatas.Instance.battlePro.isBossLevel)
             {
                 return;
             }
-            if (HotfixScript.PropertyData.PlayerDatas.Instance.upLostLevelPro.levelId < 1)
+            if (PlayerDatas.Instance.upLostLevelPro.levelId < 1)
             {
                 return;
             }
-            if (currLevelId - 1== HotfixScript.PropertyData.PlayerDatas.Instance.upLostLevelPro.levelId)
+            if (currLevelId - 1== PlayerDatas.Instance.upLostLevelPro.levelId)
             {
                 EventSystem.Instance.CallEvent<string>(EventIdDefine.PopupText, "挑战失败");
-                currLevelId = HotfixScript.PropertyData.PlayerDatas.Instance.upLostLevelPro.levelId;
+                currLevelId = PlayerDatas.Instance.upLostLevelPro.levelId;
                 maxHp = maxBossHp.Clone();
                 CreateLevelMonster(true);
             }
@@ -222,9 +223,9 @@ namespace HotfixScript.Runtime
             {
                 BattleRuntime.Instance.attackHurtLogDic[BattleRuntime.Instance.attackHurtLogDic.GetKeyAt(i)] = new NumberSuperValue();
             }
-            if (HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.isBossLevel)
+            if (PlayerDatas.Instance.battlePro.isBossLevel)
             {
-                if (currLevelId == HotfixScript.PropertyData.PlayerDatas.Instance.upLostLevelPro.levelId)
+                if (currLevelId == PlayerDatas.Instance.upLostLevelPro.levelId)
                 {
                     maxHp = maxBossHp.Clone();
                     CreateLevelMonster(true);
@@ -232,9 +233,9 @@ namespace HotfixScript.Runtime
                 }
                 else
                 {
-                    HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.isBossLevel = false;
-                    HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.bossClampIndex = 0;
-                    HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelLifeTime = 0;
+                    PlayerDatas.Instance.battlePro.isBossLevel = false;
+                    PlayerDatas.Instance.battlePro.bossClampIndex = 0;
+                    PlayerDatas.Instance.battlePro.levelLifeTime = 0;
                     float rp = BattleRuntime.Instance.Random(0, 100);
                     NumberSuperValue rv = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.jumpCurrLevelRatio);
                     if (rp < rv.ToFloat())
@@ -244,9 +245,9 @@ namespace HotfixScript.Runtime
 
                         for (int i = 0; i < levelCount+1; i++)
                         {
-                            HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelBossNum++;
-                            maxBossHp = ExCommonStatic.GetRatioNumberSuperValue(RatioEnumType.levelHpRatio, maxBossHp, HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelBossNum);
-                            addLevelBossGold = ExCommonStatic.GetRatioNumberSuperValue(RatioEnumType.goldDropRatio, addLevelBossGold, HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelBossNum);
+                            PlayerDatas.Instance.battlePro.levelBossNum++;
+                            maxBossHp = ExCommonStatic.GetRatioNumberSuperValue(RatioEnumType.levelHpRatio, maxBossHp, PlayerDatas.Instance.battlePro.levelBossNum);
+                            addLevelBossGold = ExCommonStatic.GetRatioNumberSuperValue(RatioEnumType.goldDropRatio, addLevelBossGold, PlayerDatas.Instance.battlePro.levelBossNum);
                             if (i > 0)
                             {
                                 addLevelGold = addLevelBossGold.Clone();
@@ -257,15 +258,15 @@ namespace HotfixScript.Runtime
                     }
                     else
                     {
-                        HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelBossNum++;
-                        maxBossHp = ExCommonStatic.GetRatioNumberSuperValue(RatioEnumType.levelHpRatio, maxBossHp, HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelBossNum);
-                        addLevelBossGold = ExCommonStatic.GetRatioNumberSuperValue(RatioEnumType.goldDropRatio, addLevelBossGold, HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelBossNum);
+                        PlayerDatas.Instance.battlePro.levelBossNum++;
+                        maxBossHp = ExCommonStatic.GetRatioNumberSuperValue(RatioEnumType.levelHpRatio, maxBossHp, PlayerDatas.Instance.battlePro.levelBossNum);
+                        addLevelBossGold = ExCommonStatic.GetRatioNumberSuperValue(RatioEnumType.goldDropRatio, addLevelBossGold, PlayerDatas.Instance.battlePro.levelBossNum);
                     }
-                    if(HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelBossNum > HotfixScript.PropertyData.PlayerDatas.Instance.dataLogPro.historyHighLevelId)
+                    if(PlayerDatas.Instance.battlePro.levelBossNum > PlayerDatas.Instance.dataLogPro.historyHighLevelId)
                     {
-                        HotfixScript.PropertyData.PlayerDatas.Instance.dataLogPro.historyHighLevelId = HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelBossNum;
+                        PlayerDatas.Instance.dataLogPro.historyHighLevelId = PlayerDatas.Instance.battlePro.levelBossNum;
                     }
-                    if(HotfixScript.PropertyData.PlayerDatas.Instance.AddThreeDrop(0, true))
+                    if(PlayerDatas.Instance.AddThreeDrop(0, true))
                     {
                         EventSystem.Instance.CallEvent<string>(EventIdDefine.PopupText, "获得三选一卡");
                         EventSystem.Instance.CallEvent<int, string>(EventIdDefine.PopupText, 0, "+1");
@@ -273,24 +274,24 @@ namespace HotfixScript.Runtime
                
                 }
             }
-            HotfixScript.PropertyData.PlayerDatas.Instance.upLostLevelPro.levelId = currLevelId;
+            PlayerDatas.Instance.upLostLevelPro.levelId = currLevelId;
             currLevelId++;
-            if (!HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.isBossLevel)
+            if (!PlayerDatas.Instance.battlePro.isBossLevel)
             {
-                HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.bossClampIndex++;
-                if (HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.bossClampIndex >= (bossCreateThreshold + BattleRuntime.Instance.bossClampSubIndex))
+                PlayerDatas.Instance.battlePro.bossClampIndex++;
+                if (PlayerDatas.Instance.battlePro.bossClampIndex >= (bossCreateThreshold + BattleRuntime.Instance.bossClampSubIndex))
                 {
-                    HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.isBossLevel = true;
+                    PlayerDatas.Instance.battlePro.isBossLevel = true;
 
                 }
             }
-            if (HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.isBossLevel)
+            if (PlayerDatas.Instance.battlePro.isBossLevel)
             {
                 ulong boosTime = (ulong)levelLifeTime * 1000ul;
                 float boosTimeValue = boosTime;
                 NumberSuperValue rv = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player,PropertyDefine.battleBossTimeAddRatio);
                 boosTime = (ulong)(boosTimeValue * (1+rv.ToFloat()*0.01f));
-                HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelLifeTime = HotfixScript.PropertyData.PlayerDatas.Instance.gameMilliTime + boosTime;
+                PlayerDatas.Instance.battlePro.levelLifeTime = PlayerDatas.Instance.gameMilliTime + boosTime;
                 maxHp = maxBossHp.Clone();
                 addLevelGold = addLevelBossGold.Clone();
             }
@@ -311,7 +312,7 @@ namespace HotfixScript.Runtime
                 monsterCombatList[i].Destroy();
             }
             monsterCombatList.Clear();
-            if (HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.isBossLevel)
+            if (PlayerDatas.Instance.battlePro.isBossLevel)
             {
                 maxHp -= maxHp * BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.levelBossHPCostRatio) * 0.01f;
             }
@@ -395,7 +396,7 @@ namespace HotfixScript.Runtime
                 return;
             }
             BattleRuntime.Instance.AddAttackHurtLog(Id, attack);
-            if(HotfixScript.PropertyData.PlayerDatas.Instance.settingPro.isOpenPopupHurt)
+            if(PlayerDatas.Instance.settingPro.isOpenPopupHurt)
             {
                 EventSystem.Instance.CallEvent<NumberSuperValue, float, float, int, bool>(EventIdDefine.PopupTextHurt, attack, target.position.x, target.position.y, attackHurtType, isHit);
             }
@@ -454,11 +455,11 @@ namespace HotfixScript.Runtime
             gold += gold * bossDropRatio * 0.01f;
             Gold += gold;
 
-            if (!HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.isBossLevel)
+            if (!PlayerDatas.Instance.battlePro.isBossLevel)
             {
                 return;
             }
-            if (HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelLifeTime < HotfixScript.PropertyData.PlayerDatas.Instance.playerPro.gameTime)
+            if (PlayerDatas.Instance.battlePro.levelLifeTime < PlayerDatas.Instance.playerPro.gameTime)
             {
                 return;
             }
@@ -471,8 +472,8 @@ namespace HotfixScript.Runtime
                 int.TryParse(levelClamps[0], out maxClampLevel);
                 int minClampLevel;
                 int.TryParse(levelClamps[1], out minClampLevel);
-                if (HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelBossNum >= maxClampLevel
-                    && HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.levelBossNum <= minClampLevel)
+                if (PlayerDatas.Instance.battlePro.levelBossNum >= maxClampLevel
+                    && PlayerDatas.Instance.battlePro.levelBossNum <= minClampLevel)
                 {
                     dropConfigs.Add(levelDropConfigs[i]);
                 }
@@ -519,7 +520,7 @@ namespace HotfixScript.Runtime
                 {
                     dropValue = consumablesDropConfigs[BattleRuntime.Instance.Random(0, consumablesDropConfigs.Count)].Id;
                 }
-                HotfixScript.PropertyData.PlayerDatas.Instance.AddToBattleBag(ItemType.Consumables, dropValue, 1);
+                PlayerDatas.Instance.AddToBattleBag(ItemType.Consumables, dropValue, 1);
                 if (ConsumablesConfigCategory.Instance.Contain(dropValue))
                 {
                     ConsumablesConfig consumablesConfig = ConsumablesConfigCategory.Instance.Get(dropValue);
@@ -548,7 +549,7 @@ namespace HotfixScript.Runtime
                 {
                     dropValue = equipDropConfigs[BattleRuntime.Instance.Random(0, equipDropConfigs.Count)].Id;
                 }
-                HotfixScript.PropertyData.PlayerDatas.Instance.AddEquip(dropValue, 0);
+                PlayerDatas.Instance.AddEquip(dropValue, 0);
                 if (EquipConfigCategory.Instance.Contain(dropValue))
                 {
                     EquipConfig equipConfig = EquipConfigCategory.Instance.Get(dropValue);
@@ -585,11 +586,11 @@ namespace HotfixScript.Runtime
     {
         public bool isDie;
         public NumberSuperValue currHp;
-        public DataConfig.MonsterConfig monsterConfig;
+        public MonsterConfig monsterConfig;
         public void InitConfig(int id, float x, float y, NumberSuperValue hp)
         {
             isDie = false;
-            monsterConfig = DataConfig.MonsterConfigCategory.Instance.Get(id);
+            monsterConfig = MonsterConfigCategory.Instance.Get(id);
             currHp = hp;
             CreateView(x, y);
         }
@@ -613,7 +614,7 @@ namespace HotfixScript.Runtime
         /// <summary>
         /// 玩家角色
         /// </summary>
-        DataConfig.PlayerConfig playerConfig;
+        PlayerConfig playerConfig;
         public int configId
         {
             get
@@ -625,7 +626,7 @@ namespace HotfixScript.Runtime
         {
             get
             {
-                return HotfixScript.PropertyData.PlayerDatas.Instance.battlePro.playerLevel;
+                return PlayerDatas.Instance.battlePro.playerLevel;
             }
         }
         /// <summary>
@@ -694,7 +695,7 @@ namespace HotfixScript.Runtime
 
 
 
-            playerConfig = DataConfig.PlayerConfigCategory.Instance.Get(HotfixScript.PropertyData.PlayerDatas.Instance.playerPro.heroId);
+            playerConfig = PlayerConfigCategory.Instance.Get(PlayerDatas.Instance.playerPro.heroId);
             SetFormationId(formationId);
             CreateView(position.x, position.y);
             CalcProperty();
@@ -714,7 +715,7 @@ namespace HotfixScript.Runtime
             {
                 attackInterval = 0.1f;
             }
-            attackValue = HotfixScript.PropertyData.PlayerDatas.Instance.GetFormationAttackNumber(currFormationId);
+            attackValue = PlayerDatas.Instance.GetFormationAttackNumber(currFormationId);
 
             hitRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.hitRatio);
             hitHurtRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.hitValueRatio);
@@ -724,12 +725,12 @@ namespace HotfixScript.Runtime
                 hitHurtRatio += (hitRatio - ss) * 3f;
             }
             hitHurtRatio *= 0.01f;
-            PropertyData.SkillPro pro = PropertyData.PlayerDatas.Instance.GetSkillPro(PropertyData.PlayerDatas.Instance.playerPro.equipSkillId);
+            SkillPro pro = PlayerDatas.Instance.GetSkillPro(PlayerDatas.Instance.playerPro.equipSkillId);
             if (pro != null)
             {
-                if (DataConfig.SkillConfigCategory.Instance.Contain(pro.configId))
+                if (SkillConfigCategory.Instance.Contain(pro.configId))
                 {
-                    skillConfig = DataConfig.SkillConfigCategory.Instance.Get(pro.configId);
+                    skillConfig = SkillConfigCategory.Instance.Get(pro.configId);
                 }
             }
             if (skillConfig != null)
@@ -794,7 +795,7 @@ namespace HotfixScript.Runtime
             {
                 HurtEntity hurtEntity = HurtEntityPool.Instance.Get(bulletId);
                 AddEntityObject(hurtEntity);
-                DataConfig.MonsterConfig monsterConfig = monsters[i].monsterConfig;
+                MonsterConfig monsterConfig = monsters[i].monsterConfig;
 
                 NumberSuperValue currEntityAttack = currTatolAttack.Clone();
                 bool isHit = hitRatio.eRight >= 2 || (GameRuntime.Instance.Random(0, 100) < hitRatio.ToFloat());
@@ -900,8 +901,8 @@ namespace HotfixScript.Runtime
                 for (int i = 0; i < propertyValueLogTypeDic[propertyId].Count; i++)
                 {
                     PropertyValue pv = propertyValueLogTypeDic[propertyId][i];
-                    value += (pv.value * (float)HotfixScript.PropertyData.PlayerDatas.Instance.GetLogDataValue((GetLogValueType)pv.logType));
-                    per += (pv.valuePer * (float)HotfixScript.PropertyData.PlayerDatas.Instance.GetLogDataValue((GetLogValueType)pv.logType));
+                    value += (pv.value * (float)PlayerDatas.Instance.GetLogDataValue((GetLogValueType)pv.logType));
+                    per += (pv.valuePer * (float)PlayerDatas.Instance.GetLogDataValue((GetLogValueType)pv.logType));
                 }
             }
             return value * per * 0.01f + value;
