@@ -172,10 +172,10 @@ namespace HotfixScript.Runtime
                 int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.initLevelHp).pamas, out maxHpValue);
                 int addGold = 0;
                 int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.initLevelGold).pamas, out addGold);
-                maxBossHp = new NumberSuperValue((float)maxHpValue);
-                addLevelBossGold = new NumberSuperValue((float)addGold);
-                addLevelGold = new NumberSuperValue((float)addGold);
-                maxHp = new NumberSuperValue((float)maxHpValue);
+                maxBossHp = new NumberSuperValue(maxHpValue);
+                addLevelBossGold = new NumberSuperValue(addGold);
+                addLevelGold = new NumberSuperValue(addGold);
+                maxHp = new NumberSuperValue(maxHpValue);
                 NextLevelMonster();
             }
             else
@@ -326,7 +326,7 @@ namespace HotfixScript.Runtime
                 currHp = maxHp.Clone();
             }
             int monsterCount = BattleRuntime.Instance.Random(1, 9);
-            NumberSuperValue monsterHp = currHp.CalcMaxValueRatio((float)(1.0f / monsterCount));
+            NumberSuperValue monsterHp = currHp.CalcMaxValueRatio(1.0f / monsterCount);
             float charCreateX = -1f;
             float charCreateY = 0f;
             for (int i = 0; i < monsterCount; i++)
@@ -901,8 +901,8 @@ namespace HotfixScript.Runtime
                 for (int i = 0; i < propertyValueLogTypeDic[propertyId].Count; i++)
                 {
                     PropertyValue pv = propertyValueLogTypeDic[propertyId][i];
-                    value += (pv.value * (float)PlayerDatas.Instance.GetLogDataValue((GetLogValueType)pv.logType));
-                    per += (pv.valuePer * (float)PlayerDatas.Instance.GetLogDataValue((GetLogValueType)pv.logType));
+                    value += (pv.value * PlayerDatas.Instance.GetLogDataValue((GetLogValueType)pv.logType));
+                    per += (pv.valuePer * PlayerDatas.Instance.GetLogDataValue((GetLogValueType)pv.logType));
                 }
             }
             return value * per * 0.01f + value;
