@@ -833,7 +833,7 @@ namespace HotfixScript.Runtime
                         currEntityAttack = currEntityAttack.CalcMaxValueRatio(1.0f - monsterConfig.farDEF * 0.01f);
                     }
                 }
-                hurtEntity.Init(1, bulletId, skillConfig.hurtTime, currEntityAttack, position,monsters[i],isHit?0:skillConfig.attackType, isHit);
+                hurtEntity.Init(1, bulletId, skillConfig.hurtTime, currEntityAttack, position,monsters[i],isHit?HurtType.None:skillConfig.attackType, isHit);
             }
             EventSystem.Instance.CallEvent(EventIdDefine.PlayUnitAnima, objectId, skillConfig.animaName);
             EventSystem.Instance.CallEvent(EventIdDefine.PlayUnitAnima, weaponEntity.objectId, skillConfig.animaName);
