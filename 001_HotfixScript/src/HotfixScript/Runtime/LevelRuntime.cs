@@ -468,12 +468,12 @@ namespace HotfixScript.Runtime
             for (int i = 0; i < levelDropConfigs.Count; i++)
             {
                 string[] levelClamps = levelDropConfigs[i].clampLevel.Split('~');
-                int maxClampLevel;
-                int.TryParse(levelClamps[0], out maxClampLevel);
                 int minClampLevel;
-                int.TryParse(levelClamps[1], out minClampLevel);
-                if (PlayerDatas.Instance.battlePro.levelBossNum >= maxClampLevel
-                    && PlayerDatas.Instance.battlePro.levelBossNum <= minClampLevel)
+                int.TryParse(levelClamps[0], out minClampLevel);
+                int maxClampLevel;
+                int.TryParse(levelClamps[1], out maxClampLevel);
+                if (PlayerDatas.Instance.battlePro.levelBossNum >= minClampLevel
+                    && PlayerDatas.Instance.battlePro.levelBossNum <= maxClampLevel)
                 {
                     dropConfigs.Add(levelDropConfigs[i]);
                 }
@@ -719,10 +719,10 @@ namespace HotfixScript.Runtime
 
             hitRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.hitRatio);
             hitHurtRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.hitValueRatio);
-            NumberSuperValue ss = new NumberSuperValue(100f);
-            if (hitRatio > ss)
+            NumberSuperValue maxHitRatio = new NumberSuperValue(100f);
+            if (hitRatio > maxHitRatio)
             {
-                hitHurtRatio += (hitRatio - ss) * 3f;
+                hitHurtRatio += (hitRatio - maxHitRatio) * 3f;
             }
             hitHurtRatio *= 0.01f;
             SkillPro pro = PlayerDatas.Instance.GetSkillPro(PlayerDatas.Instance.playerPro.equipSkillId);

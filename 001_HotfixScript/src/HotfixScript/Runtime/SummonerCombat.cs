@@ -205,10 +205,10 @@ namespace HotfixScript.Runtime
             
             hitRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.hitRatio);
             hitHurtRatio = BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.summoner, PropertyDefine.hitValueRatio);
-            NumberSuperValue maxHitHurtRatio = new NumberSuperValue(100);
-            if (hitRatio > maxHitHurtRatio)
+            NumberSuperValue maxHitRatio = new NumberSuperValue(100);
+            if (hitRatio > maxHitRatio)
             {
-                hitHurtRatio += (hitRatio - maxHitHurtRatio) * 3;//每多1%的暴击提升3%暴击伤害
+                hitHurtRatio += (hitRatio - maxHitRatio) * 3;//每多1%的暴击提升3%暴击伤害
             }
             hitHurtRatio *= 0.01f;
 
