@@ -180,13 +180,13 @@ namespace HotfixScript.Runtime
             }
             for (int i = 0; i < PlayerDatas.Instance.battlePro.formations.Length; i++)
             {
-                var temp = PlayerDatas.Instance.battlePro.formations[i];
-                if (!formationSummonerDic.ContainsKey(temp.configId))
+                var formation = PlayerDatas.Instance.battlePro.formations[i];
+                if (!formationSummonerDic.ContainsKey(formation.configId))
                 {
-                    if (temp.summonerId > 0)
+                    if (formation.summonerId > 0)
                     {
                         //该位置添加守护者
-                        AddOrChangeSummonerCombat(temp.summonerId, temp.configId);
+                        AddOrChangeSummonerCombat(formation.summonerId, formation.configId);
                     }
                 }
             }
@@ -233,17 +233,17 @@ namespace HotfixScript.Runtime
 
         public void RefshTreasure()
         {
-            var ar = PlayerDatas.Instance.treasureBag.treasures;
-            if (ar != null)
+            var treasures = PlayerDatas.Instance.treasureBag.treasures;
+            if (treasures != null)
             {
                 foreach (var item in treasureEntityDic)
                 {
                     item.Value.Destroy();
                 }
                 treasureEntityDic.Clear();
-                for (int i = 0; i < ar.Length; i++)
+                for (int i = 0; i < treasures.Length; i++)
                 {
-                    TreasurePro treasurePro = ar[i];
+                    TreasurePro treasurePro = treasures[i];
                     if (TreasureConfigCategory.Instance.Contain(treasurePro.configId)&& !treasureEntityDic.ContainsKey(treasurePro.configId))
                     {
                         treasureEntityDic.Add(treasurePro.configId, AddEntityObject<TreasureEntity>());
@@ -255,17 +255,17 @@ namespace HotfixScript.Runtime
         }
         public void RefshEquip()
         {
-            var ar = PlayerDatas.Instance.battleBag.useEquips;
-            if (ar != null)
+            var useEquips = PlayerDatas.Instance.battleBag.useEquips;
+            if (useEquips != null)
             {
                 foreach (var item in equipEntityDic)
                 {
                     item.Value.Destroy();
                 }
                 equipEntityDic.Clear();
-                for (int i = 0; i < ar.Length; i++)
+                for (int i = 0; i < useEquips.Length; i++)
                 {
-                    EquipPro equip = PlayerDatas.Instance.GetEquipPro(ar[i].Id);
+                    EquipPro equip = PlayerDatas.Instance.GetEquipPro(useEquips[i].Id);
                     if (equip != null)
                     {
                         if (!equipEntityDic.ContainsKey(equip.Id))
@@ -408,12 +408,12 @@ namespace HotfixScript.Runtime
         public NumberSuperValue GetSummonerMaxAttack()
         {
             NumberSuperValue maxValue = new NumberSuperValue(0f);
-            List<SummonerCombat> ar = GetEntityObjectList<SummonerCombat>();
-            for (int i = 0; i < ar.Count; i++)
+            List<SummonerCombat> summoners = GetEntityObjectList<SummonerCombat>();
+            for (int i = 0; i < summoners.Count; i++)
             {
-                if (ar[i].attackValue > maxValue)
+                if (summoners[i].attackValue > maxValue)
                 {
-                    maxValue = ar[i].attackValue;
+                    maxValue = summoners[i].attackValue;
                 }
             }
             return maxValue;
@@ -426,12 +426,12 @@ namespace HotfixScript.Runtime
         public float GetSummonerMaxAttackSpeed()
         {
             float maxValue = 0;
-            List<SummonerCombat> ar = GetEntityObjectList<SummonerCombat>();
-            for (int i = 0; i < ar.Count; i++)
+            List<SummonerCombat> summoners = GetEntityObjectList<SummonerCombat>();
+            for (int i = 0; i < summoners.Count; i++)
             {
-                if (ar[i].attackSpeed > maxValue)
+                if (summoners[i].attackSpeed > maxValue)
                 {
-                    maxValue = ar[i].attackSpeed;
+                    maxValue = summoners[i].attackSpeed;
                 }
             }
             return maxValue;
@@ -443,12 +443,12 @@ namespace HotfixScript.Runtime
         public NumberSuperValue GetSummonerSecoHurt()
         {
             NumberSuperValue sumValue = new NumberSuperValue(0f);
-            List<SummonerCombat> ar = GetEntityObjectList<SummonerCombat>();
-            for (int i = 0; i < ar.Count; i++)
+            List<SummonerCombat> summoners = GetEntityObjectList<SummonerCombat>();
+            for (int i = 0; i < summoners.Count; i++)
             {
-                if (ar[i].secoHurtValue != NumberSuperValue.Zero)
+                if (summoners[i].secoHurtValue != NumberSuperValue.Zero)
                 {
-                    sumValue += ar[i].secoHurtValue;
+                    sumValue += summoners[i].secoHurtValue;
                 }
             }
             return sumValue;

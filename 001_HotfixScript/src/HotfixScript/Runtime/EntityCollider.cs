@@ -271,30 +271,30 @@ namespace HotfixScript.Runtime
                 return false;
             // 圆半径的平方
             float r2 = r * r;
-            Vector2[] des1 = new Vector2[n];
-            Vector2[] des2 = new Vector2[n];
+            Vector2[] centerToVertex = new Vector2[n];
+            Vector2[] edges = new Vector2[n];
             for (int i = 0; i < n; ++i)
             {
                 // 每个顶点与圆心的向量，例：p0 指向 圆心， p1 指向 圆心...，pi 在这是笛卡尔坐标系 ，x 为 vi 的 x 坐标，y 为 vi 的 y 坐标
-                des1[i] = (vertexes[i] - circleCenter);
+                centerToVertex[i] = (vertexes[i] - circleCenter);
                 // 组成了多边形的向量，从每个顶点指向下一个顶点，最后一个是 v(n-1) 指向 v(0)
-                des2[i] = (vertexes[(i + 1) % n] - vertexes[i]);
+                edges[i] = (vertexes[(i + 1) % n] - vertexes[i]);
             }
             // 判断多边形是否包含圆心，是的话就直接判定相交
-            float flag = Vector2.SignedAngle(des1[n - 1], des1[0]);
+            float angleSum = Vector2.SignedAngle(centerToVertex[n - 1], centerToVertex[0]);
             for (int i = 0; i < n - 1; ++i)
             {
-                flag += Vector2.SignedAngle(des1[i], des1[i + 1]);
+                angleSum += Vector2.SignedAngle(centerToVertex[i], centerToVertex[i + 1]);
             }
             // 稍微化简了，因为使用浮点数不能直接==0
-            if (Mathf.Abs(Mathf.Abs(flag) - 360f) < 0.1f)
+            if (Mathf.Abs(Mathf.Abs(angleSum) - 360f) < 0.1f)
             {
                 return true;
             }
             // 对应 for, 检测是否相交
-            for (int i = 0; i < des2.Length; ++i)
+            for (int i = 0; i < edges.Length; ++i)
             {
-                if (SegmentPointSqrDistance(vertexes[i], des2[i], circleCenter) < r2)
+                if (SegmentPointSqrDistance(vertexes[i], edges[i], circleCenter) < r2)
                 {
                     return true;
                 }

@@ -8,7 +8,7 @@ namespace HotfixScript.Runtime
     /// </summary>
     class EquipEntity : EntityObject
     {
-        DictionaryClass<int, DictionaryClass<int, PropertyValue>> properValueDic1;
+        DictionaryClass<int, DictionaryClass<int, PropertyValue>> addToProperValueDic;
 
         protected override void OnInit()
         {
@@ -16,7 +16,7 @@ namespace HotfixScript.Runtime
         
         public void InitConfig( EquipPro equipPro)
         {
-            properValueDic1 = new DictionaryClass<int, DictionaryClass<int, PropertyValue>>();
+            addToProperValueDic = new DictionaryClass<int, DictionaryClass<int, PropertyValue>>();
             if (equipPro.resultData != null)
             {
                 if (equipPro.resultData.wordDatas != null && equipPro.resultData.wordDatas.Length>0)
@@ -25,10 +25,10 @@ namespace HotfixScript.Runtime
                     {
                         ParseWord(equipPro.resultData.wordDatas[i]);
                     }
-                    for (int i = 0; i < properValueDic1.Count; i++)
+                    for (int i = 0; i < addToProperValueDic.Count; i++)
                     {
-                        int key = properValueDic1.GetKeyAt(i);
-                        UseProperty(key, properValueDic1.GetValueAt(i), true);
+                        int key = addToProperValueDic.GetKeyAt(i);
+                        UseProperty(key, addToProperValueDic.GetValueAt(i), true);
                     }
                 }
             }
@@ -36,9 +36,9 @@ namespace HotfixScript.Runtime
         private void ParseWord(WordData wordData)
         {
             EquipWordConfig equipWordConfig = EquipWordConfigCategory.Instance.Get(wordData.wordType);
-            if (!properValueDic1.ContainsKey(equipWordConfig.addTo))
+            if (!addToProperValueDic.ContainsKey(equipWordConfig.addTo))
             {
-                properValueDic1[equipWordConfig.addTo] = new DictionaryClass<int, PropertyValue>();
+                addToProperValueDic[equipWordConfig.addTo] = new DictionaryClass<int, PropertyValue>();
             }
             PropertyValue valueNum = new PropertyValue();
             if (wordData.isPer)
@@ -49,13 +49,13 @@ namespace HotfixScript.Runtime
             {
                 valueNum.value = new NumberSuperValue(wordData.valueStr);
             }
-            if (!properValueDic1[equipWordConfig.addTo].ContainsKey(wordData.configId))
+            if (!addToProperValueDic[equipWordConfig.addTo].ContainsKey(wordData.configId))
             {
-                properValueDic1[equipWordConfig.addTo].Add(wordData.configId, valueNum);
+                addToProperValueDic[equipWordConfig.addTo].Add(wordData.configId, valueNum);
             }
             else
             {
-                properValueDic1[equipWordConfig.addTo][wordData.configId] += valueNum;
+                addToProperValueDic[equipWordConfig.addTo][wordData.configId] += valueNum;
             }
 
         }
@@ -86,10 +86,10 @@ namespace HotfixScript.Runtime
 
         protected override void OnDestroy()
         {
-            for (int i = 0; i < properValueDic1.Count; i++)
+            for (int i = 0; i < addToProperValueDic.Count; i++)
             {
-                int key = properValueDic1.GetKeyAt(i);
-                UseProperty(key, properValueDic1.GetValueAt(i), false);
+                int key = addToProperValueDic.GetKeyAt(i);
+                UseProperty(key, addToProperValueDic.GetValueAt(i), false);
             }
         }
     }
