@@ -45,9 +45,7 @@ namespace HotfixScript.Runtime
                     }
                     else
                     {
-                       TimeSpan ts1 = DateTime.Now - usedDateTime;
-                       double se = ts1.TotalSeconds;
-                       PlayerDatas.Instance.playerPro.totalSeco = usedTimeSeco + (int)se + 1;
+                       PlayerDatas.Instance.playerPro.totalSeco = usedTimeSeco + (int)(DateTime.Now - usedDateTime).TotalSeconds + 1;
                     }
                 }
 
