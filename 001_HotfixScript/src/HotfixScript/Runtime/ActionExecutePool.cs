@@ -44,8 +44,8 @@ namespace HotfixScript.Runtime
         protected override ActionExecute OnCreate(string resAsset)
         {
             ActionExecute actionExecute = new ActionExecute();
-            LitJson. JsonData bson = LitJson.JsonMapper.ToObject<LitJson.JsonData>(loadTextEvent(resAsset));
-            actionExecute.InitAction(bson);
+            LitJson. JsonData jsonData = LitJson.JsonMapper.ToObject<LitJson.JsonData>(loadTextEvent(resAsset));
+            actionExecute.InitAction(jsonData);
             return actionExecute;
         }
 

@@ -29,17 +29,17 @@ namespace HotfixScript.Runtime
         /// entity.
         /// </summary>
         private IActionEntity actionEntity;
-        protected override  void OnPushAction(JsonData bsonData)
+        protected override  void OnPushAction(JsonData jsonData)
         {
             actionRunState = ActionRunState.runtime;
             m_forIndex = 0;
-            // bsonData is read as the array of child node definitions, and its Count sets the
+            // jsonData is read as the array of child node definitions, and its Count sets the
             // child count.
-            m_actionCount = bsonData.Count;
+            m_actionCount = jsonData.Count;
             m_actionNodes = new ActionNode[m_actionCount];
             for (int i = 0; i < m_actionCount; i++)
             {
-                m_actionNodes[i] = ActionParseHelper.ParseActionNode(bsonData[i]);
+                m_actionNodes[i] = ActionParseHelper.ParseActionNode(jsonData[i]);
             }
         }
 

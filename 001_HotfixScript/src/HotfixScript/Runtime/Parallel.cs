@@ -13,13 +13,13 @@ namespace HotfixScript.Runtime
         private int m_forIndex;
         private int m_actionCount;
         private ActionRunState m_currState = ActionRunState.runtime;
-        protected override  void OnPushAction(JsonData bsonData)
+        protected override  void OnPushAction(JsonData jsonData)
         {
-            m_actionCount = bsonData.Count;
+            m_actionCount = jsonData.Count;
             m_actionNodes = new ActionNode[m_actionCount];
             for (int i = 0; i < m_actionCount; i++)
             {
-                m_actionNodes[i] = ActionParseHelper.ParseActionNode(bsonData[i]);
+                m_actionNodes[i] = ActionParseHelper.ParseActionNode(jsonData[i]);
             }
 
             // With no children, the container is finished before it begins.

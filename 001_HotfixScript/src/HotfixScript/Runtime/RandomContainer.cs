@@ -26,15 +26,15 @@ namespace HotfixScript.Runtime
         private ActionRunState m_currState = ActionRunState.runtime;
 
         private List<int> m_indexList;
-        protected override void OnPushAction(JsonData bsonData)
+        protected override void OnPushAction(JsonData jsonData)
         {
             actionRunState = ActionRunState.runtime;
             m_forIndex = 0;
-            m_actionCount = bsonData.Count;
+            m_actionCount = jsonData.Count;
             m_actionNodes = new ActionNode[m_actionCount];
             for (int i = 0; i < m_actionCount; i++)
             {
-                m_actionNodes[i] = ActionParseHelper.ParseActionNode(bsonData[i]);
+                m_actionNodes[i] = ActionParseHelper.ParseActionNode(jsonData[i]);
             }
         }
 

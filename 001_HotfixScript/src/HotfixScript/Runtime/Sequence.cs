@@ -12,15 +12,15 @@ namespace HotfixScript.Runtime
         private ActionNode[] m_actionNodes;
         private int m_forIndex;
         private int m_actionCount;
-        protected override  void OnPushAction(JsonData bsonData)
+        protected override  void OnPushAction(JsonData jsonData)
         {
             actionRunState = ActionRunState.runtime;
             m_forIndex = 0;
-            m_actionCount = bsonData.Count;
+            m_actionCount = jsonData.Count;
             m_actionNodes = new ActionNode[m_actionCount];
             for (int i = 0; i < m_actionCount; i++)
             {
-                m_actionNodes[i] = ActionParseHelper.ParseActionNode(bsonData[i]);
+                m_actionNodes[i] = ActionParseHelper.ParseActionNode(jsonData[i]);
             }
         }
 
