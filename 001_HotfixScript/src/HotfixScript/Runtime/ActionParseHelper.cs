@@ -138,32 +138,32 @@ namespace HotfixScript.Runtime
                     }
                  case "SLineMoveNode":
                     {
-                        SLineMoveNode pointMove = new SLineMoveNode();
+                        SLineMoveNode sLineMove = new SLineMoveNode();
                         JsonData fieldsData = jsonData.ContainsKey("fields") ? jsonData["fields"] : new JsonData("{}");
                         if (fieldsData.GetJsonType() == JsonType.Object)
                         {
                             if (fieldsData.ContainsKey("endPoint"))
-                                pointMove.endPoint = GetVectorByStr(fieldsData["endPoint"].ToString());
+                                sLineMove.endPoint = GetVectorByStr(fieldsData["endPoint"].ToString());
 
                             if (fieldsData.ContainsKey("propertyId"))
-                                pointMove.propertyId = (int)fieldsData["propertyId"];
+                                sLineMove.propertyId = (int)fieldsData["propertyId"];
 
                             if (fieldsData.ContainsKey("isUseCurrX"))
-                                pointMove.isUseCurrX = (bool)fieldsData["isUseCurrX"];
+                                sLineMove.isUseCurrX = (bool)fieldsData["isUseCurrX"];
 
                             if (fieldsData.ContainsKey("isUseCurrY"))
-                                pointMove.isUseCurrY = (bool)fieldsData["isUseCurrY"];
+                                sLineMove.isUseCurrY = (bool)fieldsData["isUseCurrY"];
 
                             if (fieldsData.ContainsKey("moveSpeed"))
-                                pointMove.moveSpeed = (int)fieldsData["moveSpeed"] * 0.001f;
+                                sLineMove.moveSpeed = (int)fieldsData["moveSpeed"] * 0.001f;
 
                             if (fieldsData.ContainsKey("isSLineDir"))
-                                pointMove.isSLineDir = (int)fieldsData["isSLineDir"];
+                                sLineMove.isSLineDir = (int)fieldsData["isSLineDir"];
 
                             if (fieldsData.ContainsKey("overDis"))
-                                pointMove.overDis = (int)fieldsData["overDis"] * 0.001f;
+                                sLineMove.overDis = (int)fieldsData["overDis"] * 0.001f;
                         }
-                        return pointMove;
+                        return sLineMove;
                     }
                 case "ScaleSizeNode":
                     {
@@ -209,14 +209,14 @@ namespace HotfixScript.Runtime
                     }
                 case "TimeLifeNode":
                     {
-                        TimeLifeNode delayNode = new TimeLifeNode();
+                        TimeLifeNode lifeNode = new TimeLifeNode();
                         JsonData fieldsData = jsonData.ContainsKey("fields") ? jsonData["fields"] : new JsonData("{}");
                         if (fieldsData.GetJsonType() == JsonType.Object)
                         {
                             if (fieldsData.ContainsKey("time"))
-                                delayNode.time = (int)fieldsData["time"];
+                                lifeNode.time = (int)fieldsData["time"];
                         }
-                        return delayNode;
+                        return lifeNode;
                     }
                  case "PropertyAddNode":
                     {

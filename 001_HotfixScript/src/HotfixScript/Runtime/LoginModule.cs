@@ -7,7 +7,7 @@ namespace HotfixScript.Runtime
     {
         public static async ETVoid Login(this Session session)
         {
-            S2C_LoginGate ss = (S2C_LoginGate)await session.Call(new C2S_LoginGate() { userId = "123321", veflyCode = "????? my is client" });
+            S2C_LoginGate response = (S2C_LoginGate)await session.Call(new C2S_LoginGate() { userId = "123321", veflyCode = "????? my is client" });
         }
 
     }

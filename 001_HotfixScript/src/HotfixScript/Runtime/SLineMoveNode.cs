@@ -92,17 +92,17 @@ namespace HotfixScript.Runtime
             }
 
             //到目标点的距离
-            float targetDir = Vector2.Distance(targetPoint, entity.position);
+            float targetDis = Vector2.Distance(targetPoint, entity.position);
             
             //距离多少时已经到终点，结束容差范围
-            if (targetDir > overDis)
+            if (targetDis > overDis)
             {
                 if(isSLineDir != 0)
                 {
                     if(totaolDis == 0)
                     {
                         //设置正玄半径长度
-                        sinRaduis = targetDir * 0.25f;
+                        sinRaduis = targetDis * 0.25f;
                         //当前位置
                         currMovePos = entity.position;
                         //移动方向
