@@ -26,7 +26,7 @@ namespace HotfixScript.Runtime
         /// <summary>
         /// 当行动添加
         /// </summary>
-        protected override void OnPushAction(LitJson.JsonData jsonData)
+        protected override void OnPushAction(JsonData jsonData)
         {
             //解析对应Json内的节点集合
             m_actionCount = jsonData.Count;
