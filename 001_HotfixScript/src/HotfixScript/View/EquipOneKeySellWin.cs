@@ -12,7 +12,7 @@ namespace HotfixScript.View
         private ScrollViewLoop scrollViewLoop;
         private Dictionary<GameObject, ScrollLoopItemEx> scrollItemDic;//存储容器里的引用变量
         private List<EquipPro> equipPros;
-        private int num = 0;
+        private int sellMoney = 0;
         public EquipOneKeySellWin(AComponent aComponent) : base(aComponent)
         {
             uiACom.SetPointerExHandle<PointerClickHandler>("ImageMask", OnPointerClickHandler);
@@ -33,7 +33,7 @@ namespace HotfixScript.View
                 PlayerDatas.Instance.OnKeySellEquip(equipPros[i]);
             }
 
-            EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "<color=green>" + "获得钻石：" + num + "</color>");
+            EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "<color=green>" + "获得钻石：" + sellMoney + "</color>");
             EventSystem.Instance.CallEvent((int)EventIdDefine.EquipAddEvent);
 
             Close();
@@ -44,7 +44,7 @@ namespace HotfixScript.View
         protected override void OnShow()
         {
             equipPros = new List<EquipPro>();
-            num = 0;
+            sellMoney = 0;
             for (int i = 0; i < PlayerDatas.Instance.battleBag.equips.Length; i++)
             {
                 var equipPro = PlayerDatas.Instance.battleBag.equips[i];
@@ -52,13 +52,13 @@ namespace HotfixScript.View
                 {
                     if (!equipPro.isLock)
                     {
-                        num += ExCommonStatic.GetEquipSellQualityMoney((int)EquipConfigCategory.Instance.Get(equipPro.configId).quality);
+                        sellMoney += ExCommonStatic.GetEquipSellQualityMoney((int)EquipConfigCategory.Instance.Get(equipPro.configId).quality);
                         equipPros.Add(equipPro);
                     }
                 }
             }
 
-            uiACom.GetComp<UITextMeshProCus>("TextMoney").text = num + "";
+            uiACom.GetComp<UITextMeshProCus>("TextMoney").text = sellMoney + "";
             equipPros.Sort(Sort);
             scrollViewLoop.SetCount(equipPros.Count);
         }

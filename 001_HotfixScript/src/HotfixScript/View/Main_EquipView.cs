@@ -243,33 +243,33 @@ namespace HotfixScript.View {
         }
 
         private int Sort(EquipPro a, EquipPro b) {
-            var x = 0;
-            var y = 0;
+            var aValue = 0;
+            var bValue = 0;
             var equipConfigA = EquipConfigCategory.Instance.Get(a.configId);
             var equipConfigB = EquipConfigCategory.Instance.Get(b.configId);
             if (PlayerDatas.Instance.IsAtUseEquip(a.Id)) {
-                x = 100000;
+                aValue = 100000;
             }
 
             if (PlayerDatas.Instance.IsAtUseEquip(b.Id)) {
-                y = 100000;
+                bValue = 100000;
             }
 
             if (a.isLock) {
-                x += 90000;
+                aValue += 90000;
             }
 
             if (b.isLock) {
-                y += 90000;
+                bValue += 90000;
             }
 
-            x += equipConfigA.quality * 1000;
-            y += equipConfigB.quality * 1000;
-            if (x == y) {
+            aValue += equipConfigA.quality * 1000;
+            bValue += equipConfigB.quality * 1000;
+            if (aValue == bValue) {
                 return a.configId.CompareTo(b.configId);
             }
 
-            return y.CompareTo(x);
+            return bValue.CompareTo(aValue);
         }
 
         private void OnWinMask(PointerEventData eventData) {

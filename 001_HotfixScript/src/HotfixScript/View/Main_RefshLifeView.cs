@@ -27,7 +27,7 @@ namespace HotfixScript.View
         
         public Main_RefshLifeView(AComponent aComponent, GameObject ClickState) : base(aComponent)
         {
-            uiACom.SetButtonClickEvent("Button", Button_onekeyUp);
+            uiACom.SetButtonClickEvent("Button", OnButtonReLife);
             animator = uiACom.GetGameObject("Image").GetComponent<Animator>();
             this.animator.speed = 5f;
             textDesc = uiACom.GetComp<UITextMeshProCus>("Text_Desc");
@@ -112,7 +112,7 @@ namespace HotfixScript.View
             timerEvent = null;
         }
 
-        private void Button_onekeyUp()
+        private void OnButtonReLife()
         {
             if (PlayerDatas.Instance.battlePro.levelBossNum < zhuanshengCondition)
             {

@@ -13,8 +13,8 @@ namespace HotfixScript.View
         ScrollViewLoop scrollViewLoop;
         Dictionary<GameObject, ScrollLoopItemEx> scrollItemDic;
 
-        Dictionary<int, List<PropertyData.SkillPro>> skillConfigDic;
-        List<PropertyData.SkillPro> skillConfigs;
+        Dictionary<int, List<PropertyData.SkillPro>> skillProDic;
+        List<PropertyData.SkillPro> skillPros;
         int skillType;
 
         public Main_SkillView(AComponent aComponent) : base(aComponent)
@@ -35,17 +35,17 @@ namespace HotfixScript.View
         {
             EventSystem.Instance.CallEvent<int>(40, 2);
 
-            skillConfigDic = new Dictionary<int, List<PropertyData.SkillPro>>();
+            skillProDic = new Dictionary<int, List<PropertyData.SkillPro>>();
             for (int i = 0; i < PropertyData.PlayerDatas.Instance.battleBag.skills.Length; i++)
             {
                 PropertyData.SkillPro skill = PropertyData.PlayerDatas.Instance.battleBag.skills[i];
                 if (DataConfig.SkillConfigCategory.Instance.Contain(skill.configId))
                 {
-                    if (!skillConfigDic.ContainsKey(1))
+                    if (!skillProDic.ContainsKey(1))
                     {
-                        skillConfigDic.Add(1, new List<PropertyData.SkillPro>());
+                        skillProDic.Add(1, new List<PropertyData.SkillPro>());
                     }
-                    skillConfigDic[1].Add(skill);
+                    skillProDic[1].Add(skill);
                     
                 }
             }
@@ -74,7 +74,7 @@ namespace HotfixScript.View
         {
             ScrollLoopItemEx scrollItem = scrollItemDic[go];
             scrollItem.dataIndex = dataIndex;
-            PropertyData.SkillPro data = skillConfigs[dataIndex];
+            PropertyData.SkillPro data = skillPros[dataIndex];
             DataConfig.SkillConfig skillConfig = DataConfig.SkillConfigCategory.Instance.Get(data.configId);
             scrollItem.GetComp<UITextMeshProCus>("TextName").text = skillConfig.name;
             scrollItem.GetComp<UITextMeshProCus>("TextDesc").text = skillConfig.desc;
@@ -103,14 +103,14 @@ namespace HotfixScript.View
         void ItemClickUpLevel(GameObject go)
         {
             ScrollLoopItemEx scrollItem = scrollItemDic[go];
-            PropertyData.PlayerDatas.Instance.SkillUpLevel(skillConfigs[scrollItem.dataIndex].sourceConfigId);
+            PropertyData.PlayerDatas.Instance.SkillUpLevel(skillPros[scrollItem.dataIndex].sourceConfigId);
         }
 
 
         void ItemClickEquipSkill(GameObject go)
         {
             ScrollLoopItemEx scrollItem = scrollItemDic[go];
-            PropertyData.PlayerDatas.Instance.EquipSkill(skillConfigs[scrollItem.dataIndex].Id);
+            PropertyData.PlayerDatas.Instance.EquipSkill(skillPros[scrollItem.dataIndex].Id);
             RefshScrollView();
         }
 
@@ -135,45 +135,45 @@ namespace HotfixScript.View
         void ChangeSubMenu(int skillType)
         {
             this.skillType = skillType;
-            if (skillConfigDic.ContainsKey(skillType))
+            if (skillProDic.ContainsKey(skillType))
             {
-                skillConfigs = skillConfigDic[skillType];
+                skillPros = skillProDic[skillType];
             }
             else
             {
-                skillConfigs = new List<PropertyData.SkillPro>();
+                skillPros = new List<PropertyData.SkillPro>();
             }
 
             RefshScrollView();
         }
 
-        void RefshScrollView(int config)
+        void RefshScrollView(int configId)
         {
-            if (skillConfigs==null)
+            if (skillPros==null)
             {
                 return;
             }
             SortSkill();
-            scrollViewLoop.SetCount(skillConfigs.Count);
+            scrollViewLoop.SetCount(skillPros.Count);
         }
 
         void RefshScrollView()
         {
-            if (skillConfigs == null)
+            if (skillPros == null)
             {
                 return;
             }
             SortSkill();
-            scrollViewLoop.SetCount(skillConfigs.Count);
+            scrollViewLoop.SetCount(skillPros.Count);
         }
 
         void SortSkill()
         {
-            if (skillConfigs == null)
+            if (skillPros == null)
             {
                 return;
             }
-            skillConfigs.Sort(Sort);
+            skillPros.Sort(Sort);
         }
 
         int Sort(PropertyData.SkillPro a, PropertyData.SkillPro b)

@@ -9,9 +9,9 @@ namespace HotfixScript.View
         ScrollViewLoop scrollViewLoop;
         Dictionary<GameObject, ScrollLoopItemEx> scrollItemDic;
         List<string> fettersGroup;
-        Bag_midianView summoner_Barracks;
-        public MidianFettersWin(Bag_midianView summoner_Barracks, AComponent aComponent) : base(aComponent) {
-            this.summoner_Barracks = summoner_Barracks;
+        Bag_midianView bag_MidianView;
+        public MidianFettersWin(Bag_midianView bag_MidianView, AComponent aComponent) : base(aComponent) {
+            this.bag_MidianView = bag_MidianView;
             fettersGroup = new List<string>();
             foreach(DataConfig.ConsumablesConfig consumablesConfig in DataConfig.ConsumablesConfigCategory.Instance.GetAll().Values)
             {
@@ -61,8 +61,8 @@ namespace HotfixScript.View
             else {
                 uiACom.GetComp<UITextMeshProCus>("TextFetters").text = "全部";
             }
-            summoner_Barracks.ShowFettersType(fetters);
-            summoner_Barracks.isOpenFetterWin = false;
+            bag_MidianView.ShowFettersType(fetters);
+            bag_MidianView.isOpenFetterWin = false;
             Close();
         }
     }

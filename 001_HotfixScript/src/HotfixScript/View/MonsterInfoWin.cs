@@ -22,10 +22,10 @@ namespace HotfixScript.View
         public void SetMonster(NumberSuperValue hp, int monsterId)
         {
             var monsterConfig = MonsterConfigCategory.Instance.Get(monsterId);
-            var headIconId = monsterConfig.animaAssetId;
-            if (ImageAnimaConfigCategory.Instance.Contain(headIconId))
+            var animaAssetId = monsterConfig.animaAssetId;
+            if (ImageAnimaConfigCategory.Instance.Contain(animaAssetId))
             {
-                uiACom.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", ImageAnimaConfigCategory.Instance.Get(headIconId).headIcon);
+                uiACom.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", ImageAnimaConfigCategory.Instance.Get(animaAssetId).headIcon);
             }
             uiACom.GetComp<UITextMeshProCus>("TextName").text = monsterConfig.name;
             uiACom.GetComp<UITextMeshProCus>("TextHP").text = "血量：" + hp.ToString();
