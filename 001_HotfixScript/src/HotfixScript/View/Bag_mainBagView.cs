@@ -13,11 +13,11 @@ namespace HotfixScript.View
     {
         private ScrollViewLoop scrollViewLoop;
         private Dictionary<GameObject, ScrollLoopItemEx> scrollItemDic;
-        private Dictionary<int, List<ItemPro>> equipDic;
-        private List<ItemPro> equipPros;
-        private ItemPro currSelectEquipPro;
+        private Dictionary<int, List<ItemPro>> itemDic;
+        private List<ItemPro> itemPros;
+        private ItemPro currSelectItemPro;
         private AComponent SummonerWin;
-        private int equipType = 1;
+        private int itemType = 1;
         public Bag_mainBagView(AComponent aComponent) : base(aComponent)
         {
             RegsisMenuButton(1);
@@ -43,34 +43,34 @@ namespace HotfixScript.View
                 OnButtonSell();
             });
 
-            EventSystem.Instance.AddEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllEquip));
+            EventSystem.Instance.AddEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllItem));
         }
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllEquip));
+            EventSystem.Instance.RemoveEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllItem));
         }
 
         protected override void OnShow()
         {
-            RestAllEquip();
+            RestAllItem();
         }
 
 
-        private void RestAllEquip()
+        private void RestAllItem()
         {
-            equipDic = new Dictionary<int, List<ItemPro>>();
+            itemDic = new Dictionary<int, List<ItemPro>>();
             for (int i = 0; i < PlayerDatas.Instance.battleBag.items.Length; i++)
             {
                 var pro = PlayerDatas.Instance.battleBag.items[i];
-                if (!equipDic.ContainsKey(pro.type))
+                if (!itemDic.ContainsKey(pro.type))
                 {
-                    equipDic.Add(pro.type, new List<ItemPro>());
+                    itemDic.Add(pro.type, new List<ItemPro>());
                 }
-                equipDic[pro.type].Add(pro);
+                itemDic[pro.type].Add(pro);
             }
 
-            if (equipType == 1)
+            if (itemType == 1)
             {
                 OnClickSubMenu1(null);
             }
@@ -91,14 +91,14 @@ namespace HotfixScript.View
         {
             var itemScrollLoop = scrollItemDic[go];
             itemScrollLoop.dataIndex = dataIndex;
-            var equipPro = equipPros[dataIndex];
+            var itemPro = itemPros[dataIndex];
 
-            if (equipType == 1 && DataConfig.ConsumablesConfigCategory.Instance.Contain(equipPro.configId))
+            if (itemType == 1 && DataConfig.ConsumablesConfigCategory.Instance.Contain(itemPro.configId))
             {
-                var config = DataConfig.ConsumablesConfigCategory.Instance.Get(equipPro.configId);
+                var config = DataConfig.ConsumablesConfigCategory.Instance.Get(itemPro.configId);
                 itemScrollLoop.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", config.icon);
                 itemScrollLoop.GetComp<ImageCus>("ImageIcon").SetNativeSize();
-                itemScrollLoop.GetComp<UITextMeshProCus>("TextCount").text = equipPro.count + "";
+                itemScrollLoop.GetComp<UITextMeshProCus>("TextCount").text = itemPro.count + "";
             }
         }
 
@@ -106,13 +106,13 @@ namespace HotfixScript.View
         private void ItemClickEquip(GameObject go)
         {
             var itemScrollLoop = scrollItemDic[go];
-            var equipPro = equipPros[itemScrollLoop.dataIndex];
+            var itemPro = itemPros[itemScrollLoop.dataIndex];
             SummonerWin.gameObject.SetActive(true);
-            currSelectEquipPro = equipPro;
-            if (equipType == 1 && DataConfig.ConsumablesConfigCategory.Instance.Contain(equipPro.configId))
+            currSelectItemPro = itemPro;
+            if (itemType == 1 && DataConfig.ConsumablesConfigCategory.Instance.Contain(itemPro.configId))
             {
                 SummonerWin.GetGameObject("Image_Star").SetActive(false);
-                var config = DataConfig.ConsumablesConfigCategory.Instance.Get(equipPro.configId);
+                var config = DataConfig.ConsumablesConfigCategory.Instance.Get(itemPro.configId);
                 SummonerWin.GetComp<UITextMeshProCus>("TextName").text = ExCommonStatic.GetEquipQualityColorName(config.name);
                 SummonerWin.GetComp<UITextMeshProCus>("TextDesc").text = config.desc;
                 SummonerWin.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", config.icon);
@@ -142,23 +142,23 @@ namespace HotfixScript.View
             base.OnClickSubMenu4(pointerClick);
         }
 
-        private void ChangeSubMenu(int equipType)
+        private void ChangeSubMenu(int itemType)
         {
-            this.equipType = equipType;
-            if (equipDic.ContainsKey(equipType))
+            this.itemType = itemType;
+            if (itemDic.ContainsKey(itemType))
             {
-                equipPros = equipDic[equipType];
+                itemPros = itemDic[itemType];
             }
             else
             {
-                equipPros = new List<ItemPro>();
+                itemPros = new List<ItemPro>();
             }
             RefshScrollView();
         }
 
         private void RefshScrollView()
         {
-            scrollViewLoop.SetCount(equipPros.Count);
+            scrollViewLoop.SetCount(itemPros.Count);
         }
 
         private void OnWinMask(PointerEventData eventData)
@@ -168,10 +168,10 @@ namespace HotfixScript.View
 
         private void OnButtonSell()
         {
-            PlayerDatas.Instance.RemoveBattleBagItem(currSelectEquipPro.Id, 1);
-            if (equipType == 1 && DataConfig.ConsumablesConfigCategory.Instance.Contain(currSelectEquipPro.configId))
+            PlayerDatas.Instance.RemoveBattleBagItem(currSelectItemPro.Id, 1);
+            if (itemType == 1 && DataConfig.ConsumablesConfigCategory.Instance.Contain(currSelectItemPro.configId))
             {
-                var config = DataConfig.ConsumablesConfigCategory.Instance.Get(currSelectEquipPro.configId);
+                var config = DataConfig.ConsumablesConfigCategory.Instance.Get(currSelectItemPro.configId);
                 BattleRuntime.Instance.AddBuff(config.buffId);
             }
             SummonerWin.gameObject.SetActive(false);

@@ -14,15 +14,15 @@ namespace HotfixScript.View
     {
         private ScrollViewLoop scrollViewLoop;
         private Dictionary<GameObject, ScrollLoopItemEx> scrollItemDic;
-        private Dictionary<int, List<ItemPro>> equipDic;
-        private List<ItemPro> equipPros;
-        private ItemPro currSelectEquipPro;
+        private Dictionary<int, List<ItemPro>> itemDic;
+        private List<ItemPro> itemPros;
+        private ItemPro currSelectItemPro;
         private AComponent SummonerWin;
         private MidianFettersWin fettersWin;
         public bool isOpenFetterWin;
 
         public Dictionary<string, int> groupNumDic;
-        private int equipType = 1;
+        private int itemType = 1;
         private string currFetterGroup = "";
 
         public Bag_midianView(AComponent aComponent) : base(aComponent)
@@ -57,7 +57,7 @@ namespace HotfixScript.View
                 OnButtonFetters();
             });
 
-            EventSystem.Instance.AddEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllEquip));
+            EventSystem.Instance.AddEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllItem));
         }
 
 
@@ -78,55 +78,55 @@ namespace HotfixScript.View
         public void ShowFettersType(string groupId)
         {
             currFetterGroup = groupId;
-            equipPros = new List<ItemPro>();
-            if (!equipDic.ContainsKey(equipType))
+            itemPros = new List<ItemPro>();
+            if (!itemDic.ContainsKey(itemType))
             {
                 RefshScrollView();
                 return;
             }
             if (!string.IsNullOrEmpty(currFetterGroup))
             {
-                equipPros = new List<ItemPro>();
-                var pros = equipDic[equipType];
+                itemPros = new List<ItemPro>();
+                var pros = itemDic[itemType];
                 for (int i = 0; i < pros.Count; i++)
                 {
                     if (DataConfig.ConsumablesConfigCategory.Instance.Contain(pros[i].configId) && DataConfig.ConsumablesConfigCategory.Instance.Get(pros[i].configId).classify == currFetterGroup)
                     {
-                        equipPros.Add(pros[i]);
+                        itemPros.Add(pros[i]);
                     }
                 }
                 RefshScrollView();
             }
             else
             {
-                equipPros = equipDic[equipType];
+                itemPros = itemDic[itemType];
                 RefshScrollView();
             }
         }
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllEquip));
+            EventSystem.Instance.RemoveEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllItem));
         }
 
         protected override void OnShow()
         {
-            RestAllEquip();
+            RestAllItem();
         }
 
 
-        private void RestAllEquip()
+        private void RestAllItem()
         {
-            equipDic = new Dictionary<int, List<ItemPro>>();
+            itemDic = new Dictionary<int, List<ItemPro>>();
             groupNumDic = new Dictionary<string, int>();
             for (int i = 0; i < PlayerDatas.Instance.battleBag.items.Length; i++)
             {
                 var pro = PlayerDatas.Instance.battleBag.items[i];
-                if (!equipDic.ContainsKey(pro.type))
+                if (!itemDic.ContainsKey(pro.type))
                 {
-                    equipDic.Add(pro.type, new List<ItemPro>());
+                    itemDic.Add(pro.type, new List<ItemPro>());
                 }
-                equipDic[pro.type].Add(pro);
+                itemDic[pro.type].Add(pro);
 
                 if (pro.type == 1 && DataConfig.ConsumablesConfigCategory.Instance.Contain(pro.configId))
                 {
@@ -142,12 +142,12 @@ namespace HotfixScript.View
                 }
             }
 
-            if (equipType == 1)
+            if (itemType == 1)
             {
                 base.OnClickSubMenu1(null);
                 ShowFettersType(currFetterGroup);
             }
-            else if (equipType == 2)
+            else if (itemType == 2)
             {
                 OnClickSubMenu2(null);
             }
@@ -168,25 +168,25 @@ namespace HotfixScript.View
         {
             var itemScrollLoop = scrollItemDic[go];
             itemScrollLoop.dataIndex = dataIndex;
-            var equipPro = equipPros[dataIndex];
-            if (equipType == 1)
+            var itemPro = itemPros[dataIndex];
+            if (itemType == 1)
             {
-                if (DataConfig.ConsumablesConfigCategory.Instance.Contain(equipPro.configId))
+                if (DataConfig.ConsumablesConfigCategory.Instance.Contain(itemPro.configId))
                 {
-                    var config = DataConfig.ConsumablesConfigCategory.Instance.Get(equipPro.configId);
+                    var config = DataConfig.ConsumablesConfigCategory.Instance.Get(itemPro.configId);
                     itemScrollLoop.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", config.icon);
                     itemScrollLoop.GetComp<ImageCus>("ImageIcon").SetNativeSize();
-                    itemScrollLoop.GetComp<UITextMeshProCus>("TextCount").text = equipPro.count + "";
+                    itemScrollLoop.GetComp<UITextMeshProCus>("TextCount").text = itemPro.count + "";
                 }
             }
-            else if (equipType == 2)
+            else if (itemType == 2)
             {
-                if (DataConfig.SkillBookConfigCategory.Instance.Contain(equipPro.configId))
+                if (DataConfig.SkillBookConfigCategory.Instance.Contain(itemPro.configId))
                 {
-                    var config = DataConfig.SkillBookConfigCategory.Instance.Get(equipPro.configId);
+                    var config = DataConfig.SkillBookConfigCategory.Instance.Get(itemPro.configId);
                     itemScrollLoop.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", config.icon);
                     (itemScrollLoop.GetComp<ImageCus>("ImageIcon").transform as RectTransform).sizeDelta = Vector2.one * 400;
-                    itemScrollLoop.GetComp<UITextMeshProCus>("TextCount").text = equipPro.count + "";
+                    itemScrollLoop.GetComp<UITextMeshProCus>("TextCount").text = itemPro.count + "";
                 }
             }
         }
@@ -195,27 +195,27 @@ namespace HotfixScript.View
         private void ItemClickEquip(GameObject go)
         {
             var itemScrollLoop = scrollItemDic[go];
-            var equipPro = equipPros[itemScrollLoop.dataIndex];
+            var itemPro = itemPros[itemScrollLoop.dataIndex];
             SummonerWin.gameObject.SetActive(true);
-            currSelectEquipPro = equipPro;
-            if (equipType == 1)
+            currSelectItemPro = itemPro;
+            if (itemType == 1)
             {
-                if (DataConfig.ConsumablesConfigCategory.Instance.Contain(equipPro.configId))
+                if (DataConfig.ConsumablesConfigCategory.Instance.Contain(itemPro.configId))
                 {
                     SummonerWin.GetGameObject("Image_Star").SetActive(false);
-                    var config = DataConfig.ConsumablesConfigCategory.Instance.Get(equipPro.configId);
+                    var config = DataConfig.ConsumablesConfigCategory.Instance.Get(itemPro.configId);
                     SummonerWin.GetComp<UITextMeshProCus>("TextName").text = ExCommonStatic.GetEquipQualityColorName(config.name);
                     SummonerWin.GetComp<UITextMeshProCus>("TextDesc").text = config.desc;
                     SummonerWin.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", config.icon);
                     SummonerWin.GetComp<ImageCus>("ImageIcon").SetNativeSize();
                 }
             }
-            else if (equipType == 2)
+            else if (itemType == 2)
             {
-                if (DataConfig.SkillBookConfigCategory.Instance.Contain(equipPro.configId))
+                if (DataConfig.SkillBookConfigCategory.Instance.Contain(itemPro.configId))
                 {
                     SummonerWin.GetGameObject("Image_Star").SetActive(false);
-                    var config = DataConfig.SkillBookConfigCategory.Instance.Get(equipPro.configId);
+                    var config = DataConfig.SkillBookConfigCategory.Instance.Get(itemPro.configId);
                     SummonerWin.GetComp<UITextMeshProCus>("TextName").text = ExCommonStatic.GetEquipQualityColorName(config.name);
                     SummonerWin.GetComp<UITextMeshProCus>("TextDesc").text = config.desc;
                     SummonerWin.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", config.icon);
@@ -246,23 +246,23 @@ namespace HotfixScript.View
             base.OnClickSubMenu4(pointerClick);
         }
 
-        private void ChangeSubMenu(int equipType)
+        private void ChangeSubMenu(int itemType)
         {
-            this.equipType = equipType;
-            if (equipDic.ContainsKey(equipType))
+            this.itemType = itemType;
+            if (itemDic.ContainsKey(itemType))
             {
-                equipPros = equipDic[equipType];
+                itemPros = itemDic[itemType];
             }
             else
             {
-                equipPros = new List<ItemPro>();
+                itemPros = new List<ItemPro>();
             }
             RefshScrollView();
         }
 
         private void RefshScrollView()
         {
-            scrollViewLoop.SetCount(equipPros.Count);
+            scrollViewLoop.SetCount(itemPros.Count);
         }
 
         private void OnWinMask(PointerEventData eventData)
@@ -272,25 +272,25 @@ namespace HotfixScript.View
 
         private void OnButtonSell()
         {
-            if (equipType == 1)
+            if (itemType == 1)
             {
-                if (DataConfig.ConsumablesConfigCategory.Instance.Contain(currSelectEquipPro.configId))
+                if (DataConfig.ConsumablesConfigCategory.Instance.Contain(currSelectItemPro.configId))
                 {
-                    PlayerDatas.Instance.RemoveBattleBagItem(currSelectEquipPro.Id, 1);
-                    var config = DataConfig.ConsumablesConfigCategory.Instance.Get(currSelectEquipPro.configId);
+                    PlayerDatas.Instance.RemoveBattleBagItem(currSelectItemPro.Id, 1);
+                    var config = DataConfig.ConsumablesConfigCategory.Instance.Get(currSelectItemPro.configId);
                     BattleRuntime.Instance.AddBuff(config.buffId);
                 }
             }
-            else if (equipType == 2)
+            else if (itemType == 2)
             {
-                if (DataConfig.SkillBookConfigCategory.Instance.Contain(currSelectEquipPro.configId))
+                if (DataConfig.SkillBookConfigCategory.Instance.Contain(currSelectItemPro.configId))
                 {
-                    var config = DataConfig.SkillBookConfigCategory.Instance.Get(currSelectEquipPro.configId);
+                    var config = DataConfig.SkillBookConfigCategory.Instance.Get(currSelectItemPro.configId);
                     PlayerDatas.Instance.SkillUpLevel(config.skillId);
                 }
             }
             SummonerWin.gameObject.SetActive(false);
-            RestAllEquip();
+            RestAllItem();
         }
     }
 }
