@@ -29,8 +29,8 @@ namespace HotfixScript.View
             uiACom.SetButtonClickEvent("ButtonFree1", OnButtonFree1);
             uiACom.SetButtonClickEvent("ButtonFree2", OnButtonFree2);
 
-            string strDuihuanGold = ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, 14);//金币兑换
-            string strDuihuanZhuanshi = ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, 15);//钞票兑换
+            string strDuihuanGold = ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.duihuanGoldId);//金币兑换
+            string strDuihuanZhuanshi = ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.duihuanZhuanshi);//钞票兑换
             string[] strArray = strDuihuanGold.Split(',');
             string[] strZhuanshiArray = strDuihuanZhuanshi.Split(',');
             int.TryParse(strArray[0], out goldRatio);

@@ -48,14 +48,14 @@ namespace HotfixScript.View
             AddEntityObject<AssetComp>();
 
 
-            EventSystem.Instance.AddEvent(50, StartLoadGame);
+            EventSystem.Instance.AddEvent(EventIdDefine.LoginSuccess, StartLoadGame);
 
             UGUIGrayMat = Resources.Load("UGUIGrayMat") as Material;
         }
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent(50, StartLoadGame);
-            EventSystem.Instance.RemoveEvent(20000, EnterLogin);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.LoginSuccess, StartLoadGame);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.FadeViewInitFinish, EnterLogin);
             Instance = null;
         }
 
@@ -86,9 +86,9 @@ namespace HotfixScript.View
             UIManager.InitUI(LoadUIProperty, LoadAsset, DestroyAsset);
 
             //监听返回登入消息
-            EventSystem.Instance.AddEvent(20000, EnterLogin);
+            EventSystem.Instance.AddEvent(EventIdDefine.FadeViewInitFinish, EnterLogin);
 
-            UIManager.OpenView(100, 0);//打开加载界面
+            UIManager.OpenView(UIConfigDefine.UIFadeInOutView, 0);//打开加载界面
 
             //运行完毕方法
             GameObject.Find("Main").SendMessage("LoadFinish");
@@ -98,13 +98,13 @@ namespace HotfixScript.View
         }
         void EnterLogin()
         {
-            UIManager.OpenView(20, 0);
+            UIManager.OpenView(UIConfigDefine.UIPopupTextView, 0);
             if (isTestVersion)
             {
                 PlatformDataComp.Instance.userId = "test1234564545612345";
                 PlatformDataComp.Instance.account_type = 2;
                 PlatformDataComp.Instance.deviceUniqueIdentifier = SystemInfo.deviceUniqueIdentifier;
-                var gameHash = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, new int[] { 999 });
+                var gameHash = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, new int[] { GameConfigType.gameId });
                 PlatformDataComp.Instance.fileName = PlatformDataComp.Instance.GetSaveDataFileName(PlatformDataComp.Instance.userId, gameHash, SystemInfo.deviceUniqueIdentifier) + PlayerDatas.currDataVersion;
                 PlayerDatas.Instance = new PlayerDatas(Application.persistentDataPath, PlatformDataComp.Instance.fileName);
                 if (string.IsNullOrEmpty(PlayerDatas.Instance.playerPro.nick))
@@ -112,11 +112,11 @@ namespace HotfixScript.View
                     PlayerDatas.Instance.playerPro.nick = "test";
                 }
                 PlayerDatas.Instance.settingPro.dataClearVersion = PlayerDatas.currDataVersion;
-                EventSystem.Instance.CallEvent(50);
+                EventSystem.Instance.CallEvent(EventIdDefine.LoginSuccess);
             }
             else
             {
-                UIManager.OpenView(10, 0);
+                UIManager.OpenView(UIConfigDefine.UILoginView, 0);
             }
         }
 
@@ -141,9 +141,9 @@ namespace HotfixScript.View
             {
                 switch (viewId)
                 {
-                    case 100:
-                    case 20:
-                    case 25:
+                    case UIConfigDefine.UIFadeInOutView:
+                    case UIConfigDefine.UIPopupTextView:
+                    case UIConfigDefine.UIPopupHurtView:
                         break;
                     default:
                         UIManager.CloseView(viewId);
@@ -162,9 +162,9 @@ namespace HotfixScript.View
                 battleEntityView = AddEntityObject<BattleEntityView>();
                 AddTimerEvent(1, () =>
                 {
-                    EventSystem.Instance.CallEvent(19, 0);
-                    EventSystem.Instance.CallEvent(39);
-                    EventSystem.Instance.CallEvent(26);
+                    EventSystem.Instance.CallEvent(EventIdDefine.SummonerAddChange, 0);
+                    EventSystem.Instance.CallEvent(EventIdDefine.PropertyChange);
+                    EventSystem.Instance.CallEvent(EventIdDefine.SetUnitCambatFormation);
                 });
             });
         }

@@ -57,7 +57,7 @@ namespace HotfixScript.View {
         }
 
         protected override void OnShow() {
-            EventSystem.Instance.CallEvent((int)EventIdDefine.ShowBattleHelpDesc, 3);
+            EventSystem.Instance.CallEvent((int)EventIdDefine.ShowBattleHelpDesc, HelpDescIdDefine.help3);
             RestAllEquip();
         }
 

@@ -44,7 +44,7 @@ namespace HotfixScript.View
 
         protected override void OnShow()
         {
-            EventSystem.Instance.CallEvent((int)EventIdDefine.ShowBattleHelpDesc, 1);
+            EventSystem.Instance.CallEvent((int)EventIdDefine.ShowBattleHelpDesc, HelpDescIdDefine.help1);
             RefshBattlePro();
         }
 

@@ -120,7 +120,7 @@ namespace HotfixScript.View
                 return;
             }
 
-            EventSystem.Instance.CallEvent((int)EventIdDefine.ShowBattleHelpDesc, 4);
+            EventSystem.Instance.CallEvent((int)EventIdDefine.ShowBattleHelpDesc, HelpDescIdDefine.help4);
             //触发文案
             uiACom.GetGameObject("ImagePopup").SetActive(true);
             uiACom.GetComp<UITextMeshProCus>("TextLeft").text =

@@ -23,17 +23,17 @@ namespace HotfixScript.View
 
             scrollItemDic = new Dictionary<GameObject, ScrollLoopItemEx>();
             scrollViewLoop = new ScrollViewLoop(uiACom.GetComp<ScrollRectCus>("Scroll View"), uiACom.GetGameObject("Item"), CreateHandle, DataHandle);
-            EventSystem.Instance.AddEvent<int>(34, RefshScrollView);
+            EventSystem.Instance.AddEvent<int>(EventIdDefine.SkillUpLevelEvent, RefshScrollView);
         }
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent<int>(34, RefshScrollView);
+            EventSystem.Instance.RemoveEvent<int>(EventIdDefine.SkillUpLevelEvent, RefshScrollView);
         }
 
         protected override void OnShow()
         {
-            EventSystem.Instance.CallEvent<int>(40, 2);
+            EventSystem.Instance.CallEvent<int>(EventIdDefine.ShowBattleHelpDesc, HelpDescIdDefine.help2);
 
             skillProDic = new Dictionary<int, List<PropertyData.SkillPro>>();
             for (int i = 0; i < PropertyData.PlayerDatas.Instance.battleBag.skills.Length; i++)

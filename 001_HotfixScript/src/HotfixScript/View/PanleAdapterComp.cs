@@ -64,7 +64,7 @@ namespace HotfixScript.View
                 {
                     LoomComp.Instance.QueueOnMainThread(() =>
                     {
-                        EventSystem.Instance.CallEvent(8, "<color=green>领取成功</color>");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "<color=green>领取成功</color>");
                     });
                 }
             }
