@@ -39,12 +39,12 @@ namespace HotfixScript.View
                 OnWinMask(eventData);
             });
 
-            EventSystem.Instance.AddEvent((int)EventIdDefine.BattleLevelChange, new Event(OnShow));
+            EventSystem.Instance.AddEvent(EventIdDefine.BattleLevelChange, new Event(OnShow));
         }
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent((int)EventIdDefine.BattleLevelChange, new Event(OnShow));
+            EventSystem.Instance.RemoveEvent(EventIdDefine.BattleLevelChange, new Event(OnShow));
         }
 
         private void OnWinMask(PointerEventData eventData)
@@ -59,7 +59,7 @@ namespace HotfixScript.View
             scrollViewLoop.SetCount(PlayerDatas.Instance.treasureBag.treasures.Length);
             var addNumber = new NumberSuperValue(currSelectTreasure.totalCost).CalcMaxValueRatio(0.8f);
             PlayerDatas.Instance.AddSoul(addNumber);
-            EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "<color=green>获得魂石：+" + addNumber.ToString("f0") + "</color>");
+            EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "<color=green>获得魂石：+" + addNumber.ToString("f0") + "</color>");
         }
 
         private void CreateHandle(int dataIndex, GameObject go)
@@ -137,7 +137,7 @@ namespace HotfixScript.View
                 itemScrollLoop.GetGameObject("TextMax").gameObject.SetActive(false);
                 itemScrollLoop.GetComp<UITextMeshProCus>("TextMax").text = "";
                 var cost = new NumberSuperValue(pro.currCost);
-                cost -= cost * BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyDefine.baowuUpLevelCostRatio) * 0.01f;
+                cost -= cost * BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.baowuUpLevelCostRatio) * 0.01f;
                 itemScrollLoop.GetComp<UITextMeshProCus>("TextCost").text = cost.ToString("f0");
             }
         }

@@ -43,12 +43,12 @@ namespace HotfixScript.View
                 OnButtonSell();
             });
 
-            EventSystem.Instance.AddEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllItem));
+            EventSystem.Instance.AddEvent(EventIdDefine.BattleBagChange, new Event(RestAllItem));
         }
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllItem));
+            EventSystem.Instance.RemoveEvent(EventIdDefine.BattleBagChange, new Event(RestAllItem));
         }
 
         protected override void OnShow()

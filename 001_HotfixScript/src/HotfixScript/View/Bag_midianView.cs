@@ -57,7 +57,7 @@ namespace HotfixScript.View
                 OnButtonFetters();
             });
 
-            EventSystem.Instance.AddEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllItem));
+            EventSystem.Instance.AddEvent(EventIdDefine.BattleBagChange, new Event(RestAllItem));
         }
 
 
@@ -106,7 +106,7 @@ namespace HotfixScript.View
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent((int)EventIdDefine.BattleBagChange, new Event(RestAllItem));
+            EventSystem.Instance.RemoveEvent(EventIdDefine.BattleBagChange, new Event(RestAllItem));
         }
 
         protected override void OnShow()

@@ -33,8 +33,8 @@ namespace HotfixScript.View
                 PlayerDatas.Instance.OnKeySellEquip(equipPros[i]);
             }
 
-            EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "<color=green>" + "获得钻石：" + sellMoney + "</color>");
-            EventSystem.Instance.CallEvent((int)EventIdDefine.EquipAddEvent);
+            EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "<color=green>" + "获得钻石：" + sellMoney + "</color>");
+            EventSystem.Instance.CallEvent(EventIdDefine.EquipAddEvent);
 
             Close();
         }
@@ -52,7 +52,7 @@ namespace HotfixScript.View
                 {
                     if (!equipPro.isLock)
                     {
-                        sellMoney += ExCommonStatic.GetEquipSellQualityMoney((int)EquipConfigCategory.Instance.Get(equipPro.configId).quality);
+                        sellMoney += ExCommonStatic.GetEquipSellQualityMoney(EquipConfigCategory.Instance.Get(equipPro.configId).quality);
                         equipPros.Add(equipPro);
                     }
                 }
@@ -68,8 +68,8 @@ namespace HotfixScript.View
             var equipA = EquipConfigCategory.Instance.Get(a.configId);
             var equipB = EquipConfigCategory.Instance.Get(b.configId);
 
-            var aValue = ((int)equipA.quality) * 1000;
-            var bValue = ((int)equipB.quality) * 1000;
+            var aValue = equipA.quality * 1000;
+            var bValue = equipB.quality * 1000;
             if (aValue == bValue)
                 return a.configId.CompareTo(b.configId);
 
@@ -89,7 +89,7 @@ namespace HotfixScript.View
             item.dataIndex = dataIndex;
             var data = equipPros[dataIndex];
             var equipConfig = EquipConfigCategory.Instance.Get(data.configId);
-            item.GetComp<UITextMeshProCus>("TextName").text = ExCommonStatic.GetEquipQualityColorName(equipConfig.name, (int)equipConfig.quality);
+            item.GetComp<UITextMeshProCus>("TextName").text = ExCommonStatic.GetEquipQualityColorName(equipConfig.name, equipConfig.quality);
 
             var eDec = string.IsNullOrEmpty(equipConfig.desc) ? "" : equipConfig.desc + "\n";
 

@@ -22,7 +22,7 @@ namespace HotfixScript.View
             {
                 for (int i = 0; i < PlayerDatas.Instance.playerPro.guideLogValues.Length; i++)
                 {
-                    int id = (int)PlayerDatas.Instance.playerPro.guideLogValues[i];
+                    int id = PlayerDatas.Instance.playerPro.guideLogValues[i];
                     this.guideIds.Add(id);
                 }
             }          

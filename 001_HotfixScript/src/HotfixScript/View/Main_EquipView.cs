@@ -42,8 +42,8 @@ namespace HotfixScript.View {
             SummonerWin.SetButtonClickEvent("ButtonXilian", OnButtonXilian);
             SummonerWin.SetButtonClickEvent("ButtonUpLevel", OnButtonUpLevel);
             SummonerWin.SetButtonClickEvent("ButtonLock", OnButtonLock);
-            EventSystem.Instance.AddEvent((int)EventIdDefine.EquipAddEvent, RestAllEquip);
-            EventSystem.Instance.AddEvent((int)EventIdDefine.EquipUseChange, RefshScrollView);
+            EventSystem.Instance.AddEvent(EventIdDefine.EquipAddEvent, RestAllEquip);
+            EventSystem.Instance.AddEvent(EventIdDefine.EquipUseChange, RefshScrollView);
         }
 
         protected override void OnClose() {
@@ -52,12 +52,12 @@ namespace HotfixScript.View {
 
         protected override void OnDestroy() {
             SummonerWin.gameObject.SetActive(false);
-            EventSystem.Instance.RemoveEvent((int)EventIdDefine.EquipAddEvent, RestAllEquip);
-            EventSystem.Instance.RemoveEvent((int)EventIdDefine.EquipUseChange, RefshScrollView);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.EquipAddEvent, RestAllEquip);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.EquipUseChange, RefshScrollView);
         }
 
         protected override void OnShow() {
-            EventSystem.Instance.CallEvent((int)EventIdDefine.ShowBattleHelpDesc, HelpDescIdDefine.help3);
+            EventSystem.Instance.CallEvent(EventIdDefine.ShowBattleHelpDesc, HelpDescIdDefine.help3);
             RestAllEquip();
         }
 
@@ -278,7 +278,7 @@ namespace HotfixScript.View {
 
         private void OnButtonSell() {
             if (currSelectEquipPro.isLock) {
-                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "被锁住无法卖出");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "被锁住无法卖出");
                 return;
             }
             //出售
@@ -289,7 +289,7 @@ namespace HotfixScript.View {
         private void OnButtonXilian() {
             var equipConfig = EquipConfigCategory.Instance.Get(currSelectEquipPro.configId);
             if (PlayerDatas.Instance.playerPro.money < equipConfig.restCost) {
-                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "钻石不足");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "钻石不足");
                 return;
             }
 
@@ -307,7 +307,7 @@ namespace HotfixScript.View {
         private void OnButtonUpLevel() {
             var costnum = new NumberSuperValue(currSelectEquipPro.currUpLevelCost);
             if (PlayerDatas.Instance.playerPro.money < (int)costnum.ToFloat()) {
-                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "钻石不足");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "钻石不足");
                 return;
             }
 

@@ -37,21 +37,21 @@ namespace HotfixScript.View
                 uiACom.GetGameObject("Button100").GetComponent<ImageCus>(),
                 uiACom.GetGameObject("ButtonMax").GetComponent<ImageCus>()
             };
-            EventSystem.Instance.AddEvent((int)EventIdDefine.PropertyChange, RefshProAll);
-            EventSystem.Instance.AddEvent((int)EventIdDefine.GoldUpdate, RefshProAll);
+            EventSystem.Instance.AddEvent(EventIdDefine.PropertyChange, RefshProAll);
+            EventSystem.Instance.AddEvent(EventIdDefine.GoldUpdate, RefshProAll);
             OnClickUpCount1();
         }
 
         protected override void OnShow()
         {
-            EventSystem.Instance.CallEvent((int)EventIdDefine.ShowBattleHelpDesc, HelpDescIdDefine.help1);
+            EventSystem.Instance.CallEvent(EventIdDefine.ShowBattleHelpDesc, HelpDescIdDefine.help1);
             RefshBattlePro();
         }
 
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent((int)EventIdDefine.PropertyChange, RefshProAll);
-            EventSystem.Instance.RemoveEvent((int)EventIdDefine.GoldUpdate, RefshProAll);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.PropertyChange, RefshProAll);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.GoldUpdate, RefshProAll);
         }
 
         private void RefshProAll()
@@ -71,25 +71,25 @@ namespace HotfixScript.View
             uiACom.GetComp<UITextMeshProCus>("TextAttack").text =
                 "点击伤害：" + BattleRuntime.Instance.mainRole.attackValue.ToString();
             uiACom.GetComp<UITextMeshProCus>("TextSecoAttack").text =
-                "点击加成：" + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyDefine.attackAddRatio)
+                "点击加成：" + BattleRuntime.Instance.GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.attackAddRatio)
                                 .ToString() + "%";
             uiACom.GetComp<UITextMeshProCus>("TextPhyRatio").text =
                 "物理加成：" + BattleRuntime.Instance
-                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyDefine.physicsAddRatio).ToString() + "%";
+                                .GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.physicsAddRatio).ToString() + "%";
             uiACom.GetComp<UITextMeshProCus>("TextMagicRatio").text =
                 "魔法加成：" + BattleRuntime.Instance
-                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyDefine.magicAddRatio).ToString() + "%";
+                                .GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.magicAddRatio).ToString() + "%";
             uiACom.GetComp<UITextMeshProCus>("TextHitValue").text =
                 "暴击伤害：" + (BattleRuntime.Instance.mainRole.hitHurtRatio * 100).ToString() + "%";
             uiACom.GetComp<UITextMeshProCus>("TextHitRatio").text =
                 "暴击概率：" + BattleRuntime.Instance
-                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyDefine.hitRatio).ToString() + "%";
+                                .GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.hitRatio).ToString() + "%";
             uiACom.GetComp<UITextMeshProCus>("TextNearRatio").text =
                 "近战加成：" + BattleRuntime.Instance
-                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyDefine.nearAddRatio).ToString() + "%";
+                                .GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.nearAddRatio).ToString() + "%";
             uiACom.GetComp<UITextMeshProCus>("TextFarRatio").text =
                 "远程加成：" + BattleRuntime.Instance
-                                .GetPropertyUnitValue(PropertyUnitType.player, (int)PropertyDefine.farAddRatio).ToString() + "%";
+                                .GetPropertyUnitValue(PropertyUnitType.player, PropertyDefine.farAddRatio).ToString() + "%";
         }
 
         protected override void OnClickSubMenu1(PointerEventData pointerClick)

@@ -54,7 +54,7 @@ namespace HotfixScript.View
             timerEvent = null;
             uiACom.GetGameObject("Button").SetActive(true);
             animator.Play("JuanzhouToRight", 0, 0);
-            int.TryParse(GameConfigCategory.Instance.Get((int)GameConfigType.zhuanshengCondition).pamas, out zhuanshengCondition);
+            int.TryParse(GameConfigCategory.Instance.Get(GameConfigType.zhuanshengCondition).pamas, out zhuanshengCondition);
             var reLifeNum = PlayerDatas.Instance.GetLogDataValue(GetLogValueType.reLifeNum);
             for (int i = 0; i < reLifeCondiConfigs.Count; i++)
             {
@@ -116,11 +116,11 @@ namespace HotfixScript.View
         {
             if (PlayerDatas.Instance.battlePro.levelBossNum < zhuanshengCondition)
             {
-                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "关卡数不足");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "关卡数不足");
                 return;
             }
 
-            EventSystem.Instance.CallEvent((int)EventIdDefine.ShowBattleHelpDesc, HelpDescIdDefine.help4);
+            EventSystem.Instance.CallEvent(EventIdDefine.ShowBattleHelpDesc, HelpDescIdDefine.help4);
             //触发文案
             uiACom.GetGameObject("ImagePopup").SetActive(true);
             uiACom.GetComp<UITextMeshProCus>("TextLeft").text =
@@ -137,7 +137,7 @@ namespace HotfixScript.View
         private void OnButtonAD()
         {
             PanleAdapterComp.Instance.LoadRewardAd(ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance,
-                (int)GameConfigType.zhuanshengSlotId), AdSlotSuccessBack);
+                GameConfigType.zhuanshengSlotId), AdSlotSuccessBack);
         }
 
         private void AdSlotSuccessBack()
