@@ -215,8 +215,7 @@ namespace HotfixScript.View
         {
             var itemScrollLoop = scrollItemDic[go];
             var pro = PlayerDatas.Instance.treasureBag.treasures[itemScrollLoop.dataIndex];
-            var flag = PlayerDatas.Instance.UpLevelTreasure(pro.configId);
-            if (flag)
+            if (PlayerDatas.Instance.UpLevelTreasure(pro.configId))
             {
                 scrollViewLoop.SetCount(PlayerDatas.Instance.treasureBag.treasures.Length);
             }

@@ -23,8 +23,7 @@ namespace HotfixScript.View
         protected override void OnInit()
         {
             Instance = this;
-            var CallBack = new Action<string>(ResultBack);
-            InterOutMessage.Call(1, "YOUR_AD_APP_ID", "秀逗召唤师", CallBack);
+            InterOutMessage.Call(1, "YOUR_AD_APP_ID", "秀逗召唤师", new Action<string>(ResultBack));
 
         }
         protected override void OnDestroy()
