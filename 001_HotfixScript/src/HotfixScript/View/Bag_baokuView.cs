@@ -1,6 +1,7 @@
 namespace HotfixScript.View
 {
     using System.Collections.Generic;
+    using DataConfig;
     using HotfixScript.PropertyData;
     using HotfixScript.Runtime;
     using UIFramework;
@@ -81,9 +82,9 @@ namespace HotfixScript.View
             var itemScrollLoop = scrollItemDic[go];
             itemScrollLoop.dataIndex = dataIndex;
             var pro = PlayerDatas.Instance.treasureBag.treasures[itemScrollLoop.dataIndex];
-            if (DataConfig.TreasureConfigCategory.Instance.Contain(pro.configId))
+            if (TreasureConfigCategory.Instance.Contain(pro.configId))
             {
-                var config = DataConfig.TreasureConfigCategory.Instance.Get(pro.configId);
+                var config = TreasureConfigCategory.Instance.Get(pro.configId);
                 itemScrollLoop.GetComp<UITextMeshProCus>("TextName").text = config.name;
                 itemScrollLoop.GetComp<UITextMeshProCus>("TextLevel").text = "Lv." + pro.level;
                 var desc = "";
@@ -148,9 +149,9 @@ namespace HotfixScript.View
             var pro = PlayerDatas.Instance.treasureBag.treasures[itemScrollLoop.dataIndex];
             currSelectTreasure = pro;
             TreasureWin.gameObject.SetActive(true);
-            if (DataConfig.TreasureConfigCategory.Instance.Contain(pro.configId))
+            if (TreasureConfigCategory.Instance.Contain(pro.configId))
             {
-                var config = DataConfig.TreasureConfigCategory.Instance.Get(pro.configId);
+                var config = TreasureConfigCategory.Instance.Get(pro.configId);
                 TreasureWin.GetComp<UITextMeshProCus>("TextName").text = config.name;
                 TreasureWin.GetComp<UITextMeshProCus>("TextLevel").text = "Lv." + pro.level;
                 var desc = "";

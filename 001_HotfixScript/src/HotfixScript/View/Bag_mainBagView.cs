@@ -1,6 +1,7 @@
 namespace HotfixScript.View
 {
     using System.Collections.Generic;
+    using DataConfig;
     using HotfixScript.PropertyData;
     using HotfixScript.Runtime;
     using UIFramework;
@@ -93,9 +94,9 @@ namespace HotfixScript.View
             itemScrollLoop.dataIndex = dataIndex;
             var itemPro = itemPros[dataIndex];
 
-            if (itemType == 1 && DataConfig.ConsumablesConfigCategory.Instance.Contain(itemPro.configId))
+            if (itemType == 1 && ConsumablesConfigCategory.Instance.Contain(itemPro.configId))
             {
-                var config = DataConfig.ConsumablesConfigCategory.Instance.Get(itemPro.configId);
+                var config = ConsumablesConfigCategory.Instance.Get(itemPro.configId);
                 itemScrollLoop.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", config.icon);
                 itemScrollLoop.GetComp<ImageCus>("ImageIcon").SetNativeSize();
                 itemScrollLoop.GetComp<UITextMeshProCus>("TextCount").text = itemPro.count + "";
@@ -109,10 +110,10 @@ namespace HotfixScript.View
             var itemPro = itemPros[itemScrollLoop.dataIndex];
             SummonerWin.gameObject.SetActive(true);
             currSelectItemPro = itemPro;
-            if (itemType == 1 && DataConfig.ConsumablesConfigCategory.Instance.Contain(itemPro.configId))
+            if (itemType == 1 && ConsumablesConfigCategory.Instance.Contain(itemPro.configId))
             {
                 SummonerWin.GetGameObject("Image_Star").SetActive(false);
-                var config = DataConfig.ConsumablesConfigCategory.Instance.Get(itemPro.configId);
+                var config = ConsumablesConfigCategory.Instance.Get(itemPro.configId);
                 SummonerWin.GetComp<UITextMeshProCus>("TextName").text = ExCommonStatic.GetEquipQualityColorName(config.name);
                 SummonerWin.GetComp<UITextMeshProCus>("TextDesc").text = config.desc;
                 SummonerWin.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", config.icon);
@@ -169,9 +170,9 @@ namespace HotfixScript.View
         private void OnButtonSell()
         {
             PlayerDatas.Instance.RemoveBattleBagItem(currSelectItemPro.Id, 1);
-            if (itemType == 1 && DataConfig.ConsumablesConfigCategory.Instance.Contain(currSelectItemPro.configId))
+            if (itemType == 1 && ConsumablesConfigCategory.Instance.Contain(currSelectItemPro.configId))
             {
-                var config = DataConfig.ConsumablesConfigCategory.Instance.Get(currSelectItemPro.configId);
+                var config = ConsumablesConfigCategory.Instance.Get(currSelectItemPro.configId);
                 BattleRuntime.Instance.AddBuff(config.buffId);
             }
             SummonerWin.gameObject.SetActive(false);

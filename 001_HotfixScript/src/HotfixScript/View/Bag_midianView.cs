@@ -1,6 +1,7 @@
 namespace HotfixScript.View
 {
     using System.Collections.Generic;
+    using DataConfig;
     using HotfixScript.PropertyData;
     using HotfixScript.Runtime;
     using UIFramework;
@@ -90,7 +91,7 @@ namespace HotfixScript.View
                 var pros = itemDic[itemType];
                 for (int i = 0; i < pros.Count; i++)
                 {
-                    if (DataConfig.ConsumablesConfigCategory.Instance.Contain(pros[i].configId) && DataConfig.ConsumablesConfigCategory.Instance.Get(pros[i].configId).classify == currFetterGroup)
+                    if (ConsumablesConfigCategory.Instance.Contain(pros[i].configId) && ConsumablesConfigCategory.Instance.Get(pros[i].configId).classify == currFetterGroup)
                     {
                         itemPros.Add(pros[i]);
                     }
@@ -128,9 +129,9 @@ namespace HotfixScript.View
                 }
                 itemDic[pro.type].Add(pro);
 
-                if (pro.type == 1 && DataConfig.ConsumablesConfigCategory.Instance.Contain(pro.configId))
+                if (pro.type == 1 && ConsumablesConfigCategory.Instance.Contain(pro.configId))
                 {
-                    var config = DataConfig.ConsumablesConfigCategory.Instance.Get(pro.configId);
+                    var config = ConsumablesConfigCategory.Instance.Get(pro.configId);
                     if (!groupNumDic.ContainsKey(config.classify))
                     {
                         groupNumDic.Add(config.classify, pro.count);
@@ -171,9 +172,9 @@ namespace HotfixScript.View
             var itemPro = itemPros[dataIndex];
             if (itemType == 1)
             {
-                if (DataConfig.ConsumablesConfigCategory.Instance.Contain(itemPro.configId))
+                if (ConsumablesConfigCategory.Instance.Contain(itemPro.configId))
                 {
-                    var config = DataConfig.ConsumablesConfigCategory.Instance.Get(itemPro.configId);
+                    var config = ConsumablesConfigCategory.Instance.Get(itemPro.configId);
                     itemScrollLoop.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", config.icon);
                     itemScrollLoop.GetComp<ImageCus>("ImageIcon").SetNativeSize();
                     itemScrollLoop.GetComp<UITextMeshProCus>("TextCount").text = itemPro.count + "";
@@ -181,9 +182,9 @@ namespace HotfixScript.View
             }
             else if (itemType == 2)
             {
-                if (DataConfig.SkillBookConfigCategory.Instance.Contain(itemPro.configId))
+                if (SkillBookConfigCategory.Instance.Contain(itemPro.configId))
                 {
-                    var config = DataConfig.SkillBookConfigCategory.Instance.Get(itemPro.configId);
+                    var config = SkillBookConfigCategory.Instance.Get(itemPro.configId);
                     itemScrollLoop.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", config.icon);
                     (itemScrollLoop.GetComp<ImageCus>("ImageIcon").transform as RectTransform).sizeDelta = Vector2.one * 400;
                     itemScrollLoop.GetComp<UITextMeshProCus>("TextCount").text = itemPro.count + "";
@@ -200,10 +201,10 @@ namespace HotfixScript.View
             currSelectItemPro = itemPro;
             if (itemType == 1)
             {
-                if (DataConfig.ConsumablesConfigCategory.Instance.Contain(itemPro.configId))
+                if (ConsumablesConfigCategory.Instance.Contain(itemPro.configId))
                 {
                     SummonerWin.GetGameObject("Image_Star").SetActive(false);
-                    var config = DataConfig.ConsumablesConfigCategory.Instance.Get(itemPro.configId);
+                    var config = ConsumablesConfigCategory.Instance.Get(itemPro.configId);
                     SummonerWin.GetComp<UITextMeshProCus>("TextName").text = ExCommonStatic.GetEquipQualityColorName(config.name);
                     SummonerWin.GetComp<UITextMeshProCus>("TextDesc").text = config.desc;
                     SummonerWin.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", config.icon);
@@ -212,10 +213,10 @@ namespace HotfixScript.View
             }
             else if (itemType == 2)
             {
-                if (DataConfig.SkillBookConfigCategory.Instance.Contain(itemPro.configId))
+                if (SkillBookConfigCategory.Instance.Contain(itemPro.configId))
                 {
                     SummonerWin.GetGameObject("Image_Star").SetActive(false);
-                    var config = DataConfig.SkillBookConfigCategory.Instance.Get(itemPro.configId);
+                    var config = SkillBookConfigCategory.Instance.Get(itemPro.configId);
                     SummonerWin.GetComp<UITextMeshProCus>("TextName").text = ExCommonStatic.GetEquipQualityColorName(config.name);
                     SummonerWin.GetComp<UITextMeshProCus>("TextDesc").text = config.desc;
                     SummonerWin.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", config.icon);
@@ -274,18 +275,18 @@ namespace HotfixScript.View
         {
             if (itemType == 1)
             {
-                if (DataConfig.ConsumablesConfigCategory.Instance.Contain(currSelectItemPro.configId))
+                if (ConsumablesConfigCategory.Instance.Contain(currSelectItemPro.configId))
                 {
                     PlayerDatas.Instance.RemoveBattleBagItem(currSelectItemPro.Id, 1);
-                    var config = DataConfig.ConsumablesConfigCategory.Instance.Get(currSelectItemPro.configId);
+                    var config = ConsumablesConfigCategory.Instance.Get(currSelectItemPro.configId);
                     BattleRuntime.Instance.AddBuff(config.buffId);
                 }
             }
             else if (itemType == 2)
             {
-                if (DataConfig.SkillBookConfigCategory.Instance.Contain(currSelectItemPro.configId))
+                if (SkillBookConfigCategory.Instance.Contain(currSelectItemPro.configId))
                 {
-                    var config = DataConfig.SkillBookConfigCategory.Instance.Get(currSelectItemPro.configId);
+                    var config = SkillBookConfigCategory.Instance.Get(currSelectItemPro.configId);
                     PlayerDatas.Instance.SkillUpLevel(config.skillId);
                 }
             }

@@ -1,3 +1,4 @@
+using DataConfig;
 using HotfixScript.PropertyData;
 using System.Collections.Generic;
 using UIFramework;
@@ -61,8 +62,8 @@ namespace HotfixScript.View
 
         void RefshSoulValue()
         {
-            List<DataConfig.TreasureConfig> treasureConfigs = new List<DataConfig.TreasureConfig>();
-            foreach(KeyValuePair<int,DataConfig.TreasureConfig> treasureConfig in DataConfig.TreasureConfigCategory.Instance.GetAll())
+            List<TreasureConfig> treasureConfigs = new List<TreasureConfig>();
+            foreach(KeyValuePair<int,TreasureConfig> treasureConfig in TreasureConfigCategory.Instance.GetAll())
             {
                 if(PlayerDatas.Instance.GetTreasurePro(treasureConfig.Key, true) == null)
                 {

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Vector3 = UnityEngine.Vector3;
 using UIFramework;
+using UnityEngine.EventSystems;
 using DataConfig;
 using HotfixScript.PropertyData;
 using System.Collections.Generic;
@@ -332,7 +333,7 @@ namespace HotfixScript.View
         }
 
 
-        private void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData)
+        private void OnPointerClick(PointerEventData eventData)
         {
             chestWin.gameObject.SetActive(false);
         }

@@ -1,5 +1,6 @@
 using ABundle;
 using DataConfig;
+using HotfixScript.PropertyData;
 using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;
@@ -72,9 +73,9 @@ namespace HotfixScript.View
             this.AddEntityObject<ViewClickFormationComp>();
             this.AddEntityObject<ViewDragFormationComp>();
 
-            for (int i = 0; i < PropertyData.PlayerDatas.Instance.battlePro.formations.Length; i++)
+            for (int i = 0; i < PlayerDatas.Instance.battlePro.formations.Length; i++)
             {
-                FormatUnLock(PropertyData.PlayerDatas.Instance.battlePro.formations[i].configId);
+                FormatUnLock(PlayerDatas.Instance.battlePro.formations[i].configId);
             }
         }
 
@@ -107,7 +108,7 @@ namespace HotfixScript.View
 
         public void CreateBullet(int bulletId,float time, Runtime.Vector2 pos,Runtime.Vector2 targetPos)
         {
-            if (!PropertyData.PlayerDatas.Instance.settingPro.isOpenEffect|| effectCurrNum>18)
+            if (!PlayerDatas.Instance.settingPro.isOpenEffect|| effectCurrNum>18)
                 return;
             this.AddEntityObject<BulletView>().Init(bulletId, time, pos.x, pos.y, targetPos.x, targetPos.y);
         }
@@ -154,7 +155,7 @@ namespace HotfixScript.View
             }
             else
             {
-                if (PropertyData.PlayerDatas.Instance.PlayerFormationId == configId)
+                if (PlayerDatas.Instance.PlayerFormationId == configId)
                     if (this.unitViewDic.ContainsKey(Runtime.BattleRuntime.Instance.mainRole.objectId))
                     {
                         this.unitViewDic[Runtime.BattleRuntime.Instance.mainRole.objectId].BigToSmallShow();

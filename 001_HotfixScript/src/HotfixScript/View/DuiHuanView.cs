@@ -1,4 +1,7 @@
 using System;
+using DataConfig;
+using HotfixScript.PropertyData;
+using HotfixScript.Runtime;
 using UIFramework;
 using UnityEngine;
 
@@ -29,8 +32,8 @@ namespace HotfixScript.View
             uiACom.SetButtonClickEvent("ButtonFree1", OnButtonFree1);
             uiACom.SetButtonClickEvent("ButtonFree2", OnButtonFree2);
 
-            string strDuihuanGold = ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.duihuanGoldId);//金币兑换
-            string strDuihuanZhuanshi = ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.duihuanZhuanshi);//钞票兑换
+            string strDuihuanGold = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.duihuanGoldId);//金币兑换
+            string strDuihuanZhuanshi = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.duihuanZhuanshi);//钞票兑换
             string[] strArray = strDuihuanGold.Split(',');
             string[] strZhuanshiArray = strDuihuanZhuanshi.Split(',');
             int.TryParse(strArray[0], out goldRatio);
@@ -48,11 +51,11 @@ namespace HotfixScript.View
         protected override void OnShow()
         {
 
-            uiACom.GetComp<UITextMeshProCus>("TextAward1").text = Runtime.BattleRuntime.Instance.levelRuntime.addLevelGold.CalcMaxValueRatio(goldRatio *0.01f).ToString();
+            uiACom.GetComp<UITextMeshProCus>("TextAward1").text = BattleRuntime.Instance.levelRuntime.addLevelGold.CalcMaxValueRatio(goldRatio *0.01f).ToString();
             uiACom.GetComp<UITextMeshProCus>("TextAward2").text = zhuanshiNum.ToString();
 
-            int duihuanGold = PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum1;
-            int duihuanZhuanshi= PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum2;
+            int duihuanGold = PlayerDatas.Instance.duihuanAdPro.duihuanNum1;
+            int duihuanZhuanshi= PlayerDatas.Instance.duihuanAdPro.duihuanNum2;
 
             uiACom.GetComp<UITextMeshProCus>("TextDaily1").text = $"（今日可用{goldDailyTotalNum - duihuanGold}/{goldDailyTotalNum}）";
             uiACom.GetComp<UITextMeshProCus>("TextDaily2").text = $"（今日可用{zhuanshiDailyTotalNum - duihuanZhuanshi}/{zhuanshiDailyTotalNum}）";
@@ -64,7 +67,7 @@ namespace HotfixScript.View
 
         private void OnButtonFree1()
         {
-            int dhNum = PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum1;
+            int dhNum = PlayerDatas.Instance.duihuanAdPro.duihuanNum1;
             if (dhNum >= goldDailyTotalNum)
             {
                 EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "今日次数已用完");
@@ -81,7 +84,7 @@ namespace HotfixScript.View
 
         private void OnButtonFree2()
         {
-            int dhNum = PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum2;
+            int dhNum = PlayerDatas.Instance.duihuanAdPro.duihuanNum2;
             if (dhNum >= zhuanshiDailyTotalNum)
             {
                 EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "今日次数已用完");
@@ -98,12 +101,12 @@ namespace HotfixScript.View
 
         private void PushGold()
         {
-            if (PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum1 == 0 && PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum2 == 0)
+            if (PlayerDatas.Instance.duihuanAdPro.duihuanNum1 == 0 && PlayerDatas.Instance.duihuanAdPro.duihuanNum2 == 0)
             {
-                PropertyData.PlayerDatas.Instance.duihuanAdPro.dateTime = PlatformDataComp.Instance.serverTime.ToString();
+                PlayerDatas.Instance.duihuanAdPro.dateTime = PlatformDataComp.Instance.serverTime.ToString();
             }
-            PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum1++;
-            PropertyData.PlayerDatas.Instance.Gold += Runtime.BattleRuntime.Instance.levelRuntime.addLevelGold.CalcMaxValueRatio(goldRatio * 0.01f);
+            PlayerDatas.Instance.duihuanAdPro.duihuanNum1++;
+            PlayerDatas.Instance.Gold += BattleRuntime.Instance.levelRuntime.addLevelGold.CalcMaxValueRatio(goldRatio * 0.01f);
        
             EventSystem.Instance.CallEvent(EventIdDefine.GoldUpdate);
             OnShow();
@@ -111,12 +114,12 @@ namespace HotfixScript.View
 
         private void PushZhuanshi()
         {
-            if (PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum1 == 0 && PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum2 == 0)
+            if (PlayerDatas.Instance.duihuanAdPro.duihuanNum1 == 0 && PlayerDatas.Instance.duihuanAdPro.duihuanNum2 == 0)
             {
-                PropertyData.PlayerDatas.Instance.duihuanAdPro.dateTime = PlatformDataComp.Instance.serverTime.ToString();
+                PlayerDatas.Instance.duihuanAdPro.dateTime = PlatformDataComp.Instance.serverTime.ToString();
             }
-            PropertyData.PlayerDatas.Instance.duihuanAdPro.duihuanNum2++;
-            PropertyData.PlayerDatas.Instance.AddMoney(zhuanshiNum);
+            PlayerDatas.Instance.duihuanAdPro.duihuanNum2++;
+            PlayerDatas.Instance.AddMoney(zhuanshiNum);
             OnShow();
         }
 

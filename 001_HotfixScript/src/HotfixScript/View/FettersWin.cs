@@ -1,4 +1,5 @@
 using DataConfig;
+using HotfixScript.PropertyData;
 using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;
@@ -102,7 +103,7 @@ namespace HotfixScript.View
 
                 if(funcView != null)
                 {
-                    item.GetComp<ImageCus>("Image").color = (HotfixScript.PropertyData.PlayerDatas.Instance.playerPro.upFormatSets[0] == groupId) ? Color.green : Color.white;
+                    item.GetComp<ImageCus>("Image").color = (PlayerDatas.Instance.playerPro.upFormatSets[0] == groupId) ? Color.green : Color.white;
                 }
             }
             else
@@ -111,7 +112,7 @@ namespace HotfixScript.View
 
                 if (funcView != null)
                 {
-                    item.GetComp<ImageCus>("Image").color = (HotfixScript.PropertyData.PlayerDatas.Instance.playerPro.upFormatSets[0] <= 0) ? Color.green : Color.white;
+                    item.GetComp<ImageCus>("Image").color = (PlayerDatas.Instance.playerPro.upFormatSets[0] <= 0) ? Color.green : Color.white;
                 }
             }
         }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using DataConfig;
+using HotfixScript.PropertyData;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.Events;
@@ -13,8 +15,8 @@ namespace HotfixScript.View
         ScrollViewLoop scrollViewLoop;
         Dictionary<GameObject, ScrollLoopItemEx> scrollItemDic;
 
-        Dictionary<int, List<PropertyData.SkillPro>> skillProDic;
-        List<PropertyData.SkillPro> skillPros;
+        Dictionary<int, List<SkillPro>> skillProDic;
+        List<SkillPro> skillPros;
         int skillType;
 
         public Main_SkillView(AComponent aComponent) : base(aComponent)
@@ -35,15 +37,15 @@ namespace HotfixScript.View
         {
             EventSystem.Instance.CallEvent<int>(EventIdDefine.ShowBattleHelpDesc, HelpDescIdDefine.help2);
 
-            skillProDic = new Dictionary<int, List<PropertyData.SkillPro>>();
-            for (int i = 0; i < PropertyData.PlayerDatas.Instance.battleBag.skills.Length; i++)
+            skillProDic = new Dictionary<int, List<SkillPro>>();
+            for (int i = 0; i < PlayerDatas.Instance.battleBag.skills.Length; i++)
             {
-                PropertyData.SkillPro skill = PropertyData.PlayerDatas.Instance.battleBag.skills[i];
-                if (DataConfig.SkillConfigCategory.Instance.Contain(skill.configId))
+                SkillPro skill = PlayerDatas.Instance.battleBag.skills[i];
+                if (SkillConfigCategory.Instance.Contain(skill.configId))
                 {
                     if (!skillProDic.ContainsKey(1))
                     {
-                        skillProDic.Add(1, new List<PropertyData.SkillPro>());
+                        skillProDic.Add(1, new List<SkillPro>());
                     }
                     skillProDic[1].Add(skill);
                     
@@ -74,13 +76,13 @@ namespace HotfixScript.View
         {
             ScrollLoopItemEx scrollItem = scrollItemDic[go];
             scrollItem.dataIndex = dataIndex;
-            PropertyData.SkillPro data = skillPros[dataIndex];
-            DataConfig.SkillConfig skillConfig = DataConfig.SkillConfigCategory.Instance.Get(data.configId);
+            SkillPro data = skillPros[dataIndex];
+            SkillConfig skillConfig = SkillConfigCategory.Instance.Get(data.configId);
             scrollItem.GetComp<UITextMeshProCus>("TextName").text = skillConfig.name;
             scrollItem.GetComp<UITextMeshProCus>("TextDesc").text = skillConfig.desc;
 
             int itemCount = 0;
-            PropertyData.ItemPro playerSkillEXP = PropertyData.PlayerDatas.Instance.GetBattleBagItemByConfigId(2, DataConfig.SkillConfigCategory.Instance.Get(data.sourceConfigId).nextLvCost);
+            ItemPro playerSkillEXP = PlayerDatas.Instance.GetBattleBagItemByConfigId(2, SkillConfigCategory.Instance.Get(data.sourceConfigId).nextLvCost);
             if (playerSkillEXP != null)
             {
                 itemCount = playerSkillEXP.count;
@@ -96,21 +98,21 @@ namespace HotfixScript.View
             }
 
             scrollItem.GetComp<ImageCus>("Image_icon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", skillConfig.icon);
-            scrollItem.GetGameObject("TextEquip").SetActive(data.Id == PropertyData.PlayerDatas.Instance.playerPro.equipSkillId);
+            scrollItem.GetGameObject("TextEquip").SetActive(data.Id == PlayerDatas.Instance.playerPro.equipSkillId);
         }
 
 
         void ItemClickUpLevel(GameObject go)
         {
             ScrollLoopItemEx scrollItem = scrollItemDic[go];
-            PropertyData.PlayerDatas.Instance.SkillUpLevel(skillPros[scrollItem.dataIndex].sourceConfigId);
+            PlayerDatas.Instance.SkillUpLevel(skillPros[scrollItem.dataIndex].sourceConfigId);
         }
 
 
         void ItemClickEquipSkill(GameObject go)
         {
             ScrollLoopItemEx scrollItem = scrollItemDic[go];
-            PropertyData.PlayerDatas.Instance.EquipSkill(skillPros[scrollItem.dataIndex].Id);
+            PlayerDatas.Instance.EquipSkill(skillPros[scrollItem.dataIndex].Id);
             RefshScrollView();
         }
 
@@ -141,7 +143,7 @@ namespace HotfixScript.View
             }
             else
             {
-                skillPros = new List<PropertyData.SkillPro>();
+                skillPros = new List<SkillPro>();
             }
 
             RefshScrollView();
@@ -176,15 +178,15 @@ namespace HotfixScript.View
             skillPros.Sort(Sort);
         }
 
-        int Sort(PropertyData.SkillPro a, PropertyData.SkillPro b)
+        int Sort(SkillPro a, SkillPro b)
         {
             int aEquip = 0;
             int bEquip = 0;
-            if (a.Id == PropertyData.PlayerDatas.Instance.playerPro.equipSkillId)
+            if (a.Id == PlayerDatas.Instance.playerPro.equipSkillId)
             {
                 aEquip += 1000;
             }
-            if (b.Id == PropertyData.PlayerDatas.Instance.playerPro.equipSkillId)
+            if (b.Id == PlayerDatas.Instance.playerPro.equipSkillId)
             {
                 bEquip += 1000;
             }

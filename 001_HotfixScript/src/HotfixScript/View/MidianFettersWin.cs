@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DataConfig;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,7 +14,7 @@ namespace HotfixScript.View
         public MidianFettersWin(Bag_midianView bag_MidianView, AComponent aComponent) : base(aComponent) {
             this.bag_MidianView = bag_MidianView;
             fettersGroup = new List<string>();
-            foreach(DataConfig.ConsumablesConfig consumablesConfig in DataConfig.ConsumablesConfigCategory.Instance.GetAll().Values)
+            foreach(ConsumablesConfig consumablesConfig in ConsumablesConfigCategory.Instance.GetAll().Values)
             {
                 if(fettersGroup.Contains(consumablesConfig.classify) == false)
                 {

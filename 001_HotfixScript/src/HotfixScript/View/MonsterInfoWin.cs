@@ -2,6 +2,7 @@ using HotfixScript.PropertyData;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UIFramework;
 using DataConfig;
 
@@ -14,7 +15,7 @@ namespace HotfixScript.View
             uiACom.SetPointerExHandle<PointerClickHandler>("ImageMask", OnPointerClickHandler);
         }
 
-        private void OnPointerClickHandler(UnityEngine.EventSystems.PointerEventData pointerEventData)
+        private void OnPointerClickHandler(PointerEventData pointerEventData)
         {
             Close();
         }
