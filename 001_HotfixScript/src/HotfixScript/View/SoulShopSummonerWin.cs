@@ -42,10 +42,10 @@ namespace HotfixScript.View
             uiACom.GetComp<UITextMeshProCus>("TextRace").text = "";
             uiACom.GetComp<UITextMeshProCus>("TextQuatity").text = ((QualityType)summonedConfig.quality).ToString();
             UITextMeshProCus uITextMeshProCus = uiACom.GetComp<UITextMeshProCus>("TextDesc");
-            UITextMeshProCus comp2 = uiACom.GetComp<UITextMeshProCus>("TextDesc2");
-            if (comp2 != null)
+            UITextMeshProCus textDesc2 = uiACom.GetComp<UITextMeshProCus>("TextDesc2");
+            if (textDesc2 != null)
             {
-                comp2.text = "";
+                textDesc2.text = "";
             }
             uITextMeshProCus.text = GetNearOrFarDesc((int)summonedConfig.nearOrfarType)//近战
                 + GetAttackDesc((int)summonedConfig.attackType)  //物理伤害

@@ -23,7 +23,7 @@ namespace HotfixScript.View
 
         public void SetSummoner(int configId)
         {
-            var m = SummonedConfigCategory.Instance.Get(configId);
+            var summonedConfig = SummonedConfigCategory.Instance.Get(configId);
 
             uiACom.GetComp<ImageCus>("Image_Star").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_BattleView", "0");
 
@@ -38,29 +38,29 @@ namespace HotfixScript.View
                 uiACom.GetComp<ImageCus>("ImageIcon").enabled = false;
             }
 
-            uiACom.GetComp<UITextMeshProCus>("TextName").text = m.name;
+            uiACom.GetComp<UITextMeshProCus>("TextName").text = summonedConfig.name;
             uiACom.GetComp<UITextMeshProCus>("TextRace").text = string.Empty;
-            uiACom.GetComp<UITextMeshProCus>("TextQuatity").text = ((QualityType)m.quality).ToString();
-            var t = uiACom.GetComp<UITextMeshProCus>("TextDesc");
+            uiACom.GetComp<UITextMeshProCus>("TextQuatity").text = ((QualityType)summonedConfig.quality).ToString();
+            var textDesc = uiACom.GetComp<UITextMeshProCus>("TextDesc");
 
-            var t1 = uiACom.GetComp<UITextMeshProCus>("TextDesc2");
-            if(t1 != null)
+            var textDesc2 = uiACom.GetComp<UITextMeshProCus>("TextDesc2");
+            if(textDesc2 != null)
             {
-                t1.text = string.Empty;
+                textDesc2.text = string.Empty;
             }
 
-            NumberSuperValue v = new NumberSuperValue(m.attackRatio);
-            t.text = GetNearOrFarDesc(m.nearOrfarType) + GetAttackDesc(m.attackType) +  "   攻击伤害: " + v.ToString() + "%";
-            t.text += "\n攻击个数：" + m.attackCount.ToString();
-            t.text += "\n攻击速度：" + m.attackSpeed.ToString("f1") + "/s";
+            NumberSuperValue attackRatio = new NumberSuperValue(summonedConfig.attackRatio);
+            textDesc.text = GetNearOrFarDesc(summonedConfig.nearOrfarType) + GetAttackDesc(summonedConfig.attackType) +  "   攻击伤害: " + attackRatio.ToString() + "%";
+            textDesc.text += "\n攻击个数：" + summonedConfig.attackCount.ToString();
+            textDesc.text += "\n攻击速度：" + summonedConfig.attackSpeed.ToString("f1") + "/s";
 
-            if(string.IsNullOrEmpty(m.fettersDesc))
+            if(string.IsNullOrEmpty(summonedConfig.fettersDesc))
             {
-                t.text += "\n羁绊信息：无";
+                textDesc.text += "\n羁绊信息：无";
             }
             else
             {
-                t.text += "\n羁绊信息：" + m.fettersDesc;
+                textDesc.text += "\n羁绊信息：" + summonedConfig.fettersDesc;
             }
         }
 
@@ -75,30 +75,30 @@ namespace HotfixScript.View
                 uiACom.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", "Icon_Head_player");
                 uiACom.GetComp<UITextMeshProCus>("TextDesc").text = string.Empty;
 
-                var t2 = uiACom.GetComp<UITextMeshProCus>("TextDesc2");
+                var playerFormationText = uiACom.GetComp<UITextMeshProCus>("TextDesc2");
 
-                if(t2 != null)
+                if(playerFormationText != null)
                 {
                     if(FormatConfigCategory.Instance.Contain(PlayerDatas.Instance.PlayerFormationId))
                     {
                         var formatName = FormatConfigCategory.Instance.Get(PlayerDatas.Instance.PlayerFormationId).name;
-                        t2.text = formatName + " 攻击力：" + PlayerDatas.Instance.GetFormationAttackNumber(PlayerDatas.Instance.PlayerFormationId)
+                        playerFormationText.text = formatName + " 攻击力：" + PlayerDatas.Instance.GetFormationAttackNumber(PlayerDatas.Instance.PlayerFormationId)
                             .ToString();
 
-                        t2.text += "\n总攻击力：" + BattleRuntime.Instance.mainRole.currTatolAttack.ToString();
+                        playerFormationText.text += "\n总攻击力：" + BattleRuntime.Instance.mainRole.currTatolAttack.ToString();
                     }
                     else
                     {
-                        t2.text = string.Empty;
+                        playerFormationText.text = string.Empty;
                     }
                 }
 
                 return;
             }
 
-            var m = SummonedConfigCategory.Instance.Get(summonedPro.configId);
+            var summonedConfig = SummonedConfigCategory.Instance.Get(summonedPro.configId);
 
-            NumberSuperValue v = new NumberSuperValue(m.attackRatio) * (1 + summonedPro.starLevel);
+            NumberSuperValue attackRatio = new NumberSuperValue(summonedConfig.attackRatio) * (1 + summonedPro.starLevel);
 
             uiACom.GetComp<ImageCus>("Image_Star").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_BattleView", summonedPro.starLevel.ToString());
 
@@ -109,13 +109,13 @@ namespace HotfixScript.View
                 uiACom.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", ImageAnimaConfigCategory.Instance.Get(animaAssetId).headIcon);
             }
 
-            uiACom.GetComp<UITextMeshProCus>("TextName").text = m.name;
+            uiACom.GetComp<UITextMeshProCus>("TextName").text = summonedConfig.name;
             uiACom.GetComp<UITextMeshProCus>("TextRace").text = string.Empty;
             uiACom.GetComp<UITextMeshProCus>("TextQuatity").text = ((QualityType)summonedPro.quality).ToString();
-            var t = uiACom.GetComp<UITextMeshProCus>("TextDesc");
+            var textDesc = uiACom.GetComp<UITextMeshProCus>("TextDesc");
 
-            var t1 = uiACom.GetComp<UITextMeshProCus>("TextDesc2");
-            if(t1 != null)
+            var textDesc2 = uiACom.GetComp<UITextMeshProCus>("TextDesc2");
+            if(textDesc2 != null)
             {
                 FormationDataPro formationData = PlayerDatas.Instance.GetFormationDataBySummonerId(summonedPro.Id);
                 if(formationData != null)
@@ -124,44 +124,44 @@ namespace HotfixScript.View
                     if(FormatConfigCategory.Instance.Contain(formationData.configId))
                     {
                         var formatName = FormatConfigCategory.Instance.Get(formationData.configId).name;
-                        t1.text = formatName + " 攻击力：" + PlayerDatas.Instance.GetFormationAttackNumber(formationData.configId)
+                        textDesc2.text = formatName + " 攻击力：" + PlayerDatas.Instance.GetFormationAttackNumber(formationData.configId)
                             .ToString();
 
-                        t1.text += "\n总攻击力：" + summonerCombat.attackValue.ToString();
+                        textDesc2.text += "\n总攻击力：" + summonerCombat.attackValue.ToString();
                     }
 
-                    t.text = GetNearOrFarDesc(m.nearOrfarType) + GetAttackDesc(m.attackType) +  "   攻击伤害: " + v.ToString() + "%";
-                    t.text += "\n攻击个数：" + m.attackCount.ToString();
-                    t.text += "\n攻击速度：" + summonerCombat.attackSpeed.ToString("f2") + "/s";
+                    textDesc.text = GetNearOrFarDesc(summonedConfig.nearOrfarType) + GetAttackDesc(summonedConfig.attackType) +  "   攻击伤害: " + attackRatio.ToString() + "%";
+                    textDesc.text += "\n攻击个数：" + summonedConfig.attackCount.ToString();
+                    textDesc.text += "\n攻击速度：" + summonerCombat.attackSpeed.ToString("f2") + "/s";
 
-                    if(string.IsNullOrEmpty(m.fettersDesc))
+                    if(string.IsNullOrEmpty(summonedConfig.fettersDesc))
                     {
-                        t.text += "\n羁绊信息：无";
+                        textDesc.text += "\n羁绊信息：无";
                     }
                     else
                     {
-                        t.text += "\n羁绊信息：" + m.fettersDesc;
+                        textDesc.text += "\n羁绊信息：" + summonedConfig.fettersDesc;
                     }
 
                     return;
                 }
                 else
                 {
-                    t1.text = string.Empty;
+                    textDesc2.text = string.Empty;
                 }
             }
 
-            t.text = GetNearOrFarDesc(m.nearOrfarType) + GetAttackDesc(m.attackType) + "   攻击伤害: " + v.ToString() + "%";
-            t.text += "\n攻击个数：" + m.attackCount.ToString();
-            t.text += "\n攻击速度：" + m.attackSpeed.ToString("f1") + "/s";
+            textDesc.text = GetNearOrFarDesc(summonedConfig.nearOrfarType) + GetAttackDesc(summonedConfig.attackType) + "   攻击伤害: " + attackRatio.ToString() + "%";
+            textDesc.text += "\n攻击个数：" + summonedConfig.attackCount.ToString();
+            textDesc.text += "\n攻击速度：" + summonedConfig.attackSpeed.ToString("f1") + "/s";
 
-            if(string.IsNullOrEmpty(m.fettersDesc))
+            if(string.IsNullOrEmpty(summonedConfig.fettersDesc))
             {
-                t.text += "\n羁绊信息：无";
+                textDesc.text += "\n羁绊信息：无";
             }
             else
             {
-                t.text += "\n羁绊信息：" + m.fettersDesc;
+                textDesc.text += "\n羁绊信息：" + summonedConfig.fettersDesc;
             }
         }
 

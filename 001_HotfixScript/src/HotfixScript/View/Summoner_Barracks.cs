@@ -182,16 +182,16 @@ using UnityEngine.UI;
             summonedsDic = new Dictionary<QualityType, List<SummonedPro>>();
             for (int i = 0; i < PlayerDatas.Instance.battlePro.summoneds.Length; i++)
             {
-                SummonedPro temp = PlayerDatas.Instance.battlePro.summoneds[i];
-                if (SummonedConfigCategory.Instance.Contain(temp.configId))
+                SummonedPro summoned = PlayerDatas.Instance.battlePro.summoneds[i];
+                if (SummonedConfigCategory.Instance.Contain(summoned.configId))
                 {
-                    if (!BattleRuntime.Instance.isFormationEditState || PlayerDatas.Instance.GetFormationDataBySummonerId(temp.Id) == null)
+                    if (!BattleRuntime.Instance.isFormationEditState || PlayerDatas.Instance.GetFormationDataBySummonerId(summoned.Id) == null)
                     {
-                        if (!summonedsDic.ContainsKey((QualityType)SummonedConfigCategory.Instance.Get(temp.configId).quality))
+                        if (!summonedsDic.ContainsKey((QualityType)SummonedConfigCategory.Instance.Get(summoned.configId).quality))
                         {
-                            summonedsDic.Add((QualityType)SummonedConfigCategory.Instance.Get(temp.configId).quality, new List<SummonedPro>());
+                            summonedsDic.Add((QualityType)SummonedConfigCategory.Instance.Get(summoned.configId).quality, new List<SummonedPro>());
                         }
-                        summonedsDic[(QualityType)SummonedConfigCategory.Instance.Get(temp.configId).quality].Add(temp);
+                        summonedsDic[(QualityType)SummonedConfigCategory.Instance.Get(summoned.configId).quality].Add(summoned);
                     }
                 }
             }

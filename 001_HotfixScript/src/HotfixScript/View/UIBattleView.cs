@@ -123,9 +123,9 @@ namespace HotfixScript.View
             {
                 if (skillCDUnits[i].CDTime > PlayerDatas.Instance.playerPro.gameTime)//技能还在CD冷却中
                 {
-                    float a = (float)(skillCDUnits[i].CDTime - PlayerDatas.Instance.playerPro.gameTime) * 0.001f / skillCDUnits[i].CD;
-                    skillCDUnits[i].imageCD.fillAmount = a;
-                    skillCDUnits[i].TextCD.text = ((int)(skillCDUnits[i].CD * a)).ToString() + "s";
+                    float cdRatio = (float)(skillCDUnits[i].CDTime - PlayerDatas.Instance.playerPro.gameTime) * 0.001f / skillCDUnits[i].CD;
+                    skillCDUnits[i].imageCD.fillAmount = cdRatio;
+                    skillCDUnits[i].TextCD.text = ((int)(skillCDUnits[i].CD * cdRatio)).ToString() + "s";
                 }
                 else
                 {
@@ -177,9 +177,9 @@ namespace HotfixScript.View
             {
                 if (!formationTextIdGoDic.ContainsKey(Id))
                 {
-                    GameObject testgo = GameObject.Instantiate(uiACom.GetGameObject("TextFormationId"));
-                    testgo.transform.SetParent(uiACom.rectTrans);
-                    testgo.transform.localScale = Vector3.one;
+                    GameObject textGo = GameObject.Instantiate(uiACom.GetGameObject("TextFormationId"));
+                    textGo.transform.SetParent(uiACom.rectTrans);
+                    textGo.transform.localScale = Vector3.one;
                     FormatConfig config = FormatConfigCategory.Instance.Get(configId);
                     float posx = 0;
                     float posy = 0;
@@ -190,10 +190,10 @@ namespace HotfixScript.View
                     Vector3 newTargetPosv = new Vector3(v.x,v.y,0);
                     Vector3 v2 = Camera.main.WorldToScreenPoint(newTargetPosv);
                     v2.z = 0;
-                    testgo.transform.position = UIManager.Instance.viewCamera.ScreenToWorldPoint(v2);
-                    testgo.transform.localPosition = new Vector3(testgo.transform.localPosition.x, testgo.transform.localPosition.y, 0);
-                    testgo.GetComponent<UITextMeshProCus>().text = configId.ToString();
-                    formationTextIdGoDic.Add(Id, testgo);
+                    textGo.transform.position = UIManager.Instance.viewCamera.ScreenToWorldPoint(v2);
+                    textGo.transform.localPosition = new Vector3(textGo.transform.localPosition.x, textGo.transform.localPosition.y, 0);
+                    textGo.GetComponent<UITextMeshProCus>().text = configId.ToString();
+                    formationTextIdGoDic.Add(Id, textGo);
                 }
             }
             else//移除
@@ -445,17 +445,17 @@ namespace HotfixScript.View
         }
         private void OnButtonBuff()
         {
-            var go1 = uiACom.GetGameObject("Scroll View");
-            if (go1.activeInHierarchy)
+            var skillScrollView = uiACom.GetGameObject("Scroll View");
+            if (skillScrollView.activeInHierarchy)
             {
-                go1.SetActive(false);
+                skillScrollView.SetActive(false);
                 battle_BuffView.Show();
                 
                 uiACom.GetComp<UITextMeshProCus>("TextBtBuff").text = "技能";
             }
             else
             {
-                go1.SetActive(true);
+                skillScrollView.SetActive(true);
                 battle_BuffView.Close();
                 uiACom.GetComp<UITextMeshProCus>("TextBtBuff").text = "BUFF";
             }

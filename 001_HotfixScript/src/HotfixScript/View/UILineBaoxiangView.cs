@@ -24,7 +24,7 @@ namespace HotfixScript.View
         GameObject go;
         RectTransform goTrans;
         float clampBanWidth;
-        int abs;
+        int direction;
         TimerEvent timerEvent;
         NumberSuperValue currLevelGold;
         protected override void OnLoad()
@@ -94,30 +94,30 @@ namespace HotfixScript.View
             }
             enabled = true;
             go.SetActive(true);
-            abs = 1;
+            direction = 1;
             if (UnityEngine.Random.Range(0, 100) < 50)
             {
-                abs = -1;
+                direction = -1;
             }
-            goTrans.anchoredPosition3D = new Vector3(clampBanWidth * -abs, goTrans.anchoredPosition3D.y, 0);
+            goTrans.anchoredPosition3D = new Vector3(clampBanWidth * -direction, goTrans.anchoredPosition3D.y, 0);
             currLevelGold = BattleRuntime.Instance.levelRuntime.addLevelGold;
         }
 
         protected override void OnUpdate()
         {
-            goTrans.anchoredPosition3D += Vector3.right * Time.deltaTime * speed * abs;
-            if (abs > 0)
+            goTrans.anchoredPosition3D += Vector3.right * Time.deltaTime * speed * direction;
+            if (direction > 0)
             {
                 if (goTrans.anchoredPosition3D.x > clampBanWidth - 100)
                 {
-                    abs = -abs;
+                    direction = -direction;
                 }
             }
             else
             {
                 if (goTrans.anchoredPosition3D.x < -clampBanWidth + 100)
                 {
-                    abs = -abs;
+                    direction = -direction;
                 }
             }
         }

@@ -24,7 +24,7 @@ namespace HotfixScript.View
             textPopupPool.Init(uiACom.GetGameObject("PopupItem"), uiACom.trans);
             EventSystem.Instance.AddEvent<NumberSuperValue,float,float,int,bool>(EventIdDefine.PopupTextHurt, OnPopupTextHurt);
         }
-        int abs = 1;
+        int popupSide = 1;
         protected override void OnShow()
         {
         }
@@ -52,9 +52,9 @@ namespace HotfixScript.View
             {
                 text = "<color=red><size=65>" + text + "</size></color>";
             }
-            TextPopup textPopup = textPopupPool.Get().SetText(text, abs == 1 ? "text_popup" : "text_popup2");
+            TextPopup textPopup = textPopupPool.Get().SetText(text, popupSide == 1 ? "text_popup" : "text_popup2");
             textPopup.go.transform.localPosition = new Vector3(localPoint.x, localPoint.y, 0);
-            abs = -abs;
+            popupSide = -popupSide;
         }
 
         void OnPopupText(string text)

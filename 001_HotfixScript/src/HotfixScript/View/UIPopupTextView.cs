@@ -57,13 +57,13 @@ namespace HotfixScript.View
             {
                 valueStr = "<size=50>" + valueStr + "</size>";
             }
-            var pass = textPopupPool.Get().SetText(valueStr, abs == 1 ? "text_popup" : "text_popup2");
-            pass.go.transform.localPosition = new Vector3(mScreenPoint.x, mScreenPoint.y, 0);
-            abs = -abs;
+            var textPopup = textPopupPool.Get().SetText(valueStr, popupSide == 1 ? "text_popup" : "text_popup2");
+            textPopup.go.transform.localPosition = new Vector3(mScreenPoint.x, mScreenPoint.y, 0);
+            popupSide = -popupSide;
         }
 
 
-        int abs = 1;
+        int popupSide = 1;
 
 
         void OnPopupText(string text)
@@ -83,8 +83,8 @@ namespace HotfixScript.View
         {
             if (type==0)
             {
-                var pass = textPopupPool.Get().SetText("<size=40>" + text+"</size>", "text_popup3");
-                pass.go.transform.localPosition = new Vector3(404, 125, 0);
+                var textPopup = textPopupPool.Get().SetText("<size=40>" + text+"</size>", "text_popup3");
+                textPopup.go.transform.localPosition = new Vector3(404, 125, 0);
             }
         }
 
@@ -97,8 +97,8 @@ namespace HotfixScript.View
             }
             if (textPopupList.Count>0)
             {
-                var pass = textPopupPool.Get().SetText(textPopupList[0], "text_popup3");
-                pass.go.transform.localPosition =Vector3.zero;
+                var textPopup = textPopupPool.Get().SetText(textPopupList[0], "text_popup3");
+                textPopup.go.transform.localPosition =Vector3.zero;
                 textPopupList.RemoveAt(0);
                 
                 timerEvent =GameView.Instance.AddTimerEvent(0.5f, this.TimerPopupText);

@@ -17,13 +17,13 @@ namespace HotfixScript.View
         private Dictionary<GameObject, ScrollLoopItemEx> scrollItemDic;
         public AComponent uiACom;
         private string[] rectDescNames;
-        private TimerEvent timerEvent1;
+        private TimerEvent timerEvent;
         private PaiqianPro paiqianPro;
-        xunbaoView xunbaoView1;
+        xunbaoView parentView;
 
-        public XunbaoInfoView(xunbaoView xunbaoView2,AComponent aComponent)
+        public XunbaoInfoView(xunbaoView parentView,AComponent aComponent)
         {
-            xunbaoView1 = xunbaoView2;
+            this.parentView = parentView;
             uiACom = aComponent;
             uiACom.InitComponent();
             string pamas = GameConfigCategory.Instance.Get(5).pamas;
@@ -48,7 +48,7 @@ namespace HotfixScript.View
             {
                 PlayerDatas.Instance.RemovePaiqianTask(paiqianPro.Id);
                 uiACom.gameObject.SetActive(false);
-                xunbaoView1.TimerCD();
+                parentView.TimerCD();
                 EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "该道具已失效自动回收");
                 return;
             }
@@ -78,7 +78,7 @@ namespace HotfixScript.View
             {
                 PlayerDatas.Instance.RemovePaiqianTask(paiqianPro.Id);
                 uiACom.gameObject.SetActive(false);
-                xunbaoView1.TimerCD();
+                parentView.TimerCD();
             }
             else
             {
@@ -100,22 +100,22 @@ namespace HotfixScript.View
                 PlayerDatas.Instance.OnKeyLingquPaiqianAwards(paiqianPro);
                 PlayerDatas.Instance.RemovePaiqianTask(paiqianPro.Id);
                 uiACom.gameObject.SetActive(false);
-                xunbaoView1.TimerCD();
+                parentView.TimerCD();
             }
         }
         public void Destroy()
         {
-            if (timerEvent1 != null)
+            if (timerEvent != null)
             {
-                timerEvent1.isClose = true;
+                timerEvent.isClose = true;
             }
-            timerEvent1 = null;
+            timerEvent = null;
         }
         private void TimerCD()
         {
-            if (timerEvent1 != null)
+            if (timerEvent != null)
             {
-                timerEvent1.isClose = true;
+                timerEvent.isClose = true;
             }
             if (paiqianPro.endTime < PlayerDatas.Instance.playerPro.totalSeco)
             {
@@ -133,7 +133,7 @@ namespace HotfixScript.View
             {
                 scrollViewLoop.SetCount(0);
             }
-            timerEvent1 = GameView.Instance.AddTimerEvent(1, TimerCD);
+            timerEvent = GameView.Instance.AddTimerEvent(1, TimerCD);
         }
         void CreateHandle(int dataIndex, GameObject go)
         {
@@ -149,11 +149,11 @@ namespace HotfixScript.View
             {
                 if (SkillBookConfigCategory.Instance.Contain(paiqianAwardPro.configId))
                 {
-                    SkillBookConfig equiconfig = SkillBookConfigCategory.Instance.Get(paiqianAwardPro.configId);
+                    SkillBookConfig skillBookConfig = SkillBookConfigCategory.Instance.Get(paiqianAwardPro.configId);
 
-                    scrollLoopItem.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", equiconfig.icon);
-                    scrollLoopItem.GetComp<UITextMeshProCus>("TextName").text = equiconfig.name;
-                    scrollLoopItem.GetComp<UITextMeshProCus>("TextDesc").text = equiconfig.desc;
+                    scrollLoopItem.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", skillBookConfig.icon);
+                    scrollLoopItem.GetComp<UITextMeshProCus>("TextName").text = skillBookConfig.name;
+                    scrollLoopItem.GetComp<UITextMeshProCus>("TextDesc").text = skillBookConfig.desc;
                 }
             }
             else if (paiqianAwardPro.type == 2)
@@ -171,11 +171,11 @@ namespace HotfixScript.View
             {
                 if(EquipConfigCategory.Instance.Contain(paiqianAwardPro.configId))
                 {
-                    var consumablesConfig = EquipConfigCategory.Instance.Get(paiqianAwardPro.configId);
+                    var equipConfig = EquipConfigCategory.Instance.Get(paiqianAwardPro.configId);
 
-                    scrollLoopItem.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", consumablesConfig.icon);
-                    scrollLoopItem.GetComp<UITextMeshProCus>("TextName").text = consumablesConfig.name;
-                    scrollLoopItem.GetComp<UITextMeshProCus>("TextDesc").text = consumablesConfig.desc;
+                    scrollLoopItem.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_Equip", equipConfig.icon);
+                    scrollLoopItem.GetComp<UITextMeshProCus>("TextName").text = equipConfig.name;
+                    scrollLoopItem.GetComp<UITextMeshProCus>("TextDesc").text = equipConfig.desc;
                 }
             }
         }

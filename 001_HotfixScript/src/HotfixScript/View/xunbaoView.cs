@@ -13,8 +13,8 @@ namespace HotfixScript.View
         ScrollViewLoop scrollViewLoop;
         Dictionary<GameObject, ScrollLoopItemEx> scrollItemDic;
 
-        ScrollViewLoop scrollViewLoop1;
-        Dictionary<GameObject, ScrollLoopItemEx> scrollItemDic1;
+        ScrollViewLoop barracksScrollViewLoop;
+        Dictionary<GameObject, ScrollLoopItemEx> barracksScrollItemDic;
 
         AComponent BarracksView;
         List<SummonedPro> summoneds;
@@ -25,7 +25,7 @@ namespace HotfixScript.View
 
         private int currPaiqianId = 0;
 
-        TimerEvent timerEvent1 = null;
+        TimerEvent cdTimerEvent = null;
 
         XunbaoInfoView xunbaoInfoView;
 
@@ -43,12 +43,12 @@ namespace HotfixScript.View
 
             xunbaoInfoView = new XunbaoInfoView(this, uiACom.GetComp<AComponent>("xunbaoInfoView"));
 
-            scrollItemDic1= new Dictionary<GameObject, ScrollLoopItemEx>();
-            scrollViewLoop1 = new ScrollViewLoop(
+            barracksScrollItemDic= new Dictionary<GameObject, ScrollLoopItemEx>();
+            barracksScrollViewLoop = new ScrollViewLoop(
                 BarracksView.GetComp<ScrollRectCus>("Scroll View"),
                 BarracksView.GetGameObject("Item"),
-                CreateHandle1,
-                DataHandle1);
+                BarracksCreateHandle,
+                BarracksDataHandle);
             uiACom.SetButtonClickEvent("Button", OnButton);
 
             animator = uiACom.GetComp<Animator>("Image");
@@ -87,7 +87,7 @@ namespace HotfixScript.View
                     }
                 }
 
-                scrollViewLoop1.SetCount(summoneds.Count);
+                barracksScrollViewLoop.SetCount(summoneds.Count);
             }
         }
 
@@ -190,12 +190,12 @@ namespace HotfixScript.View
 
         protected override void OnDestroy()
         {
-            if (timerEvent1 != null)
+            if (cdTimerEvent != null)
             {
-                timerEvent1.isClose = true;
+                cdTimerEvent.isClose = true;
             }
 
-            timerEvent1 = null;
+            cdTimerEvent = null;
 
             xunbaoInfoView.Destroy();
             xunbaoInfoView= null;
@@ -203,9 +203,9 @@ namespace HotfixScript.View
 
         public void TimerCD()
         {
-            if (timerEvent1 != null)
+            if (cdTimerEvent != null)
             {
-                timerEvent1.isClose = true;
+                cdTimerEvent.isClose = true;
             }
 
             if(PlayerDatas.Instance.paiqianBag.paiqians != null)
@@ -213,24 +213,24 @@ namespace HotfixScript.View
                 scrollViewLoop.SetCount(PlayerDatas.Instance.paiqianBag.paiqians.Length);
             }
 
-            timerEvent1 = GameView.Instance.AddTimerEvent(1.0f, TimerCD);
+            cdTimerEvent = GameView.Instance.AddTimerEvent(1.0f, TimerCD);
         }
 
-        private void CreateHandle1(int dataIndex, GameObject go)
+        private void BarracksCreateHandle(int dataIndex, GameObject go)
         {
             ScrollLoopItemEx item = new ScrollLoopItemEx(dataIndex, go);
 
             item.SetButtonClickEvent("Button", () =>
             {
-                ItemClick1(go);
+                BarracksItemClick(go);
             });
 
-            scrollItemDic1[go] = item;
+            barracksScrollItemDic[go] = item;
         }
 
-        private void DataHandle1(int dataIndex, GameObject go)
+        private void BarracksDataHandle(int dataIndex, GameObject go)
         {
-            ScrollLoopItemEx item = scrollItemDic1[go];
+            ScrollLoopItemEx item = barracksScrollItemDic[go];
             item.dataIndex = dataIndex;
 
             var summonedPro = summoneds[dataIndex];
@@ -247,9 +247,9 @@ namespace HotfixScript.View
             }
         }
 
-        void ItemClick1(GameObject go)
+        void BarracksItemClick(GameObject go)
         {
-            var scrollLoopItemEx = scrollItemDic1[go];
+            var scrollLoopItemEx = barracksScrollItemDic[go];
 
             var summonerId = summoneds[scrollLoopItemEx.dataIndex].Id;
 
