@@ -15,7 +15,7 @@ namespace HotfixScript.View
 
         public SummonerWinView(AComponent aComponent) : base(aComponent)
         {
-            var str = GameConfigCategory.Instance.Get(5).pamas;
+            var str = GameConfigCategory.Instance.Get(GameConfigType.raceTypeNameId).pamas;
             rectDescNames = str.Split(',');
 
             uiACom.SetPointerExHandle<PointerClickHandler>("ImageMask", OnPointerClickHandler);       

@@ -33,7 +33,7 @@ namespace HotfixScript.View
             textFetterGames = new List<UITextMeshProCus>();
             imageItemGames = new List<GameObject>();
             itemGames = new List<AComponent>();
-            var racesTypeStr = GameConfigCategory.Instance.Get(5).pamas;
+            var racesTypeStr = GameConfigCategory.Instance.Get(GameConfigType.raceTypeNameId).pamas;
             rectDescNames = racesTypeStr.Split(',');
             view_fettersPro = uiACom.GetComp<AComponent>("view_FettersPro");
             view_battlePro = uiACom.GetComp<AComponent>("view_battlePro");
@@ -78,7 +78,7 @@ namespace HotfixScript.View
         /// </summary>
         protected override void OnShow()
         {
-            EventSystem.Instance.CallEvent<int>(EventIdDefine.ShowBattleHelpDesc, 5);
+            EventSystem.Instance.CallEvent<int>(EventIdDefine.ShowBattleHelpDesc, HelpDescIdDefine.help5);
             OnClickSubMenu1(null);
             if (isFrist)
             {

@@ -22,7 +22,7 @@ namespace HotfixScript.View
 
         protected override void OnShow()
         {
-            EventSystem.Instance.CallEvent(EventIdDefine.ShowBattleHelpDesc, 8);
+            EventSystem.Instance.CallEvent(EventIdDefine.ShowBattleHelpDesc, HelpDescIdDefine.help8);
 
             OnClickJipin();
         }

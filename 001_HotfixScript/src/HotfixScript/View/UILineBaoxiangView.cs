@@ -29,7 +29,7 @@ namespace HotfixScript.View
         NumberSuperValue currLevelGold;
         protected override void OnLoad()
         {
-            string[] strs = GameConfigCategory.Instance.GetGameConfigStrEx(11).Split(',');
+            string[] strs = GameConfigCategory.Instance.GetGameConfigStrEx(GameConfigType.lineBaoxiangAward).Split(',');
             int.TryParse(strs[0],out minInterval);
             int.TryParse(strs[1], out failRatio);
             int.TryParse(strs[2], out currLevelGoldRatio);

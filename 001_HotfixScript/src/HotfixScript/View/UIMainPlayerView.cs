@@ -138,19 +138,19 @@ namespace HotfixScript.View
         {
             HotfixScript.PropertyData.PlayerDatas.Instance.LingquOfflineGold(1);
             uiACom.GetGameObject("ImageOfflineGold").SetActive(false);
-            EventSystem.Instance.CallEvent(3);
+            EventSystem.Instance.CallEvent(EventIdDefine.GoldUpdate);
         }
 
         void OnButtonOfflineAD()
         {
-            PanleAdapterComp.Instance.LoadRewardAd(GameConfigCategory.Instance.GetGameConfigStrEx(16), AdSlotSuccessBack);
+            PanleAdapterComp.Instance.LoadRewardAd(GameConfigCategory.Instance.GetGameConfigStrEx(GameConfigType.zhuanshengSlotId), AdSlotSuccessBack);
         }
 
         void AdSlotSuccessBack()
         {
             HotfixScript.PropertyData.PlayerDatas.Instance.LingquOfflineGold(3);
             uiACom.GetGameObject("ImageOfflineGold").SetActive(false);
-            EventSystem.Instance.CallEvent(3);
+            EventSystem.Instance.CallEvent(EventIdDefine.GoldUpdate);
         }
     }
 

@@ -21,8 +21,8 @@ namespace HotfixScript.View
             textPopupPool = new TextPopupPool();
             textPopupPool.Init(uiACom.GetGameObject("PopupItem"), uiACom.trans);
 
-            EventSystem.Instance.AddEvent<string>(8, OnPopupText);
-            EventSystem.Instance.AddEvent<int,string>(8, OnPopupTypeText);
+            EventSystem.Instance.AddEvent<string>(EventIdDefine.PopupText, OnPopupText);
+            EventSystem.Instance.AddEvent<int,string>(EventIdDefine.PopupText, OnPopupTypeText);
         }
 
         protected override void OnShow()
@@ -116,8 +116,8 @@ namespace HotfixScript.View
                 timerEvent.isClose = true;
             }
             timerEvent = null;
-            EventSystem.Instance.RemoveEvent<string>(8, OnPopupText);
-            EventSystem.Instance.RemoveEvent<int, string>(8, OnPopupTypeText);
+            EventSystem.Instance.RemoveEvent<string>(EventIdDefine.PopupText, OnPopupText);
+            EventSystem.Instance.RemoveEvent<int, string>(EventIdDefine.PopupText, OnPopupTypeText);
             textPopupPool.Destroy();
         }
 

@@ -46,7 +46,7 @@ namespace HotfixScript.View
         {
             if (!string.IsNullOrEmpty(PlayerDatas.Instance.settingPro.saveDate))
             {
-                HttpRequest.Http.Get(ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, 1000, 2003), new Dictionary<string, string>() { ["date"] = PlayerDatas.Instance.settingPro.saveDate }, (result) =>
+                HttpRequest.Http.Get(ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.userServerId, GameConfigType.checkTimeCanUpload), new Dictionary<string, string>() { ["date"] = PlayerDatas.Instance.settingPro.saveDate }, (result) =>
                 {
                     if (result.isDone)
                     {
@@ -97,8 +97,8 @@ namespace HotfixScript.View
             if (!isOK) return;
             uiACom.GetGameObject("TextDesc").SetActive(false);
             uiACom.GetGameObject("Slider").SetActive(true);
-            string url = ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, 1000, 2002) + "?dir="
-                + ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, 999) + "&fileName=" + PlatformDataComp.Instance.userId;
+            string url = ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.userServerId, GameConfigType.upload) + "?dir="
+                + ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.gameId) + "&fileName=" + PlatformDataComp.Instance.userId;
             if (!string.IsNullOrWhiteSpace(currServerDate))
             {
                 PlayerDatas.Instance.settingPro.saveDate = currServerDate;
@@ -141,7 +141,7 @@ namespace HotfixScript.View
         {
             if (!string.IsNullOrEmpty(PlayerDatas.Instance.settingPro.saveDate))
             {
-                HttpRequest.Http.Get(ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, 1000, 2003), new Dictionary<string, string>() { ["date"] = PlayerDatas.Instance.settingPro.saveDate }, (result) =>
+                HttpRequest.Http.Get(ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.userServerId, GameConfigType.checkTimeCanUpload), new Dictionary<string, string>() { ["date"] = PlayerDatas.Instance.settingPro.saveDate }, (result) =>
                 {
                     if (result.isDone)
                     {
@@ -193,7 +193,7 @@ namespace HotfixScript.View
             if (PlayerDatas.Instance.settingPro.downNum >= 10) return;
             uiACom.GetGameObject("TextDesc").SetActive(false);
             uiACom.GetGameObject("Slider").SetActive(true);
-            string url = ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, 2001) +"/" + ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, 999) + "/" + PlatformDataComp.Instance.userId;
+            string url = ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.downData) +"/" + ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.gameId) + "/" + PlatformDataComp.Instance.userId;
 
             HttpRequest.Http.Get(url, (result) =>
             {

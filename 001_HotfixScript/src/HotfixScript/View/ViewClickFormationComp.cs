@@ -38,7 +38,7 @@ namespace HotfixScript.View
             downPress += deltaTime;
             if (Input.GetMouseButtonDown(0))
             {
-                if (UIManager.GetView(8) != null)
+                if (UIManager.GetView(UIConfigDefine.UIThreeSelectView) != null)
                 { return; }
                 downPress = 0f;
             }
@@ -58,12 +58,12 @@ namespace HotfixScript.View
                         {
                             if (formationDataPro.summonerId > 0)
                             {
-                                EventSystem.Instance.CallEvent(49, formationDataPro.summonerId);
+                                EventSystem.Instance.CallEvent(EventIdDefine.BattleSelectFormationBeastInfo, formationDataPro.summonerId);
                                 return;
                             }
                             else if (PlayerDatas.Instance.PlayerFormationId == kv.Key)
                             {
-                                EventSystem.Instance.CallEvent(49, formationDataPro.summonerId);
+                                EventSystem.Instance.CallEvent(EventIdDefine.BattleSelectFormationBeastInfo, formationDataPro.summonerId);
                                 return;
                             }
                         }

@@ -79,7 +79,7 @@ namespace HotfixScript.View
 
             //行排序
             rowIdsList.Sort(SortRow);
-            EventSystem.Instance.AddEvent<int>(24, OnDragUnitChangeFormation);
+            EventSystem.Instance.AddEvent<int>(EventIdDefine.DragUnitChangeFormation, OnDragUnitChangeFormation);
             enabled = true;
         }
         int SortCol(int a, int b)
@@ -95,7 +95,7 @@ namespace HotfixScript.View
         }
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent<int>(24, OnDragUnitChangeFormation);
+            EventSystem.Instance.RemoveEvent<int>(EventIdDefine.DragUnitChangeFormation, OnDragUnitChangeFormation);
         }
         void OnDragUnitChangeFormation(int summonerId)
         {
@@ -159,7 +159,7 @@ namespace HotfixScript.View
                     if (downPressTime < 0.2f)
                     {
                         isStartEdit = false;
-                        EventSystem.Instance.CallEvent(41, sounmonerId, true);
+                        EventSystem.Instance.CallEvent(EventIdDefine.SetUnitActiveByFormation, sounmonerId, true);
                         return;
                     }
 
@@ -168,14 +168,14 @@ namespace HotfixScript.View
                     {
                         if (isDragFormationOK)
                         {
-                            EventSystem.Instance.CallEvent(26, sounmonerId, rowIdsList[yIndex][xIndex], true);
+                            EventSystem.Instance.CallEvent(EventIdDefine.SetUnitCambatFormation, sounmonerId, rowIdsList[yIndex][xIndex], true);
                         }
                         else
                         {
-                            EventSystem.Instance.CallEvent(26, sounmonerId, 0, true);
+                            EventSystem.Instance.CallEvent(EventIdDefine.SetUnitCambatFormation, sounmonerId, 0, true);
                         }
                     }
-                    EventSystem.Instance.CallEvent(25);
+                    EventSystem.Instance.CallEvent(EventIdDefine.DragUnitChangeFormationEnd);
                     isStartEdit = false;
                 }
 
@@ -212,8 +212,8 @@ namespace HotfixScript.View
                                                 if (PlayerDatas.Instance.CheckCanSetFormation(sounmonerId, rowIdsList[yIndex][xIndex]))
                                                 {
                                                     isDragFormationOK = true;
-                                                    EventSystem.Instance.CallEvent(41, sounmonerId, true);
-                                                    EventSystem.Instance.CallEvent(26, sounmonerId, rowIdsList[yIndex][xIndex], false);
+                                                    EventSystem.Instance.CallEvent(EventIdDefine.SetUnitActiveByFormation, sounmonerId, true);
+                                                    EventSystem.Instance.CallEvent(EventIdDefine.SetUnitCambatFormation, sounmonerId, rowIdsList[yIndex][xIndex], false);
                                                     if (!isFromViewListDrag)
                                                     {
                                                         unitView.SetActive(false);
@@ -227,7 +227,7 @@ namespace HotfixScript.View
                                                     {
                                                         unitView.SetActive(true);
                                                     }
-                                                    EventSystem.Instance.CallEvent(26, sounmonerId, 0, false);
+                                                    EventSystem.Instance.CallEvent(EventIdDefine.SetUnitCambatFormation, sounmonerId, 0, false);
                                                 }
                                                 return;
                                             }
@@ -239,7 +239,7 @@ namespace HotfixScript.View
                             }
                         }
                         isDragFormationOK = false;
-                        EventSystem.Instance.CallEvent(41, sounmonerId, false);
+                        EventSystem.Instance.CallEvent(EventIdDefine.SetUnitActiveByFormation, sounmonerId, false);
                         unitView.SetActive(true);
                         unitView.SetPosition(startPos);
                     }
@@ -277,7 +277,7 @@ namespace HotfixScript.View
                                                 isDragFormationOK = false;
                                             }
                                             unitView.SetPosition(posDic[rowIdsList[yIndex][xIndex]]);
-                                            EventSystem.Instance.CallEvent(26, sounmonerId, rowIdsList[yIndex][xIndex], false);
+                                            EventSystem.Instance.CallEvent(EventIdDefine.SetUnitCambatFormation, sounmonerId, rowIdsList[yIndex][xIndex], false);
                                             return;
                                         }
                                     }

@@ -16,11 +16,11 @@ namespace HotfixScript.View
         protected override void OnInit()
         {
             gameView = Entity as GameView;
-            EventSystem.Instance.AddEvent(1, OnGameAssetReadyFinish);
+            EventSystem.Instance.AddEvent(EventIdDefine.GameAssetReadyFinish, OnGameAssetReadyFinish);
         }
         protected override void OnDestroy()
         {
-            EventSystem.Instance.RemoveEvent(1, OnGameAssetReadyFinish);
+            EventSystem.Instance.RemoveEvent(EventIdDefine.GameAssetReadyFinish, OnGameAssetReadyFinish);
         }
         private void OnGameAssetReadyFinish()
         {

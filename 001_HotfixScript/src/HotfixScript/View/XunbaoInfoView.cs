@@ -26,7 +26,7 @@ namespace HotfixScript.View
             this.parentView = parentView;
             uiACom = aComponent;
             uiACom.InitComponent();
-            string pamas = GameConfigCategory.Instance.Get(5).pamas;
+            string pamas = GameConfigCategory.Instance.Get(GameConfigType.raceTypeNameId).pamas;
             rectDescNames = pamas.Split(',');
             uiACom.SetButtonClickEvent("ButtonZhaohui", OnButtonZhaohui);
             uiACom.SetButtonClickEvent("ButtonOnekey", OnButtonOnekey);

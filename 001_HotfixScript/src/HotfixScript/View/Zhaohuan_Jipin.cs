@@ -39,7 +39,7 @@ namespace HotfixScript.View
             scrollViewLoop = new ScrollViewLoop(uiAcom.GetComp<ScrollRectCus>("Scroll View"), uiAcom.GetGameObject("Item"),
                 CreateHandle, DataHandle);
 
-           string desc = DataConfig.GameConfigCategory.Instance.Get(5).pamas;
+           string desc = DataConfig.GameConfigCategory.Instance.Get(GameConfigType.raceTypeNameId).pamas;
             rectDescNames = desc.Split(',');
         }
 
