@@ -47,8 +47,8 @@ namespace HotfixScript.View
             {
                 textDesc2.text = "";
             }
-            uITextMeshProCus.text = GetNearOrFarDesc((int)summonedConfig.nearOrfarType)//近战
-                + GetAttackDesc((int)summonedConfig.attackType)  //物理伤害
+            uITextMeshProCus.text = GetNearOrFarDesc(summonedConfig.nearOrfarType)//近战
+                + GetAttackDesc(summonedConfig.attackType)  //物理伤害
                 + "   攻击伤害: " + attackRatio.ToString() + "%";   //物理伤害 400%
             uITextMeshProCus.text += "\n攻击个数：" + summonedConfig.attackCount.ToString();
             uITextMeshProCus.text += "\n攻击速度：" + summonedConfig.attackSpeed.ToString("f1") + "/s";

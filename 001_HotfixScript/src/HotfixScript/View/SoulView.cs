@@ -31,9 +31,9 @@ namespace HotfixScript.View
             soulShopSummonerWin= new SoulShopSummonerWin(uiACom.GetComp<AComponent>("SummonerWin"));
             soulShopSummonerWin.Close();
 
-            int.TryParse(ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, (int)GameConfigType.soulShopForceRefshMoney), out forceRefshZhuanshi);
+            int.TryParse(ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.soulShopForceRefshMoney), out forceRefshZhuanshi);
             duiHuanView = new DuiHuanView(uiACom.GetComp<AComponent>("DuiHuanView"));
-            EventSystem.Instance.AddEvent((int)EventIdDefine.SoulGoldUpdate, new Event(RefshMoney));
+            EventSystem.Instance.AddEvent(EventIdDefine.SoulGoldUpdate, new Event(RefshMoney));
         }
         protected override void OnDestroy()
         {
@@ -42,7 +42,7 @@ namespace HotfixScript.View
                 timerEvent.isClose = true;
             }
             timerEvent = null;
-            EventSystem.Instance.RemoveEvent((int)EventIdDefine.SoulGoldUpdate, new Event(RefshMoney));
+            EventSystem.Instance.RemoveEvent(EventIdDefine.SoulGoldUpdate, new Event(RefshMoney));
         }
         protected override void OnShow()
         {
@@ -108,16 +108,16 @@ namespace HotfixScript.View
         {
             var go1 = UIManager.OpenView(UIConfigDefine.UIComfigCanelView);
             go1.CallEvent(string.Format("立即刷新需要消耗{0}钻石，确定吗？", forceRefshZhuanshi),0);
-            EventSystem.Instance.AddEvent<bool>((int)EventIdDefine.ComfigCanelClickEvent, ForceRefsh);
+            EventSystem.Instance.AddEvent<bool>(EventIdDefine.ComfigCanelClickEvent, ForceRefsh);
         }
         private void ForceRefsh(bool isOk)
         {
-            EventSystem.Instance.RemoveEvent<bool>((int)EventIdDefine.ComfigCanelClickEvent, ForceRefsh);
+            EventSystem.Instance.RemoveEvent<bool>(EventIdDefine.ComfigCanelClickEvent, ForceRefsh);
             if (isOk)
             {
                 if (PlayerDatas.Instance.playerPro.money < forceRefshZhuanshi)
                 {
-                    EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "钻石不足");
+                    EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "钻石不足");
                     return;
                 }
                 PlayerDatas.Instance.AddMoney(-forceRefshZhuanshi);
@@ -142,7 +142,7 @@ namespace HotfixScript.View
 
             if (PlayerDatas.Instance.playerPro.money < shopAdSoulConfig.money)
             {
-                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "钻石不足");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "钻石不足");
                 return;
 
             }
@@ -151,7 +151,7 @@ namespace HotfixScript.View
             SoulShopAdItem soulShopAdItem = PlayerDatas.Instance.soulShopAdPro.soulItems[currSelectIndex];
             soulShopAdItem.isBuy = true;
             PlayerDatas.Instance.AddSummonerd(soulShopAdItem.summonerId, 1, soulShopAdItem.starLevel);
-            EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "购买成功");
+            EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "购买成功");
             RefshData();
         }
     }

@@ -52,7 +52,7 @@ namespace HotfixScript.View
                     .summonedConfig.name + "(<color=green>阵" + formationDataPro.configId.ToString() +
                     "</color>)";
             }
-                ((TextMeshProUGUI)loopItemEx.GetComp<UITextMeshProCus>("Text")).text = "<color=#E9FF00>" + name + ": " +
+                loopItemEx.GetComp<UITextMeshProCus>("Text").text = "<color=#E9FF00>" + name + ": " +
                 hurt.ToString() + "</color>";
         }
 

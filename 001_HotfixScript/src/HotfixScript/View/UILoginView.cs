@@ -63,7 +63,7 @@ namespace HotfixScript.View
             {
                 if (string.IsNullOrEmpty(inputFieldUser.text) || string.IsNullOrEmpty(inputFieldPassw.text))
                 {
-                    EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "请输入账号密码");
+                    EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "请输入账号密码");
                     return;
                 }
 
@@ -89,14 +89,14 @@ namespace HotfixScript.View
             {
                 if (string.IsNullOrEmpty(inputFieldUser.text) || string.IsNullOrEmpty(inputFieldPassw.text))
                 {
-                    EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "请输入账号密码");
+                    EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "请输入账号密码");
                     return;
                 }
 
 
                 if (!inputFieldPassw.text.Equals(inputFieldPassw2.text))
                 {
-                    EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "两次密码不一致");
+                    EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "两次密码不一致");
                     return;
                 }
 
@@ -114,17 +114,17 @@ namespace HotfixScript.View
             }
             if (user.Length < 6 || user.Length > 12)
             {
-                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "账号请输入6至12位字符");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "账号请输入6至12位字符");
                 return;
             }
             else if (passw.Length < 6 || passw.Length > 12)
             {
-                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "密码请输入6至12位字符");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "密码请输入6至12位字符");
                 return;
             }
 
-            string url = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, (int)GameConfigType.userServerId, (int)GameConfigType.userLoginServerId);
-            string gameId = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, (int)GameConfigType.gameId);
+            string url = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.userServerId, GameConfigType.userLoginServerId);
+            string gameId = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.gameId);
             PlatformDataComp.Instance.loginDic = new Dictionary<string, string>()
             {
                 { "user",ExCommonStatic.JsEncrypt( user)},
@@ -160,7 +160,7 @@ namespace HotfixScript.View
                     }
                     else
                     {
-                        EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "网络错误或其它");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "网络错误或其它");
                     }
 
                 }
@@ -171,17 +171,17 @@ namespace HotfixScript.View
         {
             if (user.Length < 6 || user.Length > 12)
             {
-                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "账号请输入6至12位字符");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "账号请输入6至12位字符");
                 return;
             }
             else if (passw.Length < 6 || passw.Length > 12)
             {
-                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "密码请输入6至12位字符");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "密码请输入6至12位字符");
                 return;
             }
 
-            string url = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, (int)GameConfigType.userServerId, (int)GameConfigType.userRegServerId);
-            string gameId = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, (int)GameConfigType.gameId);
+            string url = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.userServerId, GameConfigType.userRegServerId);
+            string gameId = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.gameId);
             Http.Post(url, new Dictionary<string, string>()
             {
                 { "nick", user},
@@ -209,7 +209,7 @@ namespace HotfixScript.View
                     }
                     else
                     {
-                        EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "网络错误或其它");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "网络错误或其它");
                     }
 
                 }
@@ -223,11 +223,11 @@ namespace HotfixScript.View
 
             if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(id))
             {
-                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "请输入完整信息");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "请输入完整信息");
                 return;
             }
             
-            string url = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, (int)GameConfigType.userServerId, (int)GameConfigType.userAuthId);
+            string url = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.userServerId, GameConfigType.userAuthId);
             Http.Post(url, new Dictionary<string, string>() {
                 { "session", PlatformDataComp.Instance.session},
                 { "name",ExCommonStatic.JsEncrypt( name)},
@@ -244,11 +244,11 @@ namespace HotfixScript.View
                             string error = (string)jsonData["error"];
                             if (error == "212")
                             {
-                                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "实名信息填写非法");
+                                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "实名信息填写非法");
                             }
                             else
                             {
-                                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "账号登录过期");
+                                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "账号登录过期");
                                 uiACom.GetGameObject("authentication").SetActive(false);
                                 uiACom.GetGameObject("verlayout").SetActive(true);
                                 uiACom.GetGameObject("InputField_passw2").SetActive(false);
@@ -263,7 +263,7 @@ namespace HotfixScript.View
                     }
                     else
                     {
-                        EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "网络错误或其它");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "网络错误或其它");
                     }
 
                 }
@@ -291,7 +291,7 @@ namespace HotfixScript.View
                     PlayerPrefs.SetString("user", inputFieldUser.text);
                     PlayerPrefs.SetString("passw", inputFieldPassw.text);
 
-                    string gameId = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, (int)GameConfigType.gameId);
+                    string gameId = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.gameId);
                     PlatformDataComp.Instance.fileName = PlatformDataComp.Instance.GetSaveDataFileName(userId, gameId, SystemInfo.deviceUniqueIdentifier) + PlayerDatas.currDataVersion;
 
                     PlayerDatas.Instance = new PlayerDatas(Application.persistentDataPath, PlatformDataComp.Instance.fileName);
@@ -313,16 +313,16 @@ namespace HotfixScript.View
                     if (PlayerPrefs.GetInt("gonggaoId") != currShowGonggaoID)
                     {
                         PlayerPrefs.SetInt("gonggaoId", currShowGonggaoID);
-                        UIManager.OpenView((int)UIConfigDefine.UIUpdateDescView);
+                        UIManager.OpenView(UIConfigDefine.UIUpdateDescView);
                     }
 
 
                     Close();
-                    EventSystem.Instance.CallEvent((int)EventIdDefine.LoginSuccess);
+                    EventSystem.Instance.CallEvent(EventIdDefine.LoginSuccess);
                 }
                 else if (account_type == 1)
                 {
-                    EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "未成年人不能进行游戏，谢谢");
+                    EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "未成年人不能进行游戏，谢谢");
                 }
                 else
                 {
@@ -347,16 +347,16 @@ namespace HotfixScript.View
             switch (errorCode)
             {
                 case "208":
-                    EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "还没有登录");
+                    EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "还没有登录");
                     break;
                 case "210"://账号密码错误
-                    EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "用户不存在或密码错误");
+                    EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "用户不存在或密码错误");
                     break;
                 case "211":
-                    EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "用户已存在");
+                    EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "用户已存在");
                     break;
                 default:
-                    EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "数据错误");
+                    EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "数据错误");
                     break;
             }
         }

@@ -66,20 +66,20 @@ namespace HotfixScript.View
                                 }
                                 if (PlayerDatas.Instance.settingPro.saveNum >= 10)
                                 {
-                                    EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "本月存档次数已用完");
+                                    EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "本月存档次数已用完");
                                     return;
                                 }
                                 else
                                 {
-                                    UIManager.OpenView((int)UIConfigDefine.UIComfigCanelView, (int)UIConfigDefine.UISettingView).CallEvent("上传将覆盖服务器存档\n是否继续？", 0);
-                                    EventSystem.Instance.AddEvent<bool>((int)EventIdDefine.ComfigCanelClickEvent, RequstSaveData);
+                                    UIManager.OpenView(UIConfigDefine.UIComfigCanelView, UIConfigDefine.UISettingView).CallEvent("上传将覆盖服务器存档\n是否继续？", 0);
+                                    EventSystem.Instance.AddEvent<bool>(EventIdDefine.ComfigCanelClickEvent, RequstSaveData);
                                 }
                             }
                             return;
                         }
                         else
                         {
-                            EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "网络错误或其它");
+                            EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "网络错误或其它");
                         }
                     }
                 });
@@ -87,13 +87,13 @@ namespace HotfixScript.View
             else
             {
                 //需要用户确定是否将会覆盖服务器上的存档
-                UIManager.OpenView((int)UIConfigDefine.UIComfigCanelView, (int)UIConfigDefine.UISettingView).CallEvent("上传将覆盖服务器存档\n是否继续？", 0);
-                EventSystem.Instance.AddEvent<bool>((int)EventIdDefine.ComfigCanelClickEvent, RequstSaveData);
+                UIManager.OpenView(UIConfigDefine.UIComfigCanelView, UIConfigDefine.UISettingView).CallEvent("上传将覆盖服务器存档\n是否继续？", 0);
+                EventSystem.Instance.AddEvent<bool>(EventIdDefine.ComfigCanelClickEvent, RequstSaveData);
             }
         }
         private void RequstSaveData(bool isOK)
         {
-            EventSystem.Instance.RemoveEvent<bool>((int)EventIdDefine.ComfigCanelClickEvent, RequstSaveData);
+            EventSystem.Instance.RemoveEvent<bool>(EventIdDefine.ComfigCanelClickEvent, RequstSaveData);
             if (!isOK) return;
             uiACom.GetGameObject("TextDesc").SetActive(false);
             uiACom.GetGameObject("Slider").SetActive(true);
@@ -124,13 +124,13 @@ namespace HotfixScript.View
                             PlayerDatas.Instance.settingPro.saveDate = (string)res["date"];
                             PlayerDatas.Instance.settingPro.saveNum++;
                             upOnceTimeText.text = "上次存档：" + PlayerDatas.Instance.settingPro.saveDate;
-                            EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "上传成功");
+                            EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "上传成功");
                         }
                         return;
                     }
                     else
                     {
-                        EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "网络错误或其它");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "网络错误或其它");
                     }
                 }
             });
@@ -164,7 +164,7 @@ namespace HotfixScript.View
                         }
                         else
                         {
-                            EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "网络错误或其它");
+                            EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "网络错误或其它");
                         }
                     }
                 });
@@ -179,16 +179,16 @@ namespace HotfixScript.View
         {
             if (PlayerDatas.Instance.settingPro.downNum >= 10)
             {
-                UIManager.OpenView((int)UIConfigDefine.UIComfigCanelView, (int)UIConfigDefine.UISettingView).CallEvent("每月只能下载10次存档\n次数已经用完", 0);
-                EventSystem.Instance.AddEvent<bool>((int)EventIdDefine.ComfigCanelClickEvent, RequstDownData);
+                UIManager.OpenView(UIConfigDefine.UIComfigCanelView, UIConfigDefine.UISettingView).CallEvent("每月只能下载10次存档\n次数已经用完", 0);
+                EventSystem.Instance.AddEvent<bool>(EventIdDefine.ComfigCanelClickEvent, RequstDownData);
                 return;
             }
-            UIManager.OpenView((int)UIConfigDefine.UIComfigCanelView, (int)UIConfigDefine.UISettingView).CallEvent("下载存档将覆盖本地存档并刷新游戏\n是否继续？", 0);
-            EventSystem.Instance.AddEvent<bool>((int)EventIdDefine.ComfigCanelClickEvent, RequstDownData);
+            UIManager.OpenView(UIConfigDefine.UIComfigCanelView, UIConfigDefine.UISettingView).CallEvent("下载存档将覆盖本地存档并刷新游戏\n是否继续？", 0);
+            EventSystem.Instance.AddEvent<bool>(EventIdDefine.ComfigCanelClickEvent, RequstDownData);
         }
         private void RequstDownData(bool isOK)
         {
-            EventSystem.Instance.RemoveEvent<bool>((int)EventIdDefine.ComfigCanelClickEvent, RequstDownData);
+            EventSystem.Instance.RemoveEvent<bool>(EventIdDefine.ComfigCanelClickEvent, RequstDownData);
             if (!isOK) return;
             if (PlayerDatas.Instance.settingPro.downNum >= 10) return;
             uiACom.GetGameObject("TextDesc").SetActive(false);
@@ -221,14 +221,14 @@ namespace HotfixScript.View
                         {
                             PlayerDatas.Instance = new PlayerDatas(UnityEngine.Application.persistentDataPath, PlatformDataComp.Instance.fileName);
                             GameView.Instance.ResetRefshAllGame();
-                            UIManager.OpenView((int)UIConfigDefine.UIComfigCanelView, (int)UIConfigDefine.UISettingView).CallEvent("线上存档已经太过老旧无法使用了\n已取消操作，请重新存档", 0);
+                            UIManager.OpenView(UIConfigDefine.UIComfigCanelView, UIConfigDefine.UISettingView).CallEvent("线上存档已经太过老旧无法使用了\n已取消操作，请重新存档", 0);
                             return;
                         }
                         if (PlayerDatas.Instance.settingPro.dataClearVersion != (PlayerDatas.currDataVersion))
                         {
                             PlayerDatas.Instance = new PlayerDatas(UnityEngine.Application.persistentDataPath, PlatformDataComp.Instance.fileName);
                             GameView.Instance.ResetRefshAllGame();
-                            UIManager.OpenView((int)UIConfigDefine.UIComfigCanelView, (int)UIConfigDefine.UISettingView).CallEvent("线上存档已经太过老旧无法使用了\n已取消操作，请重新存档", 0);
+                            UIManager.OpenView(UIConfigDefine.UIComfigCanelView, UIConfigDefine.UISettingView).CallEvent("线上存档已经太过老旧无法使用了\n已取消操作，请重新存档", 0);
                             return;
                         }
                         PlayerDatas.Instance.playerPro.deviceId = PlatformDataComp.Instance.deviceUniqueIdentifier;
@@ -237,11 +237,11 @@ namespace HotfixScript.View
                         PlayerDatas.Instance.settingPro.downNum++;
                         GameView.Instance.ResetRefshAllGame();
                         PlayerDatas.Instance.Save();
-                        EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "读取成功");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "读取成功");
                     }
                     else
                     {
-                        EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "未查询到存档信息");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "未查询到存档信息");
                     }
 
                 }

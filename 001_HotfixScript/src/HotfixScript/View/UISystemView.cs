@@ -31,7 +31,7 @@ namespace HotfixScript.View
         }
         private void OnOpenGongGao()
         {
-            UIManager.OpenView((int)UIConfigDefine.UIUpdateDescView);
+            UIManager.OpenView(UIConfigDefine.UIUpdateDescView);
         }
         void OnSoundEffect()
         {
@@ -63,11 +63,11 @@ namespace HotfixScript.View
         {
             if (GameView.Instance.isTestVersion)
             {
-                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "测试版本无法使用此功能");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "测试版本无法使用此功能");
                 return;
             }
             Close();
-            UIManager.OpenView((int)UIConfigDefine.UISettingView);
+            UIManager.OpenView(UIConfigDefine.UISettingView);
         }
 
         void OnButtonCDkey()
@@ -89,7 +89,7 @@ namespace HotfixScript.View
                                 string awardstr = (string)res["award"];
                                 if (string.IsNullOrEmpty(awardstr))
                                 {
-                                    EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "数据错误");
+                                    EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "数据错误");
                                     return;
                                 }
                                 string[] awards= awardstr.Replace("\r\n",",").Split(new string[] { ",", }, StringSplitOptions.RemoveEmptyEntries);
@@ -147,27 +147,27 @@ namespace HotfixScript.View
                                     }
                                 }
 
-                                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "<color=green>兑换成功</color>");
+                                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "<color=green>兑换成功</color>");
                             }
                             else if (state == 201)
                             {
-                                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "这个cdkey已经过期了");
+                                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "这个cdkey已经过期了");
                             }
                             else if (state == 202)
                             {
-                                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "这个cdkey使用次数已用完");
+                                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "这个cdkey使用次数已用完");
                             }
                             else if (state == 203)
                             {
-                                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "已经使用过了");
+                                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "已经使用过了");
                             }
                             else if (state == 204)
                             {
-                                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "已经使用或不存在这个cdkey");
+                                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "已经使用或不存在这个cdkey");
                             }
                             else
                             {
-                                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "数据错误");
+                                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "数据错误");
                             }
 
                             return;
@@ -176,7 +176,7 @@ namespace HotfixScript.View
                     }
                     else
                     {
-                        EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "网络错误或其它");
+                        EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "网络错误或其它");
                     }
                 }
             });

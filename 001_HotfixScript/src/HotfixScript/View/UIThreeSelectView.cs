@@ -128,7 +128,7 @@ namespace HotfixScript.View
             var entity = GameView.Instance.AddEntityObject<ThreeItemAnimaEntity>();
             entity.Init(uiACom.GetComp<Animator>("role_controlMove"), selectIds[index], uiACom.GetGameObject("select" + (index + 1).ToString()).transform.localPosition);
             PlayerDatas.Instance.battlePro.threeEndSeed = 0;
-            EventSystem.Instance.CallEvent((int)EventIdDefine.ThreeCardSelect, threeId, selectIds[index]);
+            EventSystem.Instance.CallEvent(EventIdDefine.ThreeCardSelect, threeId, selectIds[index]);
             OnShow();
         }
     }

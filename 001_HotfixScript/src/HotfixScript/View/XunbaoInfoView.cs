@@ -49,7 +49,7 @@ namespace HotfixScript.View
                 PlayerDatas.Instance.RemovePaiqianTask(paiqianPro.Id);
                 uiACom.gameObject.SetActive(false);
                 parentView.TimerCD();
-                EventSystem.Instance.CallEvent((int)EventIdDefine.PopupText, "该道具已失效自动回收");
+                EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "该道具已失效自动回收");
                 return;
             }
             DataConfig.SummonedConfig summonedConfig = SummonedConfigCategory.Instance.Get(summoned.configId);
@@ -69,7 +69,7 @@ namespace HotfixScript.View
         {
             var go1 = UIManager.OpenView(UIConfigDefine.UIComfigCanelView);
             go1.CallEvent("确定召回吗？",0);
-            EventSystem.Instance.AddEvent<bool>((int)EventIdDefine.ComfigCanelClickEvent, ForceRefsh);
+            EventSystem.Instance.AddEvent<bool>(EventIdDefine.ComfigCanelClickEvent, ForceRefsh);
         }
         private void OnButtonOnekey()
         {
@@ -94,7 +94,7 @@ namespace HotfixScript.View
         }
         private void ForceRefsh(bool isOk)
         {
-            EventSystem.Instance.RemoveEvent<bool>((int)EventIdDefine.ComfigCanelClickEvent, ForceRefsh);
+            EventSystem.Instance.RemoveEvent<bool>(EventIdDefine.ComfigCanelClickEvent, ForceRefsh);
             if (isOk)
             {
                 PlayerDatas.Instance.OnKeyLingquPaiqianAwards(paiqianPro);
