@@ -18,8 +18,7 @@ namespace HotfixScript.View
 
         public SoulShopSummonerWin(AComponent aComponent) : base(aComponent)
         {
-            string pamas = GameConfigCategory.Instance.Get(GameConfigType.raceTypeNameId).pamas;
-            rectDescNames = pamas.Split(',');
+            rectDescNames = GameConfigCategory.Instance.Get(GameConfigType.raceTypeNameId).pamas.Split(',');
             uiACom.SetPointerExHandle<PointerClickHandler>("ImageMask", OnPointerClickHandler);
             uiACom.SetButtonClickEvent("ButtonBuy", OnButtonBuy);
         }

@@ -106,8 +106,7 @@ namespace HotfixScript.View
         }
         private void OnButton()
         {
-            var go1 = UIManager.OpenView(UIConfigDefine.UIComfigCanelView);
-            go1.CallEvent(string.Format("立即刷新需要消耗{0}钻石，确定吗？", forceRefshZhuanshi),0);
+            UIManager.OpenView(UIConfigDefine.UIComfigCanelView).CallEvent(string.Format("立即刷新需要消耗{0}钻石，确定吗？", forceRefshZhuanshi),0);
             EventSystem.Instance.AddEvent<bool>(EventIdDefine.ComfigCanelClickEvent, ForceRefsh);
         }
         private void ForceRefsh(bool isOk)

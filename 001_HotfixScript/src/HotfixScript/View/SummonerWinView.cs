@@ -15,8 +15,7 @@ namespace HotfixScript.View
 
         public SummonerWinView(AComponent aComponent) : base(aComponent)
         {
-            var str = GameConfigCategory.Instance.Get(GameConfigType.raceTypeNameId).pamas;
-            rectDescNames = str.Split(',');
+            rectDescNames = GameConfigCategory.Instance.Get(GameConfigType.raceTypeNameId).pamas.Split(',');
 
             uiACom.SetPointerExHandle<PointerClickHandler>("ImageMask", OnPointerClickHandler);       
         }

@@ -33,8 +33,7 @@ namespace HotfixScript.View
             textFetterGames = new List<UITextMeshProCus>();
             imageItemGames = new List<GameObject>();
             itemGames = new List<AComponent>();
-            var racesTypeStr = GameConfigCategory.Instance.Get(GameConfigType.raceTypeNameId).pamas;
-            rectDescNames = racesTypeStr.Split(',');
+            rectDescNames = GameConfigCategory.Instance.Get(GameConfigType.raceTypeNameId).pamas.Split(',');
             view_fettersPro = uiACom.GetComp<AComponent>("view_FettersPro");
             view_battlePro = uiACom.GetComp<AComponent>("view_battlePro");
             view_fuzhuPro = uiACom.GetComp<AComponent>("view_fuzhuPro");

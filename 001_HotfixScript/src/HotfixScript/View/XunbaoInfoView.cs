@@ -26,8 +26,7 @@ namespace HotfixScript.View
             this.parentView = parentView;
             uiACom = aComponent;
             uiACom.InitComponent();
-            string pamas = GameConfigCategory.Instance.Get(GameConfigType.raceTypeNameId).pamas;
-            rectDescNames = pamas.Split(',');
+            rectDescNames = GameConfigCategory.Instance.Get(GameConfigType.raceTypeNameId).pamas.Split(',');
             uiACom.SetButtonClickEvent("ButtonZhaohui", OnButtonZhaohui);
             uiACom.SetButtonClickEvent("ButtonOnekey", OnButtonOnekey);
 
@@ -67,8 +66,7 @@ namespace HotfixScript.View
         }
         private void OnButtonZhaohui()
         {
-            var go1 = UIManager.OpenView(UIConfigDefine.UIComfigCanelView);
-            go1.CallEvent("确定召回吗？",0);
+            UIManager.OpenView(UIConfigDefine.UIComfigCanelView).CallEvent("确定召回吗？",0);
             EventSystem.Instance.AddEvent<bool>(EventIdDefine.ComfigCanelClickEvent, ForceRefsh);
         }
         private void OnButtonOnekey()

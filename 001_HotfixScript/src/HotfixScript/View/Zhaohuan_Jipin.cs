@@ -39,8 +39,7 @@ namespace HotfixScript.View
             scrollViewLoop = new ScrollViewLoop(uiAcom.GetComp<ScrollRectCus>("Scroll View"), uiAcom.GetGameObject("Item"),
                 CreateHandle, DataHandle);
 
-           string desc = DataConfig.GameConfigCategory.Instance.Get(GameConfigType.raceTypeNameId).pamas;
-            rectDescNames = desc.Split(',');
+            rectDescNames = GameConfigCategory.Instance.Get(GameConfigType.raceTypeNameId).pamas.Split(',');
         }
 
         public void Show()
