@@ -26,7 +26,7 @@ namespace HotfixScript.View
 
             uiACom.GetComp<ImageCus>("Image_Star").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_BattleView", "0");
 
-            int animaAssetId = DataConfig.SummonedConfigCategory.Instance.Get(configId).animaAssetId;
+            int animaAssetId = SummonedConfigCategory.Instance.Get(configId).animaAssetId;
             if (ImageAnimaConfigCategory.Instance.Contain(animaAssetId))
             {
                 uiACom.GetComp<ImageCus>("ImageIcon").enabled = true;
@@ -101,7 +101,7 @@ namespace HotfixScript.View
 
             uiACom.GetComp<ImageCus>("Image_Star").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_BattleView", summonedPro.starLevel.ToString());
 
-            int animaAssetId = DataConfig.SummonedConfigCategory.Instance.Get(summonedPro.configId).animaAssetId;
+            int animaAssetId = SummonedConfigCategory.Instance.Get(summonedPro.configId).animaAssetId;
             uiACom.GetComp<ImageCus>("ImageIcon").enabled = ImageAnimaConfigCategory.Instance.Contain(animaAssetId);
             if (ImageAnimaConfigCategory.Instance.Contain(animaAssetId))
             {

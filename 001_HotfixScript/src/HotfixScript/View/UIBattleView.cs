@@ -208,9 +208,9 @@ namespace HotfixScript.View
         private void OnLevelHpChange()
         {
             textHp.text = PlayerDatas.Instance.LevelHp.ToString();
-            if (HotfixScript.Runtime.BattleRuntime.Instance != null)
+            if (BattleRuntime.Instance != null)
             {
-                imageHp.fillAmount = HotfixScript.Runtime.BattleRuntime.Instance.levelRuntime.currHp % HotfixScript.Runtime.BattleRuntime.Instance.levelRuntime.maxHp;
+                imageHp.fillAmount = BattleRuntime.Instance.levelRuntime.currHp % BattleRuntime.Instance.levelRuntime.maxHp;
                 if (imageHp.fillAmount > ImageHp_effect.fillAmount)
                 {
                     ImageHp_effect.fillAmount = imageHp.fillAmount;
@@ -226,7 +226,7 @@ namespace HotfixScript.View
         private void OnBattleLevelChange()
         {
             text_BattleLevel.text = PlayerDatas.Instance.battlePro.levelBossNum.ToString();
-            Text_bossLevel.text = PlayerDatas.Instance.battlePro.bossClampIndex.ToString() + "/" + HotfixScript.Runtime.BattleRuntime.Instance.levelRuntime.GetBossMaxClamp().ToString();
+            Text_bossLevel.text = PlayerDatas.Instance.battlePro.bossClampIndex.ToString() + "/" + BattleRuntime.Instance.levelRuntime.GetBossMaxClamp().ToString();
             if (PlayerDatas.Instance.battlePro.isBossLevel)
             {
                 uiACom.GetGameObject("ImageBoss").SetActive(false);
@@ -254,7 +254,7 @@ namespace HotfixScript.View
                 {
                     PlayerDatas.Instance.battlePro.isBossLevel = false;
                     PlayerDatas.Instance.battlePro.bossClampIndex--;
-                    HotfixScript.Runtime.BattleRuntime.Instance.levelRuntime.NextLevelMonster();
+                    BattleRuntime.Instance.levelRuntime.NextLevelMonster();
                 }
             }
         }

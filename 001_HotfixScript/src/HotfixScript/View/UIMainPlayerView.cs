@@ -136,7 +136,7 @@ namespace HotfixScript.View
         }
         void OnButtonOfflineOK()
         {
-            HotfixScript.PropertyData.PlayerDatas.Instance.LingquOfflineGold(1);
+            PlayerDatas.Instance.LingquOfflineGold(1);
             uiACom.GetGameObject("ImageOfflineGold").SetActive(false);
             EventSystem.Instance.CallEvent(EventIdDefine.GoldUpdate);
         }
@@ -148,7 +148,7 @@ namespace HotfixScript.View
 
         void AdSlotSuccessBack()
         {
-            HotfixScript.PropertyData.PlayerDatas.Instance.LingquOfflineGold(3);
+            PlayerDatas.Instance.LingquOfflineGold(3);
             uiACom.GetGameObject("ImageOfflineGold").SetActive(false);
             EventSystem.Instance.CallEvent(EventIdDefine.GoldUpdate);
         }

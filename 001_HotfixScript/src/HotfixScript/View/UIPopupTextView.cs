@@ -35,7 +35,7 @@ namespace HotfixScript.View
             Vector3 worldPos = new Vector3(x,y,0);
             worldPos = SceneManagerComp.Instance.WorldToScreenPoint(worldPos);
 
-            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(uiACom.rectTrans, worldPos, UIFramework.UIManager.Instance.viewCamera, out Vector2 mScreenPoint))
+            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(uiACom.rectTrans, worldPos, UIManager.Instance.viewCamera, out Vector2 mScreenPoint))
             {
                 mScreenPoint.y += -20;
                 mScreenPoint.x += UnityEngine.Random.Range(-10, 10);

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.Events;
 namespace HotfixScript.View
 {
-    internal class UISummonerView : UIFramework.UIBaseView
+    internal class UISummonerView : UIBaseView
     {
         UICompBase[] uICompBases;
         Summoner_Barracks summoner_Barracks;
@@ -67,7 +67,7 @@ namespace HotfixScript.View
             {
                 if (i < 3)
                 {
-                    ClickState.GetComp<UIFramework.ImageCus>("Image" + (i + 1).ToString()).gameObject.SetActive(i != index);
+                    ClickState.GetComp<ImageCus>("Image" + (i + 1).ToString()).gameObject.SetActive(i != index);
                 }
                 if (i == index)
                 {

@@ -1,3 +1,5 @@
+using ABundle;
+using DataConfig;
 using System;
 using System.Collections.Generic;
 using UIFramework;
@@ -13,7 +15,7 @@ namespace HotfixScript.View
         int[] selectIds;
         int threeId;
 
-        private ABundle.AssetObject[] assetObjects;
+        private AssetObject[] assetObjects;
         private System.Random random;
         protected override void OnLoad()
         {
@@ -24,7 +26,7 @@ namespace HotfixScript.View
             uiACom.SetPointerExHandle<PointerClickHandler>("select1", OnSelect1);
             uiACom.SetPointerExHandle<PointerClickHandler>("select2", OnSelect2);
             uiACom.SetPointerExHandle<PointerClickHandler>("select3", OnSelect3);
-            assetObjects = new ABundle.AssetObject[3];
+            assetObjects = new AssetObject[3];
         }
         protected override void OnDestroy()
         {
@@ -47,14 +49,14 @@ namespace HotfixScript.View
                 threeId = PlayerDatas.Instance.ThreeDrops[0];
                 List<int> allIds = null;
                 selectIds = new int[3];
-                if (DataConfig.ThreeSelectOneConfigCategory.Instance.Contain(threeId))
+                if (ThreeSelectOneConfigCategory.Instance.Contain(threeId))
                 {
-                    DataConfig.ThreeSelectOneConfig threeSelectOne = DataConfig.ThreeSelectOneConfigCategory.Instance.Get(threeId);
-                    if (threeSelectOne.summonerIds == null || threeSelectOne.summonerIds.Length == 0) allIds = new List<int>(DataConfig.SummonedConfigCategory.Instance.GetAll().Keys);
+                    ThreeSelectOneConfig threeSelectOne = ThreeSelectOneConfigCategory.Instance.Get(threeId);
+                    if (threeSelectOne.summonerIds == null || threeSelectOne.summonerIds.Length == 0) allIds = new List<int>(SummonedConfigCategory.Instance.GetAll().Keys);
                     else allIds = new List<int>(threeSelectOne.summonerIds);
                 }
                 else {
-                    allIds = new List<int>(DataConfig.SummonedConfigCategory.Instance.GetAll().Keys);
+                    allIds = new List<int>(SummonedConfigCategory.Instance.GetAll().Keys);
                 }
                 if(allIds.Count < 3)
                 {
@@ -83,12 +85,12 @@ namespace HotfixScript.View
                 for (int i = 0; i < 3; i++)
                 {
                     int id = selectIds[i];
-                    if (DataConfig.SummonedConfigCategory.Instance.Contain(id))
+                    if (SummonedConfigCategory.Instance.Contain(id))
                     {
-                        DataConfig.SummonedConfig config = DataConfig.SummonedConfigCategory.Instance.Get(id);
-                        if (DataConfig.ImageAnimaConfigCategory.Instance.Contain(config.animaAssetId))
+                        SummonedConfig config = SummonedConfigCategory.Instance.Get(id);
+                        if (ImageAnimaConfigCategory.Instance.Contain(config.animaAssetId))
                         {
-                            DataConfig.ImageAnimaConfig configAn = DataConfig.ImageAnimaConfigCategory.Instance.Get(config.animaAssetId);
+                            ImageAnimaConfig configAn = ImageAnimaConfigCategory.Instance.Get(config.animaAssetId);
                             var animator = uiACom.GetComp<Animator>("role_control" + (i + 1).ToString());
                             if (assetObjects[i] != null) assetObjects[i].UnLoad();
                             assetObjects[i] = AssetComp.Instance.LoadAsset(configAn.animaAsset, typeof(RuntimeAnimatorController));

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 namespace HotfixScript.View
 {
-    class UIWarehouseView : UIFramework.UIBaseView
+    class UIWarehouseView : UIBaseView
     {
         UICompBase[] uICompBases;
         AComponent ClickState;

@@ -183,9 +183,9 @@ namespace HotfixScript.View
         private  static  AssetObject animaFormatObj = null;
 
         private GameObject go;
-        private UnityEngine.Transform trans;
+        private Transform trans;
         private Animator animator;
-        private ABundle.AssetObject assetObject;
+        private AssetObject assetObject;
         private int currStarLevel;
         private bool isBigSmallState;
         private bool isFormation;

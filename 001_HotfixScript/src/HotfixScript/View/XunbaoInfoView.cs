@@ -43,7 +43,7 @@ namespace HotfixScript.View
         {
             this.paiqianPro = paiqianPro;
             SummonedPro summoned = PlayerDatas.Instance.GetSummoned(paiqianPro.summonedId);
-            if (!DataConfig.SummonedConfigCategory.Instance.Contain(summoned.configId))
+            if (!SummonedConfigCategory.Instance.Contain(summoned.configId))
             {
                 PlayerDatas.Instance.RemovePaiqianTask(paiqianPro.Id);
                 uiACom.gameObject.SetActive(false);
@@ -51,9 +51,9 @@ namespace HotfixScript.View
                 EventSystem.Instance.CallEvent(EventIdDefine.PopupText, "该道具已失效自动回收");
                 return;
             }
-            DataConfig.SummonedConfig summonedConfig = SummonedConfigCategory.Instance.Get(summoned.configId);
+            SummonedConfig summonedConfig = SummonedConfigCategory.Instance.Get(summoned.configId);
             uiACom.GetComp<ImageCus>("Image_Star").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_BattleView", summoned.starLevel.ToString());
-            int animaAssetId = DataConfig.SummonedConfigCategory.Instance.Get(summoned.configId).animaAssetId;
+            int animaAssetId = SummonedConfigCategory.Instance.Get(summoned.configId).animaAssetId;
             if (ImageAnimaConfigCategory.Instance.Contain(animaAssetId))
             {
                 uiACom.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", ImageAnimaConfigCategory.Instance.Get(animaAssetId).headIcon);

@@ -1,3 +1,4 @@
+using DataConfig;
 using HotfixScript.PropertyData;
 using LitJson;
 using System;
@@ -65,13 +66,13 @@ namespace HotfixScript.View
             {
                 BarracksView.gameObject.SetActive(true);
 
-                summoneds = new List<HotfixScript.PropertyData.SummonedPro>();
+                summoneds = new List<SummonedPro>();
 
                 for(int i = 0; i < PlayerDatas.Instance.battlePro.summoneds.Length; i++)
                 {
                     var summoned = PlayerDatas.Instance.battlePro.summoneds[i];
 
-                    if(DataConfig.SummonedConfigCategory.Instance.Contain(summoned.configId))
+                    if(SummonedConfigCategory.Instance.Contain(summoned.configId))
                     {
                         if (summoned.starLevel > 0)
                         {
@@ -111,16 +112,16 @@ namespace HotfixScript.View
             var paiqianDa = PlayerDatas.Instance.paiqianBag.paiqians[item.dataIndex];
 
             var summonedPro = PlayerDatas.Instance.GetSummoned(paiqianDa.summonedId);
-            if(DataConfig.SummonedConfigCategory.Instance.Contain(summonedPro.configId))
+            if(SummonedConfigCategory.Instance.Contain(summonedPro.configId))
             {
                 item.GetComp<ImageCus>("Image_Star").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_BattleView",summonedPro .starLevel.ToString());
 
-                if(DataConfig.SummonedConfigCategory.Instance.Contain(summonedPro.configId))
+                if(SummonedConfigCategory.Instance.Contain(summonedPro.configId))
                 {
-                    int animaAssetId = DataConfig.SummonedConfigCategory.Instance.Get(summonedPro.configId).animaAssetId;
-                    if(DataConfig.ImageAnimaConfigCategory.Instance.Contain(animaAssetId))
+                    int animaAssetId = SummonedConfigCategory.Instance.Get(summonedPro.configId).animaAssetId;
+                    if(ImageAnimaConfigCategory.Instance.Contain(animaAssetId))
                     {
-                        item.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", DataConfig.ImageAnimaConfigCategory.Instance.Get(animaAssetId).headIcon);
+                        item.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", ImageAnimaConfigCategory.Instance.Get(animaAssetId).headIcon);
                     }
                     
                 }
@@ -237,12 +238,12 @@ namespace HotfixScript.View
 
             item.GetComp<ImageCus>("Image_Star").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_BattleView", summonedPro.starLevel.ToString());
 
-            if(DataConfig.SummonedConfigCategory.Instance.Contain(summonedPro.configId))
+            if(SummonedConfigCategory.Instance.Contain(summonedPro.configId))
             {
-                int animaAssetId = DataConfig.SummonedConfigCategory.Instance.Get(summonedPro.configId).animaAssetId;
-                if(DataConfig.ImageAnimaConfigCategory.Instance.Contain(animaAssetId))
+                int animaAssetId = SummonedConfigCategory.Instance.Get(summonedPro.configId).animaAssetId;
+                if(ImageAnimaConfigCategory.Instance.Contain(animaAssetId))
                 {
-                    item.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", DataConfig.ImageAnimaConfigCategory.Instance.Get(animaAssetId).headIcon);
+                    item.GetComp<ImageCus>("ImageIcon").sprite = AssetComp.Instance.LoadSprite("FilePack/Atlas/Atlas_HeadIcon", ImageAnimaConfigCategory.Instance.Get(animaAssetId).headIcon);
                 }
             }
         }
