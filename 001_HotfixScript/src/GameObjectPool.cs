@@ -51,7 +51,7 @@ public class GameObjectPool : ObjectPool<string, GameObject>
 
     protected override GameObject OnCreate(string k)
     {
-        UnityEngine.Object object1 = null;
+        UnityEngine.Object asset = null;
         // The sentinel key skips loading and falls through to the blank GameObject branch; Get
         // maps null or empty keys to it, so Get("") yields an empty new GameObject.
         if (k != "nullGameObject")
@@ -64,15 +64,15 @@ public class GameObjectPool : ObjectPool<string, GameObject>
                     Debug.LogError(k);
                 }
             }
-            object1 = m_assetRequestDic[k]?.asset;
+            asset = m_assetRequestDic[k]?.asset;
         }
         GameObject gameObject = null;
-        if (object1 == null)
+        if (asset == null)
         {
             gameObject = new GameObject();
         }
         else
-            gameObject = GameObject.Instantiate(object1) as GameObject;
+            gameObject = GameObject.Instantiate(asset) as GameObject;
 
 
         //添加至缓存容器下

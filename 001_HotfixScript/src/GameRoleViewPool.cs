@@ -65,12 +65,12 @@ public class GameRoleViewPool : ObjectPool<int, Animator>
         animaObj.SetActive(true);
         Animator animator = animaObj.GetComponent<Animator>();
         // The handle is loaded once per ID and stored so OnDestroy can unload it.
-        if (!m_assetRequestDic.TryGetValue(animaAssetId, out var runtimeAnimatorController))
+        if (!m_assetRequestDic.TryGetValue(animaAssetId, out var controllerAsset))
         {
-            runtimeAnimatorController = AssetComp.Instance.LoadAsset(animaConfig.animaAsset, typeof(RuntimeAnimatorController));
-            m_assetRequestDic[animaAssetId] = runtimeAnimatorController;
+            controllerAsset = AssetComp.Instance.LoadAsset(animaConfig.animaAsset, typeof(RuntimeAnimatorController));
+            m_assetRequestDic[animaAssetId] = controllerAsset;
         }
-        animator.runtimeAnimatorController = runtimeAnimatorController.asset as RuntimeAnimatorController;
+        animator.runtimeAnimatorController = controllerAsset.asset as RuntimeAnimatorController;
         // Every pooled animator plays at half speed; a caller wanting another rate has to set it
         // after Get.
         animator.speed = 0.5f;

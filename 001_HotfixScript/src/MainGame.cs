@@ -50,11 +50,11 @@ public class MainGame : MonoBehaviour
                 strmsg = "有新版本更新了！！\n<link=\"" + msg + "\"><u>" + msg + "</u></link>";
             }
 
-            uIABundleUpdate.PopupComfigCancel(strmsg, (siu) =>
+            uIABundleUpdate.PopupComfigCancel(strmsg, (isOk) =>
             {
                 if (!string.IsNullOrEmpty(msg))
                 {
-                    if (siu)
+                    if (isOk)
                     {
                         Application.OpenURL(msg);
                     }

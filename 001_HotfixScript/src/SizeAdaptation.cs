@@ -13,14 +13,14 @@ public class SizeAdaptation : MonoBehaviour
         enabled = false;
         if (Screen.width >= sourceWidth || Screen.height >= sourceHeight)
         {
-            float scale1 = Screen.width * 1.0f / sourceWidth;
-            float scale2 = Screen.height * 1.0f / sourceHeight;
-            if (scale1 < scale2)
+            float scale = Screen.width * 1.0f / sourceWidth;
+            float heightScale = Screen.height * 1.0f / sourceHeight;
+            if (scale < heightScale)
             {
-                scale1 = scale2;
+                scale = heightScale;
             }
 
-            transform.localScale *= scale1;
+            transform.localScale *= scale;
         }
 
     }

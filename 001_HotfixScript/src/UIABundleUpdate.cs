@@ -46,8 +46,8 @@ public class UIABundleUpdate
         aCom.GetGameObject("comfigCancel").SetActive(false);
 
         aCom.GetComp<UITextMeshProCus>("Text_message").raycastTarget = true;
-        var pinkHandler = aCom.GetGameObject("Text_message").AddComponent<PointerClickHandler>();
-        pinkHandler.SetEvent(OnClickTextToURL);
+        var linkHandler = aCom.GetGameObject("Text_message").AddComponent<PointerClickHandler>();
+        linkHandler.SetEvent(OnClickTextToURL);
     }
 
     void OnClickTextToURL(PointerEventData eventData)
@@ -55,10 +55,10 @@ public class UIABundleUpdate
 
         Vector3 worldPos = new Vector3(eventData.position.x, eventData.position.y, 0);
 
-        int iCore = TMPro.TMP_TextUtilities.FindIntersectingLink(aCom.GetComp<UITextMeshProCus>("Text_message"), worldPos, aCom.gameObject.GetComponentInChildren<Camera>());
-        if (iCore > -1)
+        int linkIndex = TMPro.TMP_TextUtilities.FindIntersectingLink(aCom.GetComp<UITextMeshProCus>("Text_message"), worldPos, aCom.gameObject.GetComponentInChildren<Camera>());
+        if (linkIndex > -1)
         {
-            var link = aCom.GetComp<UITextMeshProCus>("Text_message").textInfo.linkInfo[iCore];
+            var link = aCom.GetComp<UITextMeshProCus>("Text_message").textInfo.linkInfo[linkIndex];
             Application.OpenURL(link.GetLinkID());
         }
     }
