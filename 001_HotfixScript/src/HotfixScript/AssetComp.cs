@@ -49,14 +49,14 @@ namespace HotfixScript
         }
       
 
-        private void atlasRequested(string resAsset, Action<SpriteAtlas> spriteAtlas)
+        private void atlasRequested(string resAsset, Action<SpriteAtlas> callback)
         {
             if (!assetRequestDic.ContainsKey(resAsset))
             {
                 this.assetRequestDic.Add(resAsset, LoadAsset(AssetPathDefine.atlasPath + resAsset, typeof(SpriteAtlas)));
                 this.spriteAtlaDic.Add(resAsset, this.assetRequestDic[resAsset].asset as SpriteAtlas);
             }
-            spriteAtlas.Invoke(assetRequestDic[resAsset].asset as SpriteAtlas);
+            callback.Invoke(assetRequestDic[resAsset].asset as SpriteAtlas);
         }
 
         /// <summary>

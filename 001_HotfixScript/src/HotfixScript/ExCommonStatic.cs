@@ -23,7 +23,7 @@ internal static class ExCommonStatic
     /// Row 0 of the ratio table is the fallback for any level without its own row; for example,
     /// level 57 with no row 57 takes its ratios from row 0.
     /// </summary>
-    public static NumberSuperValue GetRatioNumberSuperValue(RatioEnumType roleTypeEnum, NumberSuperValue curr,
+    public static NumberSuperValue GetRatioNumberSuperValue(RatioEnumType ratioType, NumberSuperValue curr,
         int currLevel)
     {
         float ratio = 1f;
@@ -34,19 +34,19 @@ internal static class ExCommonStatic
             ratioConfig = DataConfig.RatioConfigCategory.Instance.Get(currLevel);
         }
 
-        if (roleTypeEnum == RatioEnumType.levelHpRatio)
+        if (ratioType == RatioEnumType.levelHpRatio)
         {
             ratio = ratioConfig.ratioHP;
         }
-        else if (roleTypeEnum == RatioEnumType.goldDropRatio)
+        else if (ratioType == RatioEnumType.goldDropRatio)
         {
             ratio = ratioConfig.ratioGold;
         }
-        else if (roleTypeEnum == RatioEnumType.formationRaio)
+        else if (ratioType == RatioEnumType.formationRaio)
         {
             ratio = ratioConfig.ratioFormatAttack;
         }
-        else if (roleTypeEnum == RatioEnumType.formationGoldRatio)
+        else if (ratioType == RatioEnumType.formationGoldRatio)
         {
             ratio = ratioConfig.ratioFormatCost;
         }
@@ -188,12 +188,12 @@ internal static class ExCommonStatic
                     continue;
                 }
 
-                int var;
-                int.TryParse(qualityStr, out var);
+                int money;
+                int.TryParse(qualityStr, out money);
                 // Keys are list positions, not parsed text: with pamas "5,10,20", quality 1
                 // returns 10, while "5,,20" leaves no key 1 and so returns 0. Text that fails to
                 // parse is stored as 0.
-                equipSellQualityMoneyDic[i] = var;
+                equipSellQualityMoneyDic[i] = money;
             }
         }
 

@@ -44,21 +44,21 @@ namespace HotfixScript
             int millisecond = 20;
             TimeRuntime.deltaTime = millisecond * 0.001f;
             bool onOff = true;
-            float time = 0;
-            float time2 = 0;
+            float elapsed = 0;
+            float lastTime = 0;
             while (onOff)
             {
                 gameRuntime.Update(millisecond, TimeRuntime.deltaTime);
                 Thread.Sleep(millisecond);
-                time += TimeRuntime.deltaTime;
-                if (time > 4)
+                elapsed += TimeRuntime.deltaTime;
+                if (elapsed > 4)
                 {
-                    time = 0;
-                    if (this.time - time2 < 2)
+                    elapsed = 0;
+                    if (this.time - lastTime < 2)
                     {
                         onOff = false;
                     }
-                    time2 = this.time;
+                    lastTime = this.time;
                 }
             }
         }

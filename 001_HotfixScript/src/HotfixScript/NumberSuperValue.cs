@@ -111,12 +111,12 @@ namespace HotfixScript
             float result;
             if (desc.IndexOf('~') > -1)
             {
-                var ekdes = desc.Split('~');
+                var rangeParts = desc.Split('~');
                 float a;
-                float.TryParse(ekdes[0], out a);
+                float.TryParse(rangeParts[0], out a);
                 float b;
-                float.TryParse(ekdes[1], out b);
-                if (ekdes[0].IndexOf('.') > -1 || ekdes[1].IndexOf('.') > -1)
+                float.TryParse(rangeParts[1], out b);
+                if (rangeParts[0].IndexOf('.') > -1 || rangeParts[1].IndexOf('.') > -1)
                 {
                     //带小数点 * 0.0001是为了取小数：如0~4，在参数表里边填的0.0001~3.9999的话 拆分开是0 和3.9999 然后RandomNumber直接取(int)的话 就从0开始随机了 
                     return RandomHelper.RandomNumber((int)(a * 10000), (int)(b * 10000)) * 0.0001f + 0.0001f;
@@ -203,17 +203,17 @@ namespace HotfixScript
                 main = b;
                 sub = a;
             }
-            int maxbit = main.eRight - sub.eRight;
-            if (maxbit > maxRightNum)
+            int exponentGap = main.eRight - sub.eRight;
+            if (exponentGap > maxRightNum)
             {
                 result.eLeft = main.eLeft;
                 result.eRight = main.eRight;
                 return result;
             }
             result.eLeft = sub.eLeft;
-            while (result.eLeft != 0 && maxbit > 0)
+            while (result.eLeft != 0 && exponentGap > 0)
             {
-                maxbit--;
+                exponentGap--;
                 result.eLeft *= 0.1f;
             }
             result.eLeft = result.eLeft + main.eLeft;
@@ -244,8 +244,8 @@ namespace HotfixScript
                 main = b;
                 sub = a;
             }
-            int maxbit = main.eRight - sub.eRight;
-            if (maxbit > maxRightNum)
+            int exponentGap = main.eRight - sub.eRight;
+            if (exponentGap > maxRightNum)
             {
                 if (isFirst)
                 {
@@ -260,9 +260,9 @@ namespace HotfixScript
                 return result;
             }
             result.eLeft = sub.eLeft;
-            while (result.eLeft != 0 && maxbit > 0)
+            while (result.eLeft != 0 && exponentGap > 0)
             {
-                maxbit--;
+                exponentGap--;
                 result.eLeft *= 0.1f;
             }
             if (isFirst)
@@ -335,7 +335,7 @@ namespace HotfixScript
 
         public static bool operator >(NumberSuperValue a, NumberSuperValue b)
         {
-            return EqulsGessValue(a, b);
+            return IsGreaterValue(a, b);
         }
 
         public static bool operator <(NumberSuperValue a, NumberSuperValue b)
@@ -344,20 +344,20 @@ namespace HotfixScript
             {
                 return false;
             }
-            return !EqulsGessValue(a, b);
+            return !IsGreaterValue(a, b);
         }
 
 
         public static bool operator >=(NumberSuperValue a, NumberSuperValue b)
         {
-            return EqulsValue(a, b) || EqulsGessValue(a, b);
+            return EqulsValue(a, b) || IsGreaterValue(a, b);
         }
         /// <summary>
-        /// EqulsGessValue is a strict greater-than, so equal values count as less-or-equal.
+        /// IsGreaterValue is a strict greater-than, so equal values count as less-or-equal.
         /// </summary>
         public static bool operator <=(NumberSuperValue a, NumberSuperValue b)
         {
-            return !EqulsGessValue(a, b);
+            return !IsGreaterValue(a, b);
         }
 
 
@@ -384,7 +384,7 @@ namespace HotfixScript
         /// the larger exponent wins for positive values and loses for negative ones, and with equal
         /// exponents the larger mantissa wins. For example, 2E+05 beats 9E+04.
         /// </summary>
-        static bool EqulsGessValue(NumberSuperValue a, NumberSuperValue b)
+        static bool IsGreaterValue(NumberSuperValue a, NumberSuperValue b)
         {
             if (Math.Sign(a.eLeft) != Math.Sign(b.eLeft))
             {
@@ -491,20 +491,20 @@ namespace HotfixScript
         /// </summary>
         string GetLeftFormatStr(double v)
         {
-            double ss = v - (int)v;
-            if (ss >= 0.1f)
+            double fraction = v - (int)v;
+            if (fraction >= 0.1f)
             {
-                if (ss > 0.95f) //四舍五入
+                if (fraction > 0.95f) //四舍五入
                 {
                     return v.ToString("f0");
                 }
                 return v.ToString("f1");
             }
-            else if (ss >= 0.01f)
+            else if (fraction >= 0.01f)
             {
                 return v.ToString("f2");
             }
-            else if (ss >= 0.001f)
+            else if (fraction >= 0.001f)
             {
                 return v.ToString("f3");
             }
@@ -515,15 +515,15 @@ namespace HotfixScript
 
                     return v.ToString("f0");
                 }
-                if (ss >= 0.0001f)
+                if (fraction >= 0.0001f)
                 {
                     return v.ToString("f4");
                 }
-                else if (ss >= 0.00001f)
+                else if (fraction >= 0.00001f)
                 {
                     return v.ToString("f5");
                 }
-                else if (ss > 0.0000001f)
+                else if (fraction > 0.0000001f)
                 {
                     return v.ToString("f6");
                 }

@@ -27,8 +27,8 @@ public struct PropertyValue
     {
         if (obj is PropertyValue)
         {
-            PropertyValue value2 = (PropertyValue) obj;
-            return (this.value == value2.value && this.valuePer == value2.valuePer && this.logType == value2.logType);
+            PropertyValue other = (PropertyValue) obj;
+            return (this.value == other.value && this.valuePer == other.valuePer && this.logType == other.logType);
         }
 
         return false;

@@ -104,14 +104,14 @@ namespace HotfixScript
             enabled = true;
         }
 
-        public void Post(string url, Dictionary<string, string> dic, HttpResultEvent av)
+        public void Post(string url, Dictionary<string, string> dic, HttpResultEvent resultEvent)
         {
             UnityWebRequest www = UnityWebRequest.Post(url, dic);
-            m_requestItemList.Add(new RequestItem(www, av));
+            m_requestItemList.Add(new RequestItem(www, resultEvent));
             enabled = true;
         }
 
-        public void Post(string url, Dictionary<string, string> dic, byte[] bytes, HttpResultEvent av)
+        public void Post(string url, Dictionary<string, string> dic, byte[] bytes, HttpResultEvent resultEvent)
         {
             WWWForm form = new WWWForm();
             if (bytes != null)
@@ -127,7 +127,7 @@ namespace HotfixScript
             }
             UnityWebRequest www = UnityWebRequest.Post(url, form);
             
-            m_requestItemList.Add(new RequestItem(www, av));
+            m_requestItemList.Add(new RequestItem(www, resultEvent));
             enabled = true;
         }
 
