@@ -27,7 +27,7 @@ public class CameraAdaptation : MonoBehaviour
         // 设置摄像头视野范围
         Camera mainCamera = GetComponent<Camera>();
         //适配比例
-        float factor = Convert.ToSingle(manualHeight * 1.0f / ManualHeight);
+        float factor = manualHeight * 1.0f / ManualHeight;
         if (mainCamera.orthographic)
         {
             mainCamera.orthographicSize *= factor; //正交摄像机

@@ -74,11 +74,11 @@ namespace HotfixScript
 
         public AssetObject LoadAsset(string fullePath, Type type)
         {
-            return bundleAsset.LoadAsset(fullePath, type) as AssetObject;
+            return bundleAsset.LoadAsset(fullePath, type);
         }
         public AssetObject LoadAsset(string packPath, string assetName, Type type)
         {
-            return bundleAsset.LoadAsset(packPath, assetName, type) as AssetObject;
+            return bundleAsset.LoadAsset(packPath, assetName, type);
         }
 
         public string LoadText(string path)

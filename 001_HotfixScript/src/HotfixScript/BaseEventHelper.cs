@@ -95,7 +95,7 @@ namespace HotfixScript
                 (e.defaultEvent) -= ev;
                 // Subtracting the only remaining handler leaves null, which drops the id, so the
                 // next AddEvent for it starts a fresh holder.
-                if (e.defaultEvent == null || (e.defaultEvent as System.Delegate).GetInvocationList().Length == 0)
+                if (e.defaultEvent == null || e.defaultEvent.GetInvocationList().Length == 0)
                 {
                     eventDic.Remove(Id);
                 }
@@ -111,7 +111,7 @@ namespace HotfixScript
             {
                 var e = event1Dic[Id] as EventDefault<T>;
                 (e.defaultEvent) -= ev;
-                if (e.defaultEvent == null || (e.defaultEvent as System.Delegate).GetInvocationList().Length == 0)
+                if (e.defaultEvent == null || e.defaultEvent.GetInvocationList().Length == 0)
                 {
                     event1Dic.Remove(Id);
                 }
@@ -127,7 +127,7 @@ namespace HotfixScript
             {
                 var e = event2Dic[Id] as EventDefault<T1, T2>;
                 (e.defaultEvent) -= ev;
-                if (e.defaultEvent == null || (e.defaultEvent as System.Delegate).GetInvocationList().Length == 0)
+                if (e.defaultEvent == null || e.defaultEvent.GetInvocationList().Length == 0)
                 {
                     event2Dic.Remove(Id);
                 }
@@ -143,7 +143,7 @@ namespace HotfixScript
             {
                 var e = event3Dic[Id] as EventDefault<T1, T2, T3>;
                 (e.defaultEvent) -= ev;
-                if (e.defaultEvent == null || (e.defaultEvent as System.Delegate).GetInvocationList().Length == 0)
+                if (e.defaultEvent == null || e.defaultEvent.GetInvocationList().Length == 0)
                 {
                     event3Dic.Remove(Id);
                 }
@@ -159,7 +159,7 @@ namespace HotfixScript
             {
                 var e = event4Dic[Id] as EventDefault<T1, T2, T3, T4>;
                 (e.defaultEvent) -= ev;
-                if (e.defaultEvent == null || (e.defaultEvent as System.Delegate).GetInvocationList().Length == 0)
+                if (e.defaultEvent == null || e.defaultEvent.GetInvocationList().Length == 0)
                 {
                     event4Dic.Remove(Id);
                 }
@@ -175,7 +175,7 @@ namespace HotfixScript
             {
                 var e = event5Dic[Id] as EventDefault<T1, T2, T3, T4, T5>;
                 (e.defaultEvent) -= ev;
-                if (e.defaultEvent == null || (e.defaultEvent as System.Delegate).GetInvocationList().Length == 0)
+                if (e.defaultEvent == null || e.defaultEvent.GetInvocationList().Length == 0)
                 {
                     event5Dic.Remove(Id);
                 }

@@ -119,7 +119,7 @@ namespace HotfixScript
 
         public void SortValue(DictionaryClass<TKey, TValue>.DicClassSort dc)
         {
-            this.keysTkey.Sort((Comparison<TKey>) ((a, b) => dc(this.dic[a], this.dic[b])));
+            this.keysTkey.Sort((a, b) => dc(this.dic[a], this.dic[b]));
             Dictionary<TKey, TValue> dictionary = new Dictionary<TKey, TValue>(this.dic);
             this.dic.Clear();
             for (int i = 0; i < this.Count; i++)
@@ -130,7 +130,7 @@ namespace HotfixScript
 
         public void SortKey(DictionaryClass<TKey, TValue>.DicClassSortKey dc)
         {
-            this.keysTkey.Sort((Comparison<TKey>) ((a, b) => dc(a, b)));
+            this.keysTkey.Sort((a, b) => dc(a, b));
             Dictionary<TKey, TValue> dictionary = new Dictionary<TKey, TValue>(this.dic);
             this.dic.Clear();
             for (int i = 0; i < this.Count; i++)

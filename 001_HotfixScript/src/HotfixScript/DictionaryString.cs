@@ -72,12 +72,12 @@ namespace HotfixScript
 
         public List<TKey> ToKeys()
         {
-            return new List<TKey>((IEnumerable<TKey>) this.keysTkey);
+            return new List<TKey>(this.keysTkey);
         }
 
         public List<TValue> ToValues()
         {
-            return new List<TValue>((IEnumerable<TValue>) this.dic.Values);
+            return new List<TValue>(this.dic.Values);
         }
 
         public void Add(TKey key, TValue value)
@@ -123,10 +123,10 @@ namespace HotfixScript
 
         public void SortValue(DictionaryClass<TKey, TValue>.DicClassSort dc)
         {
-            this.keys.Sort((Comparison<TKey>) ((a, b) => dc(this.dic[a], this.dic[b])));
+            this.keys.Sort((a, b) => dc(this.dic[a], this.dic[b]));
             Dictionary<TKey, TValue> dictionary = new Dictionary<TKey, TValue>(this.dic);
             this.dic.Clear();
-            List<TKey> list = new List<TKey>((IEnumerable<TKey>) this.keysTkey);
+            List<TKey> list = new List<TKey>(this.keysTkey);
             this.keysTkey.Clear();
             for (int i = 0; i < this.Count; i++)
             {
@@ -144,7 +144,7 @@ namespace HotfixScript
 
         public void SortKey(DictionaryClass<TKey, TValue>.DicClassSortKey dc)
         {
-            this.keysTkey.Sort((Comparison<TKey>) ((a, b) => dc(a, b)));
+            this.keysTkey.Sort((a, b) => dc(a, b));
             Dictionary<TKey, TValue> dictionary = new Dictionary<TKey, TValue>(this.dic);
             this.dic.Clear();
             this.keys.Clear();

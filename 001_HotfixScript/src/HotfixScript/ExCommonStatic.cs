@@ -178,7 +178,7 @@ internal static class ExCommonStatic
         if (equipSellQualityMoneyDic == null)
         {
             equipSellQualityMoneyDic = new DictionaryClass<int, int>();
-            var gameConfig = DataConfig.GameConfigCategory.Instance.Get((int) GameConfigType.equipSellQualityMoney);
+            var gameConfig = DataConfig.GameConfigCategory.Instance.Get(GameConfigType.equipSellQualityMoney);
             var qualityArr = gameConfig.pamas.Split(',');
             for (int i = 0; i < qualityArr.Length; i++)
             {
