@@ -6,6 +6,7 @@
  * before the first call.
  */
 using System;
+using DataConfig;
 using HotfixScript.Runtime;
 using UnityEngine;
 
@@ -28,10 +29,10 @@ internal static class ExCommonStatic
     {
         float ratio = 1f;
 
-        DataConfig.RatioConfig ratioConfig = DataConfig.RatioConfigCategory.Instance.Get(0);
-        if (DataConfig.RatioConfigCategory.Instance.Contain(currLevel))
+        RatioConfig ratioConfig = RatioConfigCategory.Instance.Get(0);
+        if (RatioConfigCategory.Instance.Contain(currLevel))
         {
-            ratioConfig = DataConfig.RatioConfigCategory.Instance.Get(currLevel);
+            ratioConfig = RatioConfigCategory.Instance.Get(currLevel);
         }
 
         if (ratioType == RatioEnumType.levelHpRatio)
@@ -65,7 +66,7 @@ internal static class ExCommonStatic
     /// Appends each id's pamas in argument order with no separator, so ids 1000 and 2002 give row
     /// 1000's text followed by row 2002's; no ids give an empty string.
     /// </summary>
-    public static string GetGameConfigStrEx(this DataConfig.GameConfigCategory instance, params int[] ids)
+    public static string GetGameConfigStrEx(this GameConfigCategory instance, params int[] ids)
     {
         string ret = "";
         for (int i = 0; i < ids.Length; i++)
@@ -81,7 +82,7 @@ internal static class ExCommonStatic
     /// </summary>
     /// <param name="pos"></param>
     /// <returns></returns>
-    public static HotfixScript.Runtime.Vector2 GetFormationAdaptaPos(HotfixScript.Runtime.Vector2 pos)
+    public static Runtime.Vector2 GetFormationAdaptaPos(Runtime.Vector2 pos)
     {
         pos.x += zero.x;
         pos.y += zero.y;
@@ -178,7 +179,7 @@ internal static class ExCommonStatic
         if (equipSellQualityMoneyDic == null)
         {
             equipSellQualityMoneyDic = new DictionaryClass<int, int>();
-            var gameConfig = DataConfig.GameConfigCategory.Instance.Get(GameConfigType.equipSellQualityMoney);
+            var gameConfig = GameConfigCategory.Instance.Get(GameConfigType.equipSellQualityMoney);
             var qualityArr = gameConfig.pamas.Split(',');
             for (int i = 0; i < qualityArr.Length; i++)
             {

@@ -31,12 +31,12 @@ namespace HotfixScript
 
         public int Random(int a,int b)
         {
-           return HUnityFrame.RandomHelper.random.Next(a, b);
+           return RandomHelper.random.Next(a, b);
         }
 
         public float Random(float a,float b)
         {
-            return Runtime.Mathf.Lerp(a, b, HUnityFrame.RandomHelper.RandFloat01());
+            return Runtime.Mathf.Lerp(a, b, RandomHelper.RandFloat01());
         }
 
         private void UpdateGameRuntime()

@@ -441,7 +441,7 @@ namespace HotfixScript
             // unitDesc[1]. Division truncates toward zero, so exponent -4 gives group -1 and a
             // tenth of the mantissa.
             int unitT = eRight / unitInvteral;
-            double calcNum = eLeft * System.Math.Pow(10, eRight - unitT * unitInvteral);
+            double calcNum = eLeft * Math.Pow(10, eRight - unitT * unitInvteral);
             string leftdesc = GetLeftFormatStr(calcNum);
             return leftdesc + ParseUnitDesc(unitT);
         }
@@ -452,7 +452,7 @@ namespace HotfixScript
         string ToUnitString(string format)
         {
             int unitT = eRight / unitInvteral;
-            double calcNum = eLeft * System.Math.Pow(10, eRight - unitT * unitInvteral);
+            double calcNum = eLeft * Math.Pow(10, eRight - unitT * unitInvteral);
             // The formatted fraction is shown only when it exceeds 0.01; otherwise the truncated
             // whole part is shown.
             if (calcNum - (int)calcNum > 0.01f)
@@ -546,7 +546,7 @@ namespace HotfixScript
         /// </summary>
         public float ToFloat()
         {
-            return (float)(eLeft * System.Math.Pow(10, eRight));
+            return (float)(eLeft * Math.Pow(10, eRight));
         }
 
         public override bool Equals(object obj)

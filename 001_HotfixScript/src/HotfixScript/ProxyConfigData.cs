@@ -2,6 +2,7 @@ namespace HotfixScript
 {
     using HUnityFrame;
     using System;
+    using HotfixScript.PropertyData;
 
     public class ProxyConfigData
     {
@@ -64,11 +65,11 @@ namespace HotfixScript
             return propertyDic;
         }
 
-        public static HotfixScript.PropertyData.WordParseData ParseWord(string words)
+        public static WordParseData ParseWord(string words)
         {
             if (string.IsNullOrEmpty(words))
             {
-                return new HotfixScript.PropertyData.WordParseData();
+                return new WordParseData();
             }
             if (words.IndexOf(",") > -1)
             {
@@ -77,10 +78,10 @@ namespace HotfixScript
             return Parse(new string[] { words });
         }
 
-        public static HotfixScript.PropertyData.WordParseData Parse(string[] words)
+        public static WordParseData Parse(string[] words)
         {
-            HotfixScript.PropertyData.WordParseData data = new HotfixScript.PropertyData.WordParseData();
-            data.wordDatas = new HotfixScript.PropertyData.WordData[words.Length];
+            WordParseData data = new WordParseData();
+            data.wordDatas = new WordData[words.Length];
             for (int i = 0; i < words.Length; i++)
             {
                 data.wordDatas[i] = ParseData(words[i]);
@@ -88,9 +89,9 @@ namespace HotfixScript
             return data;
         }
 
-        public static HotfixScript.PropertyData.WordData ParseData(string words)
+        public static WordData ParseData(string words)
         {
-            HotfixScript.PropertyData.WordData data = new HotfixScript.PropertyData.WordData();
+            WordData data = new WordData();
             if (string.IsNullOrEmpty(words))
             {
                 return data;
@@ -143,22 +144,22 @@ namespace HotfixScript
                 float.TryParse(range[1], out max);
                 if ((range[0].IndexOf('.') > -1) || (range[1].IndexOf('.') > -1))
                 {
-                    return ((HUnityFrame.RandomHelper.RandomNumber((int) (min * 10000f), (int) (max * 10000f)) * 0.0001f) + 0.0001f);
+                    return ((RandomHelper.RandomNumber((int) (min * 10000f), (int) (max * 10000f)) * 0.0001f) + 0.0001f);
                 }
-                return HUnityFrame.RandomHelper.RandomNumber((int) min, ((int) max) + 1);
+                return RandomHelper.RandomNumber((int) min, ((int) max) + 1);
             }
             float.TryParse(desc, out value);
             return value;
         }
 
-        public static DictionaryClass<int, PropertyValue> ParseProperty(HotfixScript.PropertyData.WordParseData wordParseData)
+        public static DictionaryClass<int, PropertyValue> ParseProperty(WordParseData wordParseData)
         {
             DictionaryClass<int, PropertyValue> propertyDic = new DictionaryClass<int, PropertyValue>();
             if ((wordParseData != null) && (wordParseData.wordDatas != null))
             {
                 for (int i = 0; i < wordParseData.wordDatas.Length; i++)
                 {
-                    HotfixScript.PropertyData.WordData data = wordParseData.wordDatas[i];
+                    WordData data = wordParseData.wordDatas[i];
                     PropertyValue item = new PropertyValue();
                     item.logType = data.wordType;
                     if (data.isPer)
