@@ -43,10 +43,10 @@ namespace HotfixScript
         {
             int millisecond = 20;
             TimeRuntime.deltaTime = millisecond * 0.001f;
-            bool onOff = true;
+            bool running = true;
             float elapsed = 0;
             float lastTime = 0;
-            while (onOff)
+            while (running)
             {
                 gameRuntime.Update(millisecond, TimeRuntime.deltaTime);
                 Thread.Sleep(millisecond);
@@ -56,7 +56,7 @@ namespace HotfixScript
                     elapsed = 0;
                     if (this.time - lastTime < 2)
                     {
-                        onOff = false;
+                        running = false;
                     }
                     lastTime = this.time;
                 }

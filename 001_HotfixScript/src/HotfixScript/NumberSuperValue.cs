@@ -440,10 +440,10 @@ namespace HotfixScript
             // 1.2345E+04, the group is 1 and the value is 12.345, shown as "12.3" plus
             // unitDesc[1]. Division truncates toward zero, so exponent -4 gives group -1 and a
             // tenth of the mantissa.
-            int unitT = eRight / unitInvteral;
-            double calcNum = eLeft * Math.Pow(10, eRight - unitT * unitInvteral);
+            int unitGroup = eRight / unitInvteral;
+            double calcNum = eLeft * Math.Pow(10, eRight - unitGroup * unitInvteral);
             string leftdesc = GetLeftFormatStr(calcNum);
-            return leftdesc + ParseUnitDesc(unitT);
+            return leftdesc + ParseUnitDesc(unitGroup);
         }
         /// <summary>
         /// 用单位描述方式输出值字符
@@ -451,15 +451,15 @@ namespace HotfixScript
         /// <returns></returns>
         string ToUnitString(string format)
         {
-            int unitT = eRight / unitInvteral;
-            double calcNum = eLeft * Math.Pow(10, eRight - unitT * unitInvteral);
+            int unitGroup = eRight / unitInvteral;
+            double calcNum = eLeft * Math.Pow(10, eRight - unitGroup * unitInvteral);
             // The formatted fraction is shown only when it exceeds 0.01; otherwise the truncated
             // whole part is shown.
             if (calcNum - (int)calcNum > 0.01f)
             {
-                return calcNum.ToString(format) + ParseUnitDesc(unitT);
+                return calcNum.ToString(format) + ParseUnitDesc(unitGroup);
             }
-            return ((int)calcNum).ToString() + ParseUnitDesc(unitT);
+            return ((int)calcNum).ToString() + ParseUnitDesc(unitGroup);
         }
 
         /// <summary>
@@ -467,21 +467,21 @@ namespace HotfixScript
         /// built by prefixing a shorter suffix to the last entry; with four entries, group 5 gives
         /// unitDesc[2] + unitDesc[3].
         /// </summary>
-        string ParseUnitDesc(int unitT)
+        string ParseUnitDesc(int unitGroup)
         {
-            if (unitT < 0)
+            if (unitGroup < 0)
             {
-                unitT = -unitT;
+                unitGroup = -unitGroup;
             }
-            if (unitT == 0 || unitDesc.Length == 0)
+            if (unitGroup == 0 || unitDesc.Length == 0)
             {
                 return "";
             }
-            if (unitT < unitDesc.Length)
+            if (unitGroup < unitDesc.Length)
             {
-                return unitDesc[unitT];
+                return unitDesc[unitGroup];
             }
-            return ParseUnitDesc(unitT - unitDesc.Length + 1) + unitDesc[unitDesc.Length - 1];
+            return ParseUnitDesc(unitGroup - unitDesc.Length + 1) + unitDesc[unitDesc.Length - 1];
         }
 
         /// <summary>
