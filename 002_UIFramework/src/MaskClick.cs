@@ -12,24 +12,24 @@ namespace UIFramework
             if (startTarget == null)
                 return true;
 
-            var c = RectTransformUtility.RectangleContainsScreenPoint(startTarget, sp, eventCamera);
-            bool b = false, c1 = false;
+            var inStart = RectTransformUtility.RectangleContainsScreenPoint(startTarget, sp, eventCamera);
+            bool inEnd = false, inOther = false;
             if (endTraget)
             {
-                b = RectTransformUtility.RectangleContainsScreenPoint(endTraget, sp, eventCamera);
+                inEnd = RectTransformUtility.RectangleContainsScreenPoint(endTraget, sp, eventCamera);
             }
             if (otherTarget)
             {
-                c1 = RectTransformUtility.RectangleContainsScreenPoint(otherTarget, sp, eventCamera);
+                inOther = RectTransformUtility.RectangleContainsScreenPoint(otherTarget, sp, eventCamera);
             }
-            return !(c || b || c1);
+            return !(inStart || inEnd || inOther);
         }
         
-        public void SetRectTarget(RectTransform rect1, RectTransform rect2, RectTransform rect3)
+        public void SetRectTarget(RectTransform startRect, RectTransform endRect, RectTransform otherRect)
         {
-            startTarget = rect1;
-            endTraget = rect2;
-            otherTarget = rect3;
+            startTarget = startRect;
+            endTraget = endRect;
+            otherTarget = otherRect;
         }
     }
 }
