@@ -336,8 +336,7 @@ namespace UIFramework
             {
                 for (int j = 0; j < uipro.groupComViewIds.Length; j++)
                 {
-                    var subUIp = LoadUIProperty(uipro.groupComViewIds[j]);
-                    uipro.AddGroupUIProperty(subUIp);
+                    uipro.AddGroupUIProperty(LoadUIProperty(uipro.groupComViewIds[j]));
                 }
             }
             return uipro;
@@ -418,8 +417,7 @@ namespace UIFramework
             if (layer > 32767)
             {
                 layer = 0;
-                var enumerator = uiViewDic.Values;
-                List<UIBaseView> uiList = new List<UIBaseView>(enumerator);
+                List<UIBaseView> uiList = new List<UIBaseView>(uiViewDic.Values);
 
                 uiList.Sort(LayerRestSort);
 
