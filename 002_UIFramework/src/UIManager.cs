@@ -737,11 +737,11 @@ namespace UIFramework
             }
         }
 
-        public void Rotate(Vector3 ve3)
+        public void Rotate(Vector3 eulers)
         {
             if (trans != null)
             {
-                trans.Rotate(ve3);
+                trans.Rotate(eulers);
             }
         }
 
