@@ -59,17 +59,17 @@ namespace UIFramework
         //扩展。如 xxxView : UIBaseView {} UIManager.RegisterViewClass<xxxView>(DefineUI.xxx)
         public static void RegisterViewClass<T>(int viewId) where T : UIBaseView
         {
-            UIManager.uiClassDic[viewId] = typeof(T);
+            uiClassDic[viewId] = typeof(T);
         }
         public static void RegisterViewClass(int viewId, Type type)
         {
-            UIManager.uiClassDic[viewId] = type;
+            uiClassDic[viewId] = type;
         }
 
         //ui update,绑定update方法
         public static void Update()
         {
-            UIManager.Instance.OnUpdate();
+            Instance.OnUpdate();
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace UIFramework
         /// <param name="parentId">父ui界面标识符（关闭父的同时，关闭所有子ui, 0为没有父节点）</param>
         public static UIBaseView OpenView(int viewId, int parentId = 0)
         {
-           return UIManager.Instance.OpenUI(viewId, parentId);
+           return Instance.OpenUI(viewId, parentId);
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace UIFramework
         /// <param name="viewId">ui界面标识符 属性管理 UIDefineConfig.cs</param>
         public static void CloseView(int viewId)
         {
-            UIManager.Instance.CloseUI(viewId);
+            Instance.CloseUI(viewId);
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace UIFramework
         /// <returns></returns>
         public static UIModelTexture CreateModelTexture(string resAsset, RawImageCus rawImage = null)
         {
-            return UIManager.Instance._createModelTexture(resAsset, rawImage);
+            return Instance._createModelTexture(resAsset, rawImage);
         }
 
 
@@ -113,7 +113,7 @@ namespace UIFramework
 		public static void CallEvent(int viewId)
 		{
 			UIBaseView view;
-			if (UIManager.Instance.uiViewDic.TryGetValue(viewId, out view))
+			if (Instance.uiViewDic.TryGetValue(viewId, out view))
 			{
 				view.CallEvent();
 			}
@@ -122,7 +122,7 @@ namespace UIFramework
 		public static void CallEvent(int viewId, string key)
 		{
 			UIBaseView view;
-			if (UIManager.Instance.uiViewDic.TryGetValue(viewId, out view))
+			if (Instance.uiViewDic.TryGetValue(viewId, out view))
 			{
 				view.CallEvent(key);
 			}
@@ -131,7 +131,7 @@ namespace UIFramework
 		public static void CallEvent(int viewId, string key, object obj)
 		{
 			UIBaseView view;
-			if (UIManager.Instance.uiViewDic.TryGetValue(viewId, out view))
+			if (Instance.uiViewDic.TryGetValue(viewId, out view))
 			{
 				view.CallEvent(key, obj);
 			}
@@ -140,7 +140,7 @@ namespace UIFramework
 		public static void CallEvent(int viewId, string key, params object[] objs)
 		{
 			UIBaseView view;
-			if (UIManager.Instance.uiViewDic.TryGetValue(viewId, out view))
+			if (Instance.uiViewDic.TryGetValue(viewId, out view))
 			{
 				view.CallEvent(key, objs);
 			}
@@ -149,7 +149,7 @@ namespace UIFramework
 		public static void CallEvent(int viewId, int key)
 		{
 			UIBaseView view;
-			if (UIManager.Instance.uiViewDic.TryGetValue(viewId, out view))
+			if (Instance.uiViewDic.TryGetValue(viewId, out view))
 			{
 				view.CallEvent(key);
 			}
@@ -158,7 +158,7 @@ namespace UIFramework
 		public static void CallEvent(int viewId, int key, object obj)
 		{
 			UIBaseView view;
-			if (UIManager.Instance.uiViewDic.TryGetValue(viewId, out view))
+			if (Instance.uiViewDic.TryGetValue(viewId, out view))
 			{
 				view.CallEvent(key, obj);
 			}
@@ -167,7 +167,7 @@ namespace UIFramework
 		public static void CallEvent(int viewId, int key, params object[] objs)
 		{
 			UIBaseView view;
-			if (UIManager.Instance.uiViewDic.TryGetValue(viewId, out view))
+			if (Instance.uiViewDic.TryGetValue(viewId, out view))
 			{
 				view.CallEvent(key, objs);
 			}
@@ -508,7 +508,7 @@ namespace UIFramework
             }
             else
             {
-                if (UIManager.uiClassDic.ContainsKey(viewId))
+                if (uiClassDic.ContainsKey(viewId))
                 {
                     //create property 
                     uIBaseView = (Activator.CreateInstance(uiClassDic[viewId])) as UIBaseView;

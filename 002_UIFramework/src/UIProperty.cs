@@ -117,7 +117,7 @@ namespace UIFramework
             Regularization();
 
         }
-        internal void SetParent(UnityEngine.Transform trans)
+        internal void SetParent(Transform trans)
         {
             uiAcom.trans.SetParent(trans);
             Regularization();
