@@ -28,7 +28,7 @@ namespace UIFramework
 			//不够时克隆，每个克隆只create一次
 			for (int i = items.Count; i < count; i++)
 			{
-				GameObject go = Object.Instantiate(itemTemplate) as GameObject;
+				GameObject go = Object.Instantiate(itemTemplate);
 				go.transform.SetParent(scrollRect.content, false);
 				go.SetActive(true);
 				items.Add(go);
