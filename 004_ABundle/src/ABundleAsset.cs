@@ -85,15 +85,15 @@ namespace ABundle
             Report(ABundleStateEnum.哈希变化可以更新zip, "加载完成", 1f);
         }
 
-        private void Report(ABundleStateEnum aBundleState, string msg, float process)
+        private void Report(ABundleStateEnum aBundleState, string msg, float progress)
         {
             if (ABundleVersion.isDebug)
             {
-                Debug.Log("ABundleAsset: " + aBundleState + " " + msg + " " + process);
+                Debug.Log("ABundleAsset: " + aBundleState + " " + msg + " " + progress);
             }
             if (initEvent != null)
             {
-                initEvent(aBundleState, msg, process);
+                initEvent(aBundleState, msg, progress);
             }
         }
 
