@@ -18,7 +18,7 @@ internal static class ExCommonStatic
     /// Offset that GetFormationAdaptaPos adds to every position; it is a public static field, so
     /// assigning it shifts all of them.
     /// </summary>
-    public static UnityEngine.Vector3 zero = UnityEngine.Vector3.zero;
+    public static UnityEngine.Vector3 formationOrigin = UnityEngine.Vector3.zero;
 
     /// <summary>
     /// Row 0 of the ratio table is the fallback for any level without its own row; for example,
@@ -84,8 +84,8 @@ internal static class ExCommonStatic
     /// <returns></returns>
     public static Runtime.Vector2 GetFormationAdaptaPos(Runtime.Vector2 pos)
     {
-        pos.x += zero.x;
-        pos.y += zero.y;
+        pos.x += formationOrigin.x;
+        pos.y += formationOrigin.y;
         return pos;
     }
 

@@ -2285,7 +2285,7 @@ namespace HotfixScript.PropertyData
         /// </summary>
         /// <param name="groupId"></param>
         /// <returns></returns>
-        public List<int> GetSummonedFettersNum(int groupId,List<int> gousConfigs)
+        public List<int> GetSummonedFetterIds(int groupId,List<int> gousConfigs)
         {
             List<int> summonerIds = new List<int>();
             List<int> configIds = new List<int>();
@@ -2326,7 +2326,7 @@ namespace HotfixScript.PropertyData
         /// </summary>
         /// <param name="star"></param>
         /// <returns></returns>
-        public int GetFormationByStar(int star)
+        public int GetFormationNumByStar(int star)
         {
             int count = 0;
             for (int i = 0; i < this.battlePro.formations.Length; i++)

@@ -201,7 +201,7 @@ namespace HotfixScript.View
                     UITextMeshProCus uITextMeshProCusDesc = GetUITextMeshCus();
                     trans.Add(uITextMeshProCusDesc.transform);
                     //-------------------获取当前阵容道具拥有的数量;
-                    var sumomeds = PlayerDatas.Instance.GetSummonedFettersNum(fetterConfig.groupId, idsL);
+                    var sumomeds = PlayerDatas.Instance.GetSummonedFetterIds(fetterConfig.groupId, idsL);
                     for (int j = 0; j < sumomeds.Count; j++)
                     {
                         //----------------加入到数量列表;

@@ -156,7 +156,7 @@ namespace HotfixScript.View
             v = UIManager.Instance.viewCamera.WorldToScreenPoint(v);
             v.z = 0;
             v = SceneManagerComp.Instance.ScreenToWorldPoint(v);
-            ExCommonStatic.zero = v;
+            ExCommonStatic.formationOrigin = v;
             EventSystem.Instance.CallEvent(EventIdDefine.GameAssetReadyFinish);
             OnClickMenu1();
             OnLevelHpChange();
