@@ -7,6 +7,9 @@ using UnityEngine.EventSystems;
 using TMPro;
 using UnityEngine.UI;
 using HotfixScript.PropertyData;
+using DataConfig;
+using HttpRequest;
+using LitJson;
 
 namespace HotfixScript.View
 {
@@ -46,13 +49,13 @@ namespace HotfixScript.View
         {
             if (!string.IsNullOrEmpty(PlayerDatas.Instance.settingPro.saveDate))
             {
-                HttpRequest.Http.Get(ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.userServerId, GameConfigType.checkTimeCanUpload), new Dictionary<string, string>() { ["date"] = PlayerDatas.Instance.settingPro.saveDate }, (result) =>
+                Http.Get(ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.userServerId, GameConfigType.checkTimeCanUpload), new Dictionary<string, string>() { ["date"] = PlayerDatas.Instance.settingPro.saveDate }, (result) =>
                 {
                     if (result.isDone)
                     {
                         if (string.IsNullOrEmpty(result.error))
                         {
-                            var res = LitJson.JsonMapper.ToObject<LitJson.JsonData>(result.text);
+                            var res = JsonMapper.ToObject<JsonData>(result.text);
                             if (res.ContainsKey("state"))
                             {
                                 int state = (int)res["state"];
@@ -97,8 +100,8 @@ namespace HotfixScript.View
             if (!isOK) return;
             uiACom.GetGameObject("TextDesc").SetActive(false);
             uiACom.GetGameObject("Slider").SetActive(true);
-            string url = ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.userServerId, GameConfigType.upload) + "?dir="
-                + ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.gameId) + "&fileName=" + PlatformDataComp.Instance.userId;
+            string url = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.userServerId, GameConfigType.upload) + "?dir="
+                + ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.gameId) + "&fileName=" + PlatformDataComp.Instance.userId;
             if (!string.IsNullOrWhiteSpace(currServerDate))
             {
                 PlayerDatas.Instance.settingPro.saveDate = currServerDate;
@@ -108,7 +111,7 @@ namespace HotfixScript.View
             var datas= PlayerDatas.Instance.GetAllBytes();
             string serString = Convert.ToBase64String(datas);
             datas = System.Text.Encoding.UTF8.GetBytes(serString);
-            HttpRequest.Http.Post(url, null, datas, (result) =>
+            Http.Post(url, null, datas, (result) =>
             {
             slider.value = result.progress;
             TextSlider.text = ((int)(result.progress * 100)).ToString() + "%";
@@ -118,7 +121,7 @@ namespace HotfixScript.View
                 uiACom.GetGameObject("Slider").SetActive(false);
                     if (string.IsNullOrEmpty(result.error))
                     {
-                        var res = LitJson.JsonMapper.ToObject<LitJson.JsonData>(result.text);
+                        var res = JsonMapper.ToObject<JsonData>(result.text);
                         if (res.ContainsKey("state"))
                         {
                             PlayerDatas.Instance.settingPro.saveDate = (string)res["date"];
@@ -141,13 +144,13 @@ namespace HotfixScript.View
         {
             if (!string.IsNullOrEmpty(PlayerDatas.Instance.settingPro.saveDate))
             {
-                HttpRequest.Http.Get(ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.userServerId, GameConfigType.checkTimeCanUpload), new Dictionary<string, string>() { ["date"] = PlayerDatas.Instance.settingPro.saveDate }, (result) =>
+                Http.Get(ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.userServerId, GameConfigType.checkTimeCanUpload), new Dictionary<string, string>() { ["date"] = PlayerDatas.Instance.settingPro.saveDate }, (result) =>
                 {
                     if (result.isDone)
                     {
                         if (string.IsNullOrEmpty(result.error))
                         {
-                            var res = LitJson.JsonMapper.ToObject<LitJson.JsonData>(result.text);
+                            var res = JsonMapper.ToObject<JsonData>(result.text);
                             if (res.ContainsKey("state"))
                             {
                                 int state = (int)res["state"];
@@ -193,9 +196,9 @@ namespace HotfixScript.View
             if (PlayerDatas.Instance.settingPro.downNum >= 10) return;
             uiACom.GetGameObject("TextDesc").SetActive(false);
             uiACom.GetGameObject("Slider").SetActive(true);
-            string url = ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.downData) +"/" + ExCommonStatic.GetGameConfigStrEx(DataConfig.GameConfigCategory.Instance, GameConfigType.gameId) + "/" + PlatformDataComp.Instance.userId;
+            string url = ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.downData) +"/" + ExCommonStatic.GetGameConfigStrEx(GameConfigCategory.Instance, GameConfigType.gameId) + "/" + PlatformDataComp.Instance.userId;
 
-            HttpRequest.Http.Get(url, (result) =>
+            Http.Get(url, (result) =>
             {
                 slider.value = result.progress;
                 TextSlider.text = ((int)(result.progress * 100)).ToString() + "%";

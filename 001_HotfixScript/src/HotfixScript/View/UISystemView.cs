@@ -6,6 +6,8 @@ using UnityEngine.EventSystems;
 using TMPro;
 using UnityEngine.UI;
 using HotfixScript.PropertyData;
+using HttpRequest;
+using LitJson;
 
 namespace HotfixScript.View
 {
@@ -74,13 +76,13 @@ namespace HotfixScript.View
         {
             string cdkey = uiACom.GetComp<TMP_InputField>("InputField").text;
             if (string.IsNullOrEmpty(cdkey)) return;
-            HttpRequest.Http.Get("http://203.0.113.10:3490/gamecdkey/key/usecdkey?userId=" + PlatformDataComp.Instance.userId + "&cdkey=" + cdkey, (result) =>
+            Http.Get("http://203.0.113.10:3490/gamecdkey/key/usecdkey?userId=" + PlatformDataComp.Instance.userId + "&cdkey=" + cdkey, (result) =>
             {
                 if (result.isDone)
                 {
                     if (string.IsNullOrEmpty(result.error))
                     {
-                        var res = LitJson.JsonMapper.ToObject<LitJson.JsonData>(result.text);
+                        var res = JsonMapper.ToObject<JsonData>(result.text);
                         if (res.ContainsKey("state"))
                         {
                             int state = (int)res["state"];
