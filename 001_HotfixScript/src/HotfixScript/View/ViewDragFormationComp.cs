@@ -188,15 +188,15 @@ namespace HotfixScript.View
 
                 if (isMoveFormationState)
                 {
-                    Vector3 startPos = SceneManagerComp.Instance.ScreenToWorldPoint(Input.mousePosition);
-                    startPos.z = -5;
-                    if ((mousePos - startPos).magnitude > 0.5f)
+                    Vector3 pointerPos = SceneManagerComp.Instance.ScreenToWorldPoint(Input.mousePosition);
+                    pointerPos.z = -5;
+                    if ((mousePos - pointerPos).magnitude > 0.5f)
                     {
-                        mousePos = startPos;
+                        mousePos = pointerPos;
                         //检查是否能落在其他兵站上
                         foreach (var kv in posDic)
                         {
-                            if ((kv.Value - startPos).magnitude < 0.8f)
+                            if ((kv.Value - pointerPos).magnitude < 0.8f)
                             {
                                 if (PlayerDatas.Instance.GetFormationDataPro(kv.Key) != null)
                                 {
@@ -241,21 +241,21 @@ namespace HotfixScript.View
                         isDragFormationOK = false;
                         EventSystem.Instance.CallEvent(EventIdDefine.SetUnitActiveByFormation, sounmonerId, false);
                         unitView.SetActive(true);
-                        unitView.SetPosition(startPos);
+                        unitView.SetPosition(pointerPos);
                     }
                 }
                 else
                 {
                     //继续拖动召唤师 
                     mousePos = UnityEngine.Input.mousePosition;
-                    Vector3 startPos = SceneManagerComp.Instance.ScreenToWorldPoint(mousePos);
-                    startPos.z = -5;
-                    unitView.SetPosition(startPos);
-                    mousePos = startPos;
+                    Vector3 pointerPos = SceneManagerComp.Instance.ScreenToWorldPoint(mousePos);
+                    pointerPos.z = -5;
+                    unitView.SetPosition(pointerPos);
+                    mousePos = pointerPos;
                     //检查是否能落在其他兵站上
                     foreach (var kv in posDic)
                     {
-                        if ((kv.Value - startPos).sqrMagnitude < 1)
+                        if ((kv.Value - pointerPos).sqrMagnitude < 1)
                         {
                             if (PlayerDatas.Instance.GetFormationDataPro(kv.Key) != null)
                             {
